@@ -1,0 +1,39 @@
+namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
+{
+    using System;
+
+    internal class RegistryStreamWriter : AbstractEntityStreamingWriter
+    {
+        private readonly CommonStreamWriter commonWriter;
+        public RegistryStreamWriter(CommonStreamWriter commonWriter)
+        {
+            if (commonWriter == null)
+            {
+                throw new ArgumentNullException(nameof(commonWriter));
+            }
+            this.commonWriter = commonWriter;
+        }
+
+        /// <inheritdoc />
+        public override void Write(Model.RegistryEntity entity)
+        {
+            if (entity != null)
+            {
+                using (this.commonWriter.WriteStartObject())
+                {
+                    this.commonWriter.WriteEntityId(entity);
+                    this.commonWriter.WriteSimpleNameable(entity);
+                    this.commonWriter.WriteParentId(entity);
+                    this.commonWriter.WriteDetailsLinks(entity);
+                    this.commonWriter.TryWrite("technology", entity.Technology);
+                    this.commonWriter.TryWrite("url", entity.Url);
+                    this.commonWriter.TryWrite("username", entity.UserName);
+                    this.commonWriter.WriteProperty("isPublic", entity.IsPublic);
+                    this.commonWriter.WriteProperty("useProxy", entity.Proxy);
+                    this.commonWriter.WriteProperty("upgrades", entity.Upgrades);
+                }
+            }
+        }
+
+    }
+}

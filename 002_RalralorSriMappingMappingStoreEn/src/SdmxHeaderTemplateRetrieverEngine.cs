@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Linq;
+using Ralralor.Sri.Mapping.Api.Constant;
+using Ralralor.Sri.Mapping.Api.Engine;
+using Ralralor.Sri.Mapping.Api.Exceptions;
+using Ralralor.Sri.Mapping.Api.Model;
+using Ralralor.Sri.Mapping.MappingStore.Extension;
+using Ralralor.Sri.MappingStoreRetrieval.Engine;
+using Ralralor.Sri.MappingStoreRetrieval.Manager;
+using Ralralor.Sdmxsource.Extension.Engine;
+using Org.Sdmxsource.Sdmx.Api.Constants;
+using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.MetadataStructure;
+using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
+
+namespace Ralralor.Sri.Mapping.MappingStore.Engine
+{
+    internal class SdmxHeaderTemplateRetrieverEngine : IEntityRetrieverEngine<HeaderEntity>
+    {
+        #region Static fields and constants
+
+        private const string SqlQueryGetDataflowFromHeaderEntityId = "SELECT A.AGENCY as AGENCYID,  A.ID as MAINTAINABLEID, A.VERSION FROM ARTEFACT_VIEW A WHERE EXISTS (select 1 from HEADER H where H.HEADER_ID = {0} and H.DF_ID = A.ART_ID)";
+
+        private const string SqlQueryGetAllDataflowWithHeader = "SELECT H.HEADER_ID, A.AGENCY, A.ID, A.VERSION FROM ARTEFACT_VIEW A INNER JOIN HEADER H "
+                                                                + " ON H.DF_ID = A.ART_ID";
+        #endregion
+        #region Fields
+
+        private readonly IHeaderRetrieverEngine _headerRetrieverEngine;
+
+        private readonly Database _mappingStoreDb;
+
+        #endregion
+
+        #region Constructors and Destructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SdmxHeaderTemplateRetrieverEngine" /> class.
+        /// </summary>
+        /// <param name="mappingStoreDb">The mapping store database.</param>
+        /// <exception cref="System.ArgumentNullException"><paramref name="mappingStoreDb" /> is <see langword="null" />.</exception>
+        public SdmxHeaderTemplateRetrieverEngine(Database mappingStoreDb)
+        {
+            if (mappingStoreDb == null)
+            {
+                throw new ArgumentNullException("mappingStoreDb");
+            }
+
+            _mappingStoreDb = mappingStoreDb;
+            _headerRetrieverEngine = new HeaderRetrieverEngine(_mappingStoreDb);
+        }
+
+        #endregion
+
+        #region Public Methods and Operators
+
+        public IEnumerable<HeaderEntity> GetEntities(IEntityQuery query, Detail detail)
+        {
+            if (query == null)
+            {
+                throw new ArgumentNullException("query");
+            }
+
+            StructureReferenceImpl mutableStructureReference;
+            var sysIdCriteria = query.EntityId.ValueConvert();
+            if (query.ParentId != null && !string.IsNullOrWhiteSpace(query.ParentId.Value))
+            {
+                if (query.ParentId.Operator != OperatorType.Exact)
+                {
+                    throw new ResourceNotFoundException();
+                }
+
+                mutableStructureReference = new StructureReferenceImpl(query.ParentId.Value);
+            }
+            else if (sysIdCriteria != null && sysIdCriteria.Value.HasValue)
+            {
+                long sysId = sysIdCriteria.Value.Value;
+                string sqlQuery = string.Format(
+                   CultureInfo.InvariantCulture, 
+                   SqlQueryGetDataflowFromHeaderEntityId, 
+                   _mappingStoreDb.BuildParameterName("sysId"));
+                var dataflowFromHeaderSysId = _mappingStoreDb.Query<MaintainableRefObjectImpl>(sqlQuery, new { sysId }).SingleOrDefault();
+                if (dataflowFromHeaderSysId == null)
+                {
+                    throw new ResourceNotFoundException();
+                }
+
+                mutableStructureReference = new StructureReferenceImpl(dataflowFromHeaderSysId, SdmxStructureEnumType.Dataflow);
+            }
+            else
+            {
+                var ids = _mappingStoreDb.Query<dynamic>(SqlQueryGetAllDataflowWithHeader).Select(d => d.HEADER_ID);
+
+                var list = new List<HeaderEntity>();
+                foreach (var id in ids)
+                {
+                    var criteria = new EntityQuery() { EntityId = new Criteria<string>(OperatorType.Exact, id.ToString()) };
+                    var entity = GetEntities(criteria, Detail.Full).FirstOrDefault();
+                    if (entity != null)
+                    {
+                        list.Add(entity);
+                    }
+                }
+
+                return list;
+            }
+
+            var dataflowObject = new DataflowMutableCore
+                                     {
+                                         Id = mutableStructureReference.MaintainableId,
+                                         AgencyId = mutableStructureReference.AgencyId,
+                                         Version = mutableStructureReference.Version
+                                     };
+            dataflowObject.AddName("en", "Autogenerated from structure reference");
+            dataflowObject.Stub = true;
+            dataflowObject.StructureURL = mutableStructureReference.MaintainableUrn;
+            var dataflow = dataflowObject.ImmutableInstance;
+            var header = _headerRetrieverEngine.GetHeader(dataflow);
+
+            if (detail != Detail.Full)
+            {
+                return new[]
+                       {
+                           new HeaderEntity()
+                               {
+                                   ParentId = mutableStructureReference.MaintainableUrn.ToString(), 
+                                   EntityId = HeaderRetrieverEngine.LastHeaderSysId.ToString(CultureInfo.InvariantCulture)
+                               }
+                       };
+            }
+
+            return new[]
+                   {
+                       new HeaderEntity()
+                           {
+                               ParentId = mutableStructureReference.MaintainableUrn.ToString(), 
+                               SdmxHeader = header, 
+                               EntityId = HeaderRetrieverEngine.LastHeaderSysId.ToString(CultureInfo.InvariantCulture)
+                           }
+                   };
+        }
+
+        public void WriteEntities(IEntityQuery query, Detail detail, IEntityStreamingWriter entityWriter)
+        {
+            entityWriter.Write(GetEntities(query, detail));
+        }
+
+        #endregion
+    }
+}
