@@ -1,3 +1,4 @@
+using Ralralor.Sri.Plugin.Editor.QueryEditor.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
