@@ -117,7 +117,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 					return new ActionResult("199", StatusType.Error, exceptions, new[] { messageBuilder.ToString() });
 				}
 
-				return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Ok, new[] { messageBuilder.ToString() });
+				return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Success, new[] { messageBuilder.ToString() });
 			}
 
 			throw new Ralralor.Sri.Mapping.Api.Exceptions.BadRequestException("The source and target database can not be the same");
@@ -140,7 +140,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				return new ActionResult("199", StatusType.Error, result.Item2, new[] { result.Item1 });
 			}
 
-			return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Ok, new[] { result.Item1 });
+			return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Success, new[] { result.Item1 });
 		}
 
 		/// <summary>
@@ -176,7 +176,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				return new ActionResult("199", StatusType.Error, exceptions, new[] { result?.Item1 + extraMessage });
 			}
 
-			return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Ok, new[] { result?.Item1 + extraMessage });
+			return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Success, new[] { result?.Item1 + extraMessage });
 		}
 
 		/// <summary>
@@ -242,7 +242,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				return new ActionResult("199", StatusType.Error, exceptions, new[] { responseMessage });
 			}
 
-			return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Ok, new[] { responseMessage });
+			return new ActionResult(HttpStatusCode.OK.ToString(), StatusType.Success, new[] { responseMessage });
 		}
 
 		/// <summary>
@@ -363,7 +363,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				}
 			}
 
-			return CreateResultMessage(mappingSetSuccesful, mappingSets.Length, EntityType.MappingSet);
+			return CreateResultMessage(mappingSetSuccesful, mappingSets.Length, EntityType.MappingSetEntity);
 		}
 
 		/// <summary>
@@ -489,7 +489,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				}
 			}
 
-			return CreateResultMessage(datasetCopied, datasets.Length, EntityType.DataSet);
+			return CreateResultMessage(datasetCopied, datasets.Length, EntityType.DatasetEntity);
 		}
 
 		/// <summary>
@@ -625,7 +625,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				}
 			}
 
-			return CreateResultMessage(ddbConnectionCopied, connectionTotal, EntityType.DdbConnection);
+			return CreateResultMessage(ddbConnectionCopied, connectionTotal, EntityType.MsDbDataProvider);
 		}
 
 		/// <summary>
@@ -825,12 +825,12 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				EntityCloneHelper entityCloneHelper = new EntityCloneHelper(this._entityRetrieverManager, this._entityPersistenceManager, sourceStoreId);
 				switch (entityType)
 				{
-					case EntityType.DdbConnection:
+					case EntityType.MsDbDataProvider:
 						messages.Add(
 							this.CopyDdbConnection(sourceStoreId, targetStoreId, entityCloneHelper, new EntityMap<IConnectionEntity>(),
 								exceptions, entityQuery));
 						break;
-					case EntityType.MappingSet:
+					case EntityType.MappingSetEntity:
 						var mappingSet = this._entityRetrieverManager
 							.GetEntities<MappingSetEntity>(sourceStoreId, entityQuery, Detail.Full).ToArray();
 						var datasetEntityIdWithMappingsSets = mappingSet.ToLookup((entity) => entity.DataSetId);
@@ -864,7 +864,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 							ddbConnectionEntityIdWithDataSets.SelectMany((entities) => entities).ToArray()));
 						messages.Add(CopyMappingSet(entityCloneHelper, datasetMap, exceptions, mappingSet));
 						break;
-					case EntityType.DataSet:
+					case EntityType.DatasetEntity:
 						var ddbConnectionEntityIdWithDataSets1 =
 							this._entityRetrieverManager.GetEntities<DatasetEntity>(sourceStoreId, entityQuery, Detail.Full).ToLookup((e) => e.ParentId);
 						var connections1 =
@@ -931,16 +931,16 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				EntityCloneHelper entityCloneHelper = new EntityCloneHelper(this._entityRetrieverManager, this._entityPersistenceManager, sourceStoreId);
 				switch (entityType)
 				{
-					case EntityType.DdbConnection:
+					case EntityType.MsDbDataProvider:
 						messages.Add(
 							this.CloneDdbConnection(sourceStoreId, entityCloneHelper, new EntityMap<IConnectionEntity>(),
 								exceptions, entityQuery));
 						break;
-					case EntityType.MappingSet:
+					case EntityType.MappingSetEntity:
 						throw new ResourceConflictException("Mapping Set cannot be copied to the same dataflow");
 					case EntityType.HeaderTemplate:
 						throw new ResourceConflictException("Header Template cannot be copied to the same dataflow");
-					case EntityType.DataSet:
+					case EntityType.DatasetEntity:
 						var datasetMap1 = new Dictionary<string, DataSetMapObject>(StringComparer.Ordinal);
 						if (copyParents)
 						{

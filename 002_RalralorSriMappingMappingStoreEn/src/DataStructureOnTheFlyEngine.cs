@@ -97,7 +97,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             MappingSetEntity mappingSetEntity = this._mappingSetEntityRetriever.GetEntities(new EntityQuery
                 {
                     ParentId = new Criteria<string>(OperatorType.Exact, new DataflowMutableCore(retrievedDSDMutable.ImmutableInstance).Urn.ToString()),
-                }, Ralralor.Sri.Mapping.Api.Constant.Detail.FULL).FirstOrDefault();
+                }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full).FirstOrDefault();
             if (mappingSetEntity != null)
             {
                 _mappingSetPersistenceEngine.Delete(mappingSetEntity.EntityId, EntityType.MappingSetEntity);
@@ -131,7 +131,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             {
                 return null;
             }
-            var datasetEntity = new SimpleNameableEntity(EntityType.Dataset)
+            var datasetEntity = new SimpleNameableEntity(EntityType.DatasetEntity)
             {
                 Name = dataStructureMutableObject.Annotations.First(x => !string.IsNullOrWhiteSpace(x.Title)).Title,
             };
@@ -146,13 +146,13 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             MappingSetEntity mappingSetEntity = this._mappingSetEntityRetriever.GetEntities(new EntityQuery
             {
                 ParentId = new Criteria<string>(OperatorType.Exact, new DataflowMutableCore(dataStructureMutableObject.ImmutableInstance).Urn.ToString()),
-            }, Ralralor.Sri.Mapping.Api.Constant.Detail.FULL).First();
+            }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full).First();
 
             foreach (ComponentMapping currentMappingEntity in 
                 _componentMappingRetriever.GetEntities(new EntityQuery()
                 {
                     ParentId = new Criteria<string> (OperatorType.Exact, mappingSetEntity.EntityId.ToString())
-                }, Ralralor.Sri.Mapping.Api.Constant.Detail.FULL))
+                }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full))
             {
                 IComponent component = immutableDsd.GetComponent(currentMappingEntity.Component.ObjectId);
                 var templateMapping = new TemplateMapping();
@@ -164,13 +164,13 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 TranscodingEntity transcodingEntity = this._transcodingRetrieverEngine.GetEntities(new EntityQuery
                     {
                         ParentId = new Criteria<string>(OperatorType.Exact, currentMappingEntity.EntityId.ToString())
-                    }, Ralralor.Sri.Mapping.Api.Constant.Detail.FULL)
+                    }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full)
                     .First();
                 templateMapping.TimeTranscoding = transcodingEntity.TimeTranscoding;
                 var trancodes = this._transcodingRuleRetrieverEngine.GetEntities(new EntityQuery
                 {
                     ParentId = new Criteria<string>(OperatorType.Exact, transcodingEntity.EntityId.ToString()),
-                }, Ralralor.Sri.Mapping.Api.Constant.Detail.FULL);
+                }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full);
                 if (trancodes.Any())
                 {
                     templateMapping.Transcodings = trancodes.ToDictionary(x => x.DsdCodeEntity != null ? x.DsdCodeEntity.ObjectId : x.UncodedValue, x => x.LocalCodes.First().ObjectId);
@@ -214,7 +214,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             var nameCloned = _entityCloneHelper.GetCloneName(mappingSetEntity, dsd.AgencyId + "_" + dsd.MaintainableId + "_" + dsd.Version + "_{0}");
             mappingSetEntity.Name = nameCloned;
             long mappingSetId = _mappingSetPersistenceEngine.Add(mappingSetEntity);
-            IEnumerable<DataSetColumnEntity> datasetColumns = _datasetSetColumnRetriver.GetEntities(new EntityQuery() { ParentId = new Criteria<string>(OperatorType.Exact, dataset.EntityId) }, Ralralor.Sri.Mapping.Api.Constant.Detail.FULL);
+            IEnumerable<DataSetColumnEntity> datasetColumns = _datasetSetColumnRetriver.GetEntities(new EntityQuery() { ParentId = new Criteria<string>(OperatorType.Exact, dataset.EntityId) }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full);
             foreach (var mapping in mappings)
             {
                 var datasetColumn = datasetColumns.First(item => item.Name == mapping.ColumnName);

@@ -117,7 +117,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             var first = entities.First();
             switch (first.TypeOfEntity)
             {
-                case EntityType.Dataset:
+                case EntityType.DatasetEntity:
                     return new PermissionsDatabaseDetails
                     {
                         DataflowTable = "DATAFLOW_DATASET",

@@ -196,7 +196,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
             var targetComponents = helper.GetTargetComponents(structureMap);
             var componentMaps = structureMap.Components.ToDictionary(o => o.MapConceptRef);
             // ReSharper disable once PossibleMultipleEnumeration
-            foreach (var sourceEntity in sourceEntities.Where(m => m.Type.AsApiMappingType() == ComponentMappingType.Normal))
+            foreach (var sourceEntity in sourceEntities.Where(m => m.Type.AsApiMappingType() == ComponentMappingType.Standard))
             {
                 Component sourceComponent = sourceEntity.Component;
                 string sourceEntityObjectId = sourceComponent.ObjectId;
@@ -266,7 +266,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
             IList<ComponentMappingFullObject> componentMappingMaps)
         {
             // ReSharper disable once PossibleMultipleEnumeration
-            foreach (var sourceEntity in sourceEntities.Where(m => m.Type.AsApiMappingType() != ComponentMappingType.Normal))
+            foreach (var sourceEntity in sourceEntities.Where(m => m.Type.AsApiMappingType() != ComponentMappingType.Standard))
             {
                 const long targetComponentEntityId = 0;
                 ComponentMappingEntity targetMappingEntity = BuildTargetComponentMappingEntity(

@@ -384,7 +384,7 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
             this.writer.WriteStartObject();
             this.WriteStartEnd(start, end);
             this.writer.WritePropertyName("columns");
-            this.entityStreamingWriter.StartSection(EntityType.DataSetColumn);
+            this.entityStreamingWriter.StartSection(EntityType.ColumnDescriptorEntity);
             this.writer.WriteStartArray();
             foreach (DataSetColumnEntity col in columns)
             {

@@ -54,7 +54,7 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
                     this.commonWriter.WriteProperty("component_id", entity.ComponentId);
                     this.commonWriter.WriteProperty("component_type", entity.ComponentType);
                     this.commonWriter.WritePropertyObject("concept_urn", entity.ConceptUrn);
-                    this.commonWriter.WritePropertyObject("item_scheme_id", entity.ItemSchemeId.MaintainableUrn.ToString());
+                    this.commonWriter.WritePropertyObject("item_scheme_id", entity.ItemSchemeId?.MaintainableUrn.ToString());
                     if (entity.Transcodings.ValidCollection())
                     {
                         using (this.commonWriter.WriteStartObject("transcodings"))
@@ -72,7 +72,7 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
                         {
                             foreach (var timeTranscodingEntity in entity.TimeTranscoding)
                             {
-                                this.transcodingStreamWriter.WriteSimpleTimeTranscoding(entity.TimeTranscoding);
+                                this.transcodingStreamWriter.WriteSimpleTimeTranscoding(timeTranscodingEntity);
                             }
                         }
                     }

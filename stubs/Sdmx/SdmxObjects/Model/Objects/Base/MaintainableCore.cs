@@ -1,0 +1,71 @@
+// Stand-in for the outside SDMX object model (Org.Sdmxsource): an immutable maintainable structure.
+namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
+{
+    using System;
+    using System.Collections.Generic;
+    using Org.Sdmxsource.Sdmx.Api.Constants;
+    using Org.Sdmxsource.Sdmx.Api.Exception;
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects;
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
+
+    /// <summary>An immutable maintainable.</summary>
+    public abstract class MaintainableCore : NameableCore, IMaintainableObject
+    {
+        /// <summary>Initializes a new instance of the <see cref="MaintainableCore"/> class.</summary>
+        /// <param name="mutable">The values.</param>
+        protected MaintainableCore(MaintainableMutableCore mutable)
+            : base(mutable, mutable.StructureType.EnumType, null)
+        {
+            if (string.IsNullOrWhiteSpace(mutable.AgencyId))
+            {
+                throw new SdmxSemmanticException(mutable.StructureType + " " + mutable.Id + " without an agency");
+            }
+
+            this.AgencyId = mutable.AgencyId;
+            this.Version = string.IsNullOrWhiteSpace(mutable.Version) ? "1.0" : mutable.Version;
+            this.IsFinal = mutable.FinalStructure;
+            this.Stub = mutable.Stub;
+            this.StructureUrl = mutable.StructureURL;
+        }
+
+        /// <inheritdoc />
+        public string AgencyId { get; }
+
+        /// <inheritdoc />
+        public string Version { get; }
+
+        /// <inheritdoc />
+        public TertiaryBool IsFinal { get; }
+
+        /// <inheritdoc />
+        public bool Stub { get; }
+
+        /// <inheritdoc />
+        public Uri StructureUrl { get; }
+
+        /// <inheritdoc />
+        public override IMaintainableObject MaintainableParent
+        {
+            get
+            {
+                return this;
+            }
+        }
+
+        /// <inheritdoc />
+        public virtual IList<ICrossReference> CrossReferences
+        {
+            get
+            {
+                return new List<ICrossReference>();
+            }
+        }
+
+        /// <inheritdoc />
+        public override string ToString()
+        {
+            return this.Urn.ToString();
+        }
+    }
+}

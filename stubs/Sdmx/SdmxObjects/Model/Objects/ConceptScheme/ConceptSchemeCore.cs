@@ -1,0 +1,43 @@
+// Stand-in for the outside SDMX object model (Org.Sdmxsource): a concept scheme.
+namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.ConceptScheme
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Org.Sdmxsource.Sdmx.Api.Constants;
+    using Org.Sdmxsource.Sdmx.Api.Exception;
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects.ConceptScheme;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.ConceptScheme;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
+
+    /// <summary>A concept.</summary>
+    public class ConceptCore : NameableCore, IConceptObject
+    {
+        /// <summary>Initializes a new instance of the <see cref="ConceptCore"/> class.</summary>
+        /// <param name="mutable">The values.</param>
+        /// <param name="parent">The concept scheme.</param>
+        public ConceptCore(ConceptMutableCore mutable, IConceptSchemeObject parent)
+            : base(mutable, SdmxStructureEnumType.Concept, parent)
+        {
+        }
+    }
+
+    /// <summary>A concept scheme.</summary>
+    public class ConceptSchemeCore : MaintainableCore, IConceptSchemeObject
+    {
+        /// <summary>Initializes a new instance of the <see cref="ConceptSchemeCore"/> class.</summary>
+        /// <param name="mutable">The values.</param>
+        public ConceptSchemeCore(ConceptSchemeMutableCore mutable)
+            : base(mutable)
+        {
+            this.Items = mutable.Items.Select(i => (IConceptObject)new ConceptCore(i, this)).ToList();
+            var duplicate = this.Items.GroupBy(i => i.Id).FirstOrDefault(g => g.Count() > 1);
+            if (duplicate != null)
+            {
+                throw new SdmxSemmanticException("Duplicate concept " + duplicate.Key + " in " + this.Urn);
+            }
+        }
+
+        /// <inheritdoc />
+        public IList<IConceptObject> Items { get; }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the outside SDMX object model (Org.Sdmxsource): a reference held by a structure.
+namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference
+{
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects;
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
+    using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
+
+    /// <summary>A reference from one structure to another.</summary>
+    public class CrossReferenceImpl : StructureReferenceImpl, ICrossReference
+    {
+        /// <summary>Initializes a new instance of the <see cref="CrossReferenceImpl"/> class.</summary>
+        /// <param name="referencedFrom">The structure holding the reference.</param>
+        /// <param name="reference">The reference.</param>
+        public CrossReferenceImpl(IIdentifiableObject referencedFrom, IStructureReference reference)
+            : base(reference.AgencyId, reference.MaintainableId, reference.Version, reference.TargetReference.EnumType, Ids(reference))
+        {
+            this.ReferencedFrom = referencedFrom;
+        }
+
+        /// <inheritdoc />
+        public IIdentifiableObject ReferencedFrom { get; }
+
+        private static string[] Ids(IStructureReference reference)
+        {
+            var ids = new System.Collections.Generic.List<string>();
+            for (var child = reference.ChildReference; child != null; child = child.ChildReference)
+            {
+                ids.Add(child.Id);
+            }
+
+            return ids.ToArray();
+        }
+    }
+}

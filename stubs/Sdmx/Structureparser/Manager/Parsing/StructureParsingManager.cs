@@ -1,0 +1,303 @@
+// Stand-in for the outside SDMX object model (Org.Sdmxsource): a reader of SDMX-ML 2.1 structure messages.
+namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Xml.Linq;
+    using Org.Sdmxsource.Sdmx.Api.Constants;
+    using Org.Sdmxsource.Sdmx.Api.Exception;
+    using Org.Sdmxsource.Sdmx.Api.Manager.Parse;
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects;
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
+    using Org.Sdmxsource.Sdmx.Api.Util;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Codelist;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.ConceptScheme;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Mapping;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.MetadataStructure;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping;
+    using Org.Sdmxsource.Sdmx.Util.Objects.Container;
+    using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
+
+    /// <summary>
+    /// Reads codelists, concept schemes, data structures, dataflows and structure sets (structure and
+    /// codelist maps) with their names and annotations from an SDMX-ML 2.1 structure message.
+    /// Elements are matched by local name; other structures are skipped.
+    /// </summary>
+    public class StructureParsingManager : IStructureParsingManager
+    {
+        /// <inheritdoc />
+        public ISdmxObjects ParseStructures(IReadableDataLocation dataLocation)
+        {
+            if (dataLocation == null)
+            {
+                throw new ArgumentNullException(nameof(dataLocation));
+            }
+
+            XDocument document;
+            using (var stream = dataLocation.InputStream)
+            {
+                document = XDocument.Load(stream);
+            }
+
+            var structures = Child(document.Root, "Structures");
+            if (document.Root.Name.LocalName != "Structure" || structures == null)
+            {
+                throw new SdmxSemmanticException("Not an SDMX-ML 2.1 structure message: " + document.Root.Name);
+            }
+
+            var objects = new SdmxObjectsImpl();
+            foreach (var element in Children(Child(structures, "Codelists"), "Codelist"))
+            {
+                var codelist = Maintainable(new CodelistMutableCore(), element);
+                foreach (var codeElement in Children(element, "Code"))
+                {
+                    var code = Nameable(new CodeMutableCore(), codeElement);
+                    code.ParentCode = RefElement(Child(codeElement, "Parent"))?.Attribute("id")?.Value;
+                    codelist.Items.Add(code);
+                }
+
+                objects.AddIdentifiable(codelist.ImmutableInstance);
+            }
+
+            foreach (var element in Children(Child(structures, "Concepts"), "ConceptScheme"))
+            {
+                var conceptScheme = Maintainable(new ConceptSchemeMutableCore(), element);
+                foreach (var conceptElement in Children(element, "Concept"))
+                {
+                    conceptScheme.Items.Add(Nameable(new ConceptMutableCore(), conceptElement));
+                }
+
+                objects.AddIdentifiable(conceptScheme.ImmutableInstance);
+            }
+
+            foreach (var element in Children(Child(structures, "DataStructures"), "DataStructure"))
+            {
+                objects.AddIdentifiable(ReadDataStructure(element).ImmutableInstance);
+            }
+
+            foreach (var element in Children(Child(structures, "Dataflows"), "Dataflow"))
+            {
+                var dataflow = Maintainable(new DataflowMutableCore(), element);
+                dataflow.DataStructureRef = Reference(Child(element, "Structure"), SdmxStructureEnumType.Dsd);
+                objects.AddIdentifiable(dataflow.ImmutableInstance);
+            }
+
+            foreach (var element in Children(Child(structures, "StructureSets"), "StructureSet"))
+            {
+                objects.AddIdentifiable(ReadStructureSet(element).ImmutableInstance);
+            }
+
+            return objects;
+        }
+
+        private static DataStructureMutableCore ReadDataStructure(XElement element)
+        {
+            var dataStructure = Maintainable(new DataStructureMutableCore(), element);
+            var components = Child(element, "DataStructureComponents");
+            var dimensionNames = new[] { "Dimension", "TimeDimension", "MeasureDimension" };
+            foreach (var dimensionElement in Children(Child(components, "DimensionList"), null).Where(e => dimensionNames.Contains(e.Name.LocalName)))
+            {
+                var dimension = Component(new DimensionMutableCore(), dimensionElement);
+                dimension.TimeDimension = dimensionElement.Name.LocalName == "TimeDimension";
+                dimension.MeasureDimension = dimensionElement.Name.LocalName == "MeasureDimension";
+                dataStructure.AddDimension(dimension);
+            }
+
+            foreach (var attributeElement in Children(Child(components, "AttributeList"), "Attribute"))
+            {
+                var attribute = Component(new AttributeMutableCore(), attributeElement);
+                attribute.AssignmentStatus = attributeElement.Attribute("assignmentStatus")?.Value ?? attribute.AssignmentStatus;
+                var relationship = Child(attributeElement, "AttributeRelationship");
+                var dimensions = Children(relationship, "Dimension").Select(d => RefElement(d)?.Attribute("id")?.Value).Where(id => id != null).ToList();
+                if (dimensions.Count > 0)
+                {
+                    attribute.AttachmentLevel = AttributeAttachmentLevel.DimensionGroup;
+                    dimensions.ForEach(attribute.DimensionReferences.Add);
+                }
+                else if (Child(relationship, "Group") != null)
+                {
+                    attribute.AttachmentLevel = AttributeAttachmentLevel.Group;
+                }
+                else if (Child(relationship, "PrimaryMeasure") == null)
+                {
+                    attribute.AttachmentLevel = AttributeAttachmentLevel.DataSet;
+                }
+
+                dataStructure.Attributes.Add(attribute);
+            }
+
+            var measure = Child(Child(components, "MeasureList"), "PrimaryMeasure");
+            if (measure != null)
+            {
+                dataStructure.PrimaryMeasure = Component(new PrimaryMeasureMutableCore(), measure);
+            }
+
+            return dataStructure;
+        }
+
+        private static StructureSetMutableCore ReadStructureSet(XElement element)
+        {
+            var structureSet = Maintainable(new StructureSetMutableCore(), element);
+            foreach (var mapElement in Children(element, "CodelistMap"))
+            {
+                var codelistMap = Nameable(new CodelistMapMutableCore(), mapElement);
+                codelistMap.SourceRef = Reference(Child(mapElement, "Source"), SdmxStructureEnumType.CodeList);
+                codelistMap.TargetRef = Reference(Child(mapElement, "Target"), SdmxStructureEnumType.CodeList);
+                foreach (var codeMap in Children(mapElement, "CodeMap"))
+                {
+                    codelistMap.Items.Add(new ItemMapCore(LocalId(codeMap, "Source"), LocalId(codeMap, "Target")));
+                }
+
+                structureSet.CodelistMapList.Add(codelistMap);
+            }
+
+            foreach (var mapElement in Children(element, "StructureMap"))
+            {
+                var structureMap = Nameable(new StructureMapMutableCore(), mapElement);
+                structureMap.SourceRef = Reference(Child(mapElement, "Source"), SdmxStructureEnumType.Dsd);
+                structureMap.TargetRef = Reference(Child(mapElement, "Target"), SdmxStructureEnumType.Dsd);
+                foreach (var componentMapElement in Children(mapElement, "ComponentMap"))
+                {
+                    var componentMap = Annotable(new ComponentMapMutableCore(), componentMapElement);
+                    componentMap.MapConceptRef = LocalId(componentMapElement, "Source");
+                    componentMap.MapTargetConceptRef = LocalId(componentMapElement, "Target");
+                    componentMap.RepMapRef = LocalId(Child(componentMapElement, "RepresentationMapping"), "CodelistMap");
+                    structureMap.Components.Add(componentMap);
+                }
+
+                structureSet.StructureMapList.Add(structureMap);
+            }
+
+            return structureSet;
+        }
+
+        private static T Component<T>(T component, XElement element)
+            where T : ComponentMutableCore
+        {
+            Annotable(component, element);
+            component.Id = element.Attribute("id")?.Value;
+            component.ConceptRef = Reference(Child(element, "ConceptIdentity"), SdmxStructureEnumType.Concept);
+            var representation = Child(element, "LocalRepresentation");
+            if (representation != null)
+            {
+                component.Representation = new RepresentationMutableCore
+                {
+                    Representation = Reference(Child(representation, "Enumeration"), SdmxStructureEnumType.CodeList),
+                    TextType = Child(representation, "TextFormat")?.Attribute("textType")?.Value
+                };
+            }
+
+            return component;
+        }
+
+        private static T Maintainable<T>(T maintainable, XElement element)
+            where T : MaintainableMutableCore
+        {
+            Nameable(maintainable, element);
+            maintainable.AgencyId = element.Attribute("agencyID")?.Value;
+            maintainable.Version = element.Attribute("version")?.Value;
+            var isFinal = element.Attribute("isFinal")?.Value;
+            maintainable.FinalStructure = TertiaryBool.ParseBoolean(isFinal == null ? (bool?)null : isFinal == "true");
+            maintainable.Stub = element.Attribute("isExternalReference")?.Value == "true";
+            var structureUrl = element.Attribute("structureURL")?.Value;
+            maintainable.StructureURL = structureUrl != null ? new Uri(structureUrl) : null;
+            return maintainable;
+        }
+
+        private static T Nameable<T>(T nameable, XElement element)
+            where T : NameableMutableCore
+        {
+            Annotable(nameable, element);
+            nameable.Id = element.Attribute("id")?.Value;
+            foreach (var name in Children(element, "Name"))
+            {
+                nameable.AddName(Lang(name), name.Value);
+            }
+
+            return nameable;
+        }
+
+        private static T Annotable<T>(T annotable, XElement element)
+            where T : AnnotableMutableCore
+        {
+            foreach (var annotationElement in Children(Child(element, "Annotations"), "Annotation"))
+            {
+                var url = Child(annotationElement, "AnnotationURL")?.Value;
+                var annotation = new AnnotationMutableCore
+                {
+                    Id = annotationElement.Attribute("id")?.Value,
+                    Title = Child(annotationElement, "AnnotationTitle")?.Value,
+                    Type = Child(annotationElement, "AnnotationType")?.Value,
+                    Uri = url != null ? new Uri(url, UriKind.RelativeOrAbsolute) : null
+                };
+                foreach (var text in Children(annotationElement, "AnnotationText").Where(t => !string.IsNullOrWhiteSpace(t.Value)))
+                {
+                    annotation.Text.Add(new TextTypeWrapperImpl(Lang(text), text.Value));
+                }
+
+                annotable.AddAnnotation(annotation);
+            }
+
+            return annotable;
+        }
+
+        /// <summary>Reads the Ref or URN under <paramref name="holder"/>; a Ref without package and class is of <paramref name="defaultType"/>.</summary>
+        private static IStructureReference Reference(XElement holder, SdmxStructureEnumType defaultType)
+        {
+            var urn = Child(holder, "URN");
+            var reference = RefElement(holder);
+            if (reference == null)
+            {
+                return urn != null ? new StructureReferenceImpl(urn.Value.Trim()) : null;
+            }
+
+            var package = reference.Attribute("package")?.Value;
+            var className = reference.Attribute("class")?.Value;
+            var structureType = package != null && className != null ? SdmxStructureType.ParseUrnClass(package + "." + className) : SdmxStructureType.GetFromEnum(defaultType);
+            if (structureType == null)
+            {
+                throw new SdmxSemmanticException("Unsupported reference class " + package + "." + className);
+            }
+
+            var agencyId = reference.Attribute("agencyID")?.Value;
+            var id = reference.Attribute("id")?.Value;
+            if (structureType.IsMaintainable)
+            {
+                return new StructureReferenceImpl(agencyId, id, reference.Attribute("version")?.Value ?? "1.0", structureType.EnumType);
+            }
+
+            var parentId = reference.Attribute("maintainableParentID")?.Value;
+            var parentVersion = reference.Attribute("maintainableParentVersion")?.Value ?? "1.0";
+            return new StructureReferenceImpl(agencyId, parentId, parentVersion, structureType.EnumType, id);
+        }
+
+        private static string LocalId(XElement holder, string name)
+        {
+            return RefElement(Child(holder, name))?.Attribute("id")?.Value;
+        }
+
+        private static XElement RefElement(XElement holder)
+        {
+            return Child(holder, "Ref");
+        }
+
+        private static string Lang(XElement element)
+        {
+            return element.Attribute(XNamespace.Xml + "lang")?.Value;
+        }
+
+        private static XElement Child(XElement parent, string localName)
+        {
+            return Children(parent, localName).FirstOrDefault();
+        }
+
+        private static IEnumerable<XElement> Children(XElement parent, string localName)
+        {
+            return parent == null ? Enumerable.Empty<XElement>() : parent.Elements().Where(e => localName == null || e.Name.LocalName == localName);
+        }
+    }
+}
