@@ -6,7 +6,7 @@ using Dapper;
 using Ralralor.Sri.Mapping.Api.Constant;
 using Ralralor.Sri.Mapping.Api.Model;
 using Ralralor.Sri.Mapping.MappingStore.Extension;
-using Ralralor.SdmxSource.Extension.Engine;
+using Ralralor.Sdmxsource.Extension.Engine;
 using Ralralor.Sri.MappingStore.Store;
 using Ralralor.Sri.MappingStore.Store.Engine;
 using Ralralor.Sri.MappingStore.Store.Extension;

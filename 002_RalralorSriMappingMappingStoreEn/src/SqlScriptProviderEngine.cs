@@ -14,7 +14,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 	/// <summary>
 	/// This class provides the SQL scripts from the resources
 	/// </summary>
-	internal class SqlScriptProviderEngine : ISqlScriptProviderEngine
+	public class SqlScriptProviderEngine : ISqlScriptProviderEngine
 	{
 		#region Fields
 

@@ -1,0 +1,2 @@
+-- Rows of enumerations that a new store needs: none, as the schema keeps its kinds (artefact and
+-- component types, party and string types, time formats) as text.
