@@ -12,10 +12,14 @@ case "${1:-start}" in
       mariadb-install-db --no-defaults --user=root --datadir="$DB_DIR/data" \
         --auth-root-authentication-method=socket --lower-case-table-names=1 >"$DB_DIR/install.log" 2>&1
     fi
-    "$MARIADBD" --no-defaults --user=root --datadir="$DB_DIR/data" --lower-case-table-names=1 \
-      --bind-address=127.0.0.1 --port="$DB_PORT" --socket="$DB_DIR/mysqld.sock" \
-      --pid-file="$DB_DIR/mysqld.pid" --log-error="$DB_DIR/error.log" --skip-log-bin \
-      --log-bin-trust-function-creators=1 --character-set-server=utf8mb4 >/dev/null 2>&1 &
+    if [ -f "$DB_DIR/mysqld.pid" ] && kill -0 "$(cat "$DB_DIR/mysqld.pid")" 2>/dev/null; then
+      : # already running
+    else
+      "$MARIADBD" --no-defaults --user=root --datadir="$DB_DIR/data" --lower-case-table-names=1 \
+        --bind-address=127.0.0.1 --port="$DB_PORT" --socket="$DB_DIR/mysqld.sock" \
+        --pid-file="$DB_DIR/mysqld.pid" --log-error="$DB_DIR/error.log" --skip-log-bin \
+        --log-bin-trust-function-creators=1 --character-set-server=utf8mb4 >/dev/null 2>&1 &
+    fi
     for _ in $(seq 1 60); do
       if mariadb --socket="$DB_DIR/mysqld.sock" -uroot -e "SELECT 1" >/dev/null 2>&1; then break; fi
       sleep 1
