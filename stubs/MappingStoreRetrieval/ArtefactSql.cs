@@ -9,17 +9,13 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Helper
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
     using Ralralor.Sri.MappingStoreRetrieval.Manager;
 
-    /// <summary>Finds ARTEFACT rows by agency, id and version (null or empty = any), the latest version first.</summary>
     internal static class ArtefactSql
     {
-        /// <summary>The columns of an <see cref="ArtefactRow"/>.</summary>
         public const string Select = "SELECT ART_ID AS ArtId, AGENCY AS Agency, ID AS Id, CONCAT_WS('.', VERSION1, VERSION2, VERSION3) AS Version, IS_FINAL AS IsFinal FROM ARTEFACT ";
 
-        /// <summary>The condition on the parameters of <see cref="Parameters"/>, with the order.</summary>
         public const string Where = "WHERE ARTEFACT_TYPE = @type AND (@agency IS NULL OR AGENCY = @agency) AND (@id IS NULL OR ID = @id) "
             + "AND (@v1 IS NULL OR (VERSION1 = @v1 AND VERSION2 <=> @v2 AND VERSION3 <=> @v3)) ORDER BY AGENCY, ID, VERSION1 DESC, VERSION2 DESC, VERSION3 DESC";
 
-        /// <summary>Returns the parameters of <see cref="Where"/>.</summary>
         public static DynamicParameters Parameters(IMaintainableRefObject reference, SdmxStructureEnumType type)
         {
             var version = SplitVersion(reference.Version);
@@ -33,13 +29,11 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Helper
             return parameters;
         }
 
-        /// <summary>Returns the ART_ID of the (latest) matching artefact, or -1.</summary>
         public static long FindId(Database database, IMaintainableRefObject reference, SdmxStructureEnumType type)
         {
             return database.Query<long>("SELECT ART_ID FROM ARTEFACT " + Where, Parameters(reference, type)).DefaultIfEmpty(-1).First();
         }
 
-        /// <summary>Splits a version into VERSION1..3 ("1.0" is 1, 0, null); null for a blank version.</summary>
         public static int?[] SplitVersion(string version)
         {
             if (string.IsNullOrEmpty(version))
@@ -63,7 +57,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Helper
             return numbers;
         }
 
-        /// <summary>Returns the table, key column and scheme column of the items of an item scheme kind, or null.</summary>
         public static string[] ItemTable(SdmxStructureEnumType schemeType)
         {
             switch (schemeType)
@@ -80,7 +73,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Helper
         }
     }
 
-    /// <summary>An ARTEFACT row.</summary>
     internal class ArtefactRow
     {
         public long ArtId { get; set; }

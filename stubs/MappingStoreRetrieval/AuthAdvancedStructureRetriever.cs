@@ -9,18 +9,15 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Engine
     using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
     using Ralralor.Sri.MappingStoreRetrieval.Manager;
 
-    /// <summary>Finds the data structures of a store that match agency, id, version, name and annotation conditions.</summary>
     public class AuthAdvancedStructureRetriever
     {
         private readonly MappingStoreRetrievalManager _retrievalManager;
 
-        /// <summary>Initializes a new instance of the <see cref="AuthAdvancedStructureRetriever"/> class.</summary>
         public AuthAdvancedStructureRetriever(Database database)
         {
             this._retrievalManager = new MappingStoreRetrievalManager(database);
         }
 
-        /// <summary>Returns the data structures matching <paramref name="query"/>, as stubs for a stub detail.</summary>
         public ISet<IDataStructureMutableObject> GetMutableDataStructureObjects(IComplexStructureReferenceObject query, ComplexStructureQueryDetail detail)
         {
             var version = query.VersionReference;

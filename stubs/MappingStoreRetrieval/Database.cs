@@ -12,10 +12,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
     using Dapper;
     using MySqlConnector;
 
-    /// <summary>
-    /// A mapping store database. Commands run on a connection of their own, or on the connection and
-    /// transaction of a <see cref="ContextWithTransaction"/> when the database was made by one.
-    /// </summary>
     public class Database
     {
         private readonly string _connectionString;
@@ -24,8 +20,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
 
         private readonly DbTransaction _transaction;
 
-        /// <summary>Initializes a new instance of the <see cref="Database"/> class.</summary>
-        /// <param name="settings">The connection string settings; their name is the store id.</param>
         public Database(ConnectionStringSettings settings)
         {
             if (settings == null)
@@ -39,10 +33,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             this.Name = settings.Name;
         }
 
-        /// <summary>Initializes a new instance of the <see cref="Database"/> class bound to an open connection and its transaction.</summary>
-        /// <param name="database">The database.</param>
-        /// <param name="connection">The open connection.</param>
-        /// <param name="transaction">The transaction.</param>
         internal Database(Database database, DbConnection connection, DbTransaction transaction)
         {
             this._connectionString = database._connectionString;
@@ -51,48 +41,28 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             this._transaction = transaction;
         }
 
-        /// <summary>Gets the store id, the name of the database.</summary>
         public string Name { get; }
 
-        /// <summary>Returns the name under which SQL refers to the parameter <paramref name="name"/>.</summary>
-        /// <param name="name">The parameter name.</param>
-        /// <returns>The name with the provider's prefix.</returns>
         public string BuildParameterName(string name)
         {
             return "@" + name;
         }
 
-        /// <summary>Creates a new connection, not yet open.</summary>
-        /// <returns>The connection.</returns>
         public DbConnection CreateConnection()
         {
             return new MySqlConnection(this._connectionString);
         }
 
-        /// <summary>Runs a query and returns its rows as dynamic objects.</summary>
-        /// <param name="sql">The SQL.</param>
-        /// <param name="param">The parameters, if any.</param>
-        /// <param name="caller">The calling member; it names the query and changes nothing.</param>
-        /// <returns>The rows.</returns>
         public IEnumerable<dynamic> Query(string sql, object param = null, [CallerMemberName] string caller = null)
         {
             return this.Query<dynamic>(sql, param, caller);
         }
 
-        /// <summary>Runs a query and maps its rows to <typeparamref name="T"/>.</summary>
-        /// <typeparam name="T">The row type.</typeparam>
-        /// <param name="sql">The SQL.</param>
-        /// <param name="param">The parameters, if any.</param>
-        /// <param name="caller">The calling member; it names the query and changes nothing.</param>
-        /// <returns>The rows.</returns>
         public IEnumerable<T> Query<T>(string sql, object param = null, [CallerMemberName] string caller = null)
         {
             return this.Run((connection, transaction) => connection.Query<T>(sql, param, transaction).ToList());
         }
 
-        /// <summary>Runs the commands in one transaction and returns the first key that they generated.</summary>
-        /// <param name="commands">The commands.</param>
-        /// <returns>The first generated key, or -1 when none was generated.</returns>
         public long ExecuteCommandsWithReturnId(IEnumerable<CommandDefinition> commands)
         {
             using (var connection = this.CreateConnection())
@@ -117,19 +87,11 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             }
         }
 
-        /// <summary>Creates an input parameter named with <see cref="BuildParameterName"/>.</summary>
-        /// <param name="name">The parameter name.</param>
-        /// <param name="dbType">The type.</param>
-        /// <param name="value">The value.</param>
-        /// <returns>The parameter.</returns>
         public DbParameter CreateInParameter(string name, DbType dbType, object value)
         {
             return new MySqlParameter { ParameterName = this.BuildParameterName(name), DbType = dbType, Value = value ?? DBNull.Value };
         }
 
-        /// <summary>Creates a command for <paramref name="sql"/> on an open connection, which the command's disposal ends unless it is the context's.</summary>
-        /// <param name="sql">The SQL.</param>
-        /// <returns>The command.</returns>
         public DbCommand GetSqlStringCommand(string sql)
         {
             DbCommand command;
@@ -150,10 +112,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             return command;
         }
 
-        /// <summary>Creates a command for <paramref name="format"/> with the parameters' names put in its place holders.</summary>
-        /// <param name="format">The SQL with place holders {0}, {1} ...</param>
-        /// <param name="parameters">The parameters.</param>
-        /// <returns>The command.</returns>
         public DbCommand GetSqlStringCommandFormat(string format, params DbParameter[] parameters)
         {
             var command = this.GetSqlStringCommand(string.Format(CultureInfo.InvariantCulture, format, parameters.Select(p => (object)p.ParameterName).ToArray()));
@@ -161,18 +119,11 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             return command;
         }
 
-        /// <summary>Runs <paramref name="command"/> and returns its reader.</summary>
-        /// <param name="command">The command.</param>
-        /// <returns>The reader.</returns>
         public IDataReader ExecuteReader(DbCommand command)
         {
             return command.ExecuteReader();
         }
 
-        /// <summary>Runs <paramref name="format"/> with each value passed as a parameter in its place holder.</summary>
-        /// <param name="format">The SQL with place holders {0}, {1} ...</param>
-        /// <param name="values">The values.</param>
-        /// <returns>The number of rows affected.</returns>
         public int ExecuteNonQueryFormat(string format, params object[] values)
         {
             var parameters = values.Select((value, index) => (DbParameter)new MySqlParameter(this.BuildParameterName("p" + index.ToString(CultureInfo.InvariantCulture)), value ?? DBNull.Value)).ToArray();

@@ -5,10 +5,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Helper
     using System.Data.Common;
     using Ralralor.Sri.MappingStoreRetrieval.Manager;
 
-    /// <summary>
-    /// An open connection of a <see cref="Manager.Database"/> with a transaction; disposing it without
-    /// a commit rolls the transaction back.
-    /// </summary>
     public sealed class DbTransactionState : IDisposable
     {
         private readonly ContextWithTransaction _context;
@@ -18,7 +14,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Helper
             this._context = new ContextWithTransaction(database);
         }
 
-        /// <summary>Gets the database whose commands run in the transaction.</summary>
         public Database Database
         {
             get
@@ -27,15 +22,11 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Helper
             }
         }
 
-        /// <summary>Opens a connection of <paramref name="database"/> and begins a transaction.</summary>
-        /// <param name="database">The database.</param>
-        /// <returns>The state.</returns>
         public static DbTransactionState Create(Database database)
         {
             return new DbTransactionState(database);
         }
 
-        /// <inheritdoc />
         public void Dispose()
         {
             this._context.Dispose();

@@ -3,11 +3,8 @@ namespace Ralralor.Sri.MappingStoreRetrieval
 {
     using System;
 
-    /// <summary>Thrown when a mapping set in the store is incomplete or holds values that cannot be read.</summary>
     public class IncompleteMappingSetException : Exception
     {
-        /// <summary>Initializes a new instance of the <see cref="IncompleteMappingSetException"/> class.</summary>
-        /// <param name="message">The message.</param>
         public IncompleteMappingSetException(string message)
             : base(message)
         {

@@ -19,10 +19,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
     using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
     using Ralralor.Sri.MappingStoreRetrieval.Helper;
 
-    /// <summary>
-    /// Reads codelists, concept schemes, data structures, dataflows and structure sets from the mapping
-    /// store; other kinds are not kept there and are never found.
-    /// </summary>
     public class MappingStoreRetrievalManager : ISdmxMutableObjectRetrievalManager
     {
         private const string NamesSql = "SELECT {0} AS OwnerId, LANGUAGE AS Language, TEXT AS Text FROM LOCALISED_STRING WHERE {0} = @artId AND TYPE = 'Name' ORDER BY LS_ID";
@@ -42,25 +38,21 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
 
         private readonly Database _database;
 
-        /// <summary>Initializes a new instance of the <see cref="MappingStoreRetrievalManager"/> class.</summary>
         public MappingStoreRetrievalManager(RetrievalEngineContainer container)
         {
             this._database = container.Database;
         }
 
-        /// <summary>Initializes a new instance of the <see cref="MappingStoreRetrievalManager"/> class.</summary>
         public MappingStoreRetrievalManager(Database database)
             : this(new RetrievalEngineContainer(database))
         {
         }
 
-        /// <inheritdoc />
         public IMaintainableMutableObject GetMutableMaintainable(IStructureReference query, bool returnLatest, bool returnStub)
         {
             return this.GetMutableMaintainables(query, true, returnStub).FirstOrDefault();
         }
 
-        /// <inheritdoc />
         public ISet<IMaintainableMutableObject> GetMutableMaintainables(IStructureReference query, bool returnLatest, bool returnStub)
         {
             if (query == null)
@@ -271,7 +263,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             }
         }
 
-        /// <summary>A text of an owner row.</summary>
         private class TextRow
         {
             public long OwnerId { get; set; }
@@ -281,7 +272,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             public string Text { get; set; }
         }
 
-        /// <summary>An ANNOTATION row.</summary>
         private class AnnotationRow
         {
             public long OwnerId { get; set; }
@@ -295,7 +285,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             public string Url { get; set; }
         }
 
-        /// <summary>A row with an id, a source (or concept) and a target (or codelist) reference.</summary>
         private class MapRow
         {
             public long OwnerId { get; set; }

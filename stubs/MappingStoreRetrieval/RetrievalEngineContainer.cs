@@ -3,16 +3,13 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
 {
     using System;
 
-    /// <summary>Holds the mapping store database that the structure retrieval reads.</summary>
     public class RetrievalEngineContainer
     {
-        /// <summary>Initializes a new instance of the <see cref="RetrievalEngineContainer"/> class.</summary>
         public RetrievalEngineContainer(Database database)
         {
             this.Database = database ?? throw new ArgumentNullException(nameof(database));
         }
 
-        /// <summary>Gets the mapping store database.</summary>
         public Database Database { get; }
     }
 }

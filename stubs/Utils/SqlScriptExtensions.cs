@@ -6,12 +6,8 @@ namespace Ralralor.Sri.Utils.Sql
     using System.IO;
     using System.Text;
 
-    /// <summary>Reads SQL scripts and splits them into statements.</summary>
     public static class SqlScriptExtensions
     {
-        /// <summary>Reads <paramref name="stream"/> as UTF-8 text, line by line.</summary>
-        /// <param name="stream">The stream; it is left open.</param>
-        /// <returns>The lines.</returns>
         public static IEnumerable<string> ReadLines(this Stream stream)
         {
             using (var reader = new StreamReader(stream, Encoding.UTF8, true, 4096, true))
@@ -24,14 +20,6 @@ namespace Ralralor.Sri.Utils.Sql
             }
         }
 
-        /// <summary>
-        /// Splits script lines into statements. A statement ends with the delimiter at the end of a line,
-        /// <c>;</c> unless a <c>DELIMITER x</c> line sets another one (as the mysql client does, so that
-        /// stored procedure bodies keep their own <c>;</c>). Blank lines and lines starting with <c>--</c>
-        /// are skipped. The delimiter is not part of the statement.
-        /// </summary>
-        /// <param name="lines">The script lines.</param>
-        /// <returns>The statements.</returns>
         public static IEnumerable<string> SplitStatements(this IEnumerable<string> lines)
         {
             var delimiter = ";";

@@ -10,31 +10,25 @@ namespace Ralralor.Sri.MappingStore.Store.Engine
     using Ralralor.Sri.MappingStoreRetrieval.Helper;
     using Ralralor.Sri.MappingStoreRetrieval.Manager;
 
-    /// <summary>Turns references into primary keys and back, and gives the URNs of stored structures by primary key.</summary>
     public class MaintainableRefRetrieverEngine
     {
-        /// <summary>Initializes a new instance of the <see cref="MaintainableRefRetrieverEngine"/> class.</summary>
         public MaintainableRefRetrieverEngine(Database database, MappingStoreRetrievalManager retrievalManager)
         {
             this.Database = database;
         }
 
-        /// <summary>Gets the mapping store database.</summary>
         internal Database Database { get; }
 
-        /// <summary>Returns the ART_ID of the referenced maintainable (the latest when no version is given), or -1.</summary>
         public long Retrieve(IStructureReference reference)
         {
             return ArtefactSql.FindId(this.Database, reference, reference.MaintainableStructureType.EnumType);
         }
 
-        /// <summary>Returns the agency, id and version of the artefact with ART_ID <paramref name="primaryKey"/>, or null.</summary>
         public IMaintainableRefObject Retrieve(long primaryKey)
         {
             return this.Database.Query<MaintainableRefObjectImpl>("SELECT AGENCY AS AgencyId, ID AS MaintainableId, VERSION AS Version FROM ARTEFACT_VIEW WHERE ART_ID = @primaryKey", new { primaryKey }).FirstOrDefault();
         }
 
-        /// <summary>Returns the URNs of the stored structures of <paramref name="structureType"/> (maintainables, codes, concepts or categories) by primary key.</summary>
         public IDictionary<long, string> RetrievesUrnMap(SdmxStructureType structureType)
         {
             string sql;
@@ -57,7 +51,6 @@ namespace Ralralor.Sri.MappingStore.Store.Engine
             return rows.Values.ToDictionary(r => r.ItemId, r => structureType.GenerateUrn(r.Agency, r.SchemeId, r.Version, Path(rows, r).ToArray()).ToString());
         }
 
-        /// <summary>Returns the ids from the outermost parent (a category's) down to <paramref name="row"/>.</summary>
         private static List<string> Path(IDictionary<long, UrnRow> rows, UrnRow row)
         {
             UrnRow parent;
@@ -66,7 +59,6 @@ namespace Ralralor.Sri.MappingStore.Store.Engine
             return path;
         }
 
-        /// <summary>A stored structure with its maintainable.</summary>
         private class UrnRow
         {
             public long ItemId { get; set; }

@@ -9,12 +9,10 @@ namespace Ralralor.Sri.MappingStore.Store.Engine
     using Ralralor.Sri.MappingStore.Store.Model;
     using Ralralor.Sri.MappingStoreRetrieval.Helper;
 
-    /// <summary>Reads the primary keys of the items of stored item schemes, keeping each scheme once read.</summary>
     public class StructureCache
     {
         private readonly Dictionary<Uri, ItemSchemeFinalStatus> _structures = new Dictionary<Uri, ItemSchemeFinalStatus>();
 
-        /// <summary>Returns the COMP_ID of each component id of the data structure of <paramref name="reference"/> (a data structure or a dataflow); empty when not stored.</summary>
         public static IDictionary<string, long> GetComponentMapIds(DbTransactionState state, IStructureReference reference)
         {
             var database = state.Database;
@@ -27,7 +25,6 @@ namespace Ralralor.Sri.MappingStore.Store.Engine
             return database.Query<IdRow>("SELECT ID AS Id, COMP_ID AS SysId FROM COMPONENT WHERE DSD_ID = @dsdId", new { dsdId }).ToDictionary(r => r.Id, r => r.SysId);
         }
 
-        /// <summary>Returns the items of the item scheme (codelist, concept or category scheme) of <paramref name="reference"/>.</summary>
         public ItemSchemeFinalStatus GetStructure(DbTransactionState state, IStructureReference reference)
         {
             ItemSchemeFinalStatus structure;
@@ -44,7 +41,6 @@ namespace Ralralor.Sri.MappingStore.Store.Engine
             return structure;
         }
 
-        /// <summary>An id and its primary key.</summary>
         private class IdRow
         {
             public string Id { get; set; }

@@ -7,10 +7,8 @@ namespace Ralralor.Sri.MappingStore.Store.Extension
     using Org.Sdmxsource.Sdmx.Api.Constants;
     using Ralralor.Sri.MappingStore.Store.Engine;
 
-    /// <summary>URN look-ups limited to a user's permissions.</summary>
     public static class MaintainableRefRetrieverEngineExtensions
     {
-        /// <summary>Returns the URNs of the dataflows (DATAFLOW_USER) or categories (CATEGORY_USER) of the user <paramref name="userId"/>, by primary key.</summary>
         public static IDictionary<long, string> RetrievesUrnMapForUser(this MaintainableRefRetrieverEngine engine, SdmxStructureType structureType, long userId)
         {
             string sql;

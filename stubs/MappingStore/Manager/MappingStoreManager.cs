@@ -21,11 +21,6 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
     using Ralralor.Sri.MappingStoreRetrieval.Helper;
     using Ralralor.Sri.MappingStoreRetrieval.Manager;
 
-    /// <summary>
-    /// Saves codelists, concept schemes, data structures, dataflows and structure sets, each in its own
-    /// transaction, and reports each in the status list. A structure already in the store is not saved
-    /// again; one whose references are not in the store, a stub or another kind is not saved.
-    /// </summary>
     public class MappingStoreManager : IStructurePersistenceManager
     {
         private const string ItemIdsSql = "SELECT LCD_ID FROM DSD_CODE WHERE CL_ID = @artId UNION ALL SELECT CON_ID FROM CONCEPT WHERE CON_SCH_ID = @artId "
@@ -47,16 +42,12 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
 
         private readonly IList<ArtefactImportStatus> _importStatuses;
 
-        /// <summary>Initializes a new instance of the <see cref="MappingStoreManager"/> class.</summary>
-        /// <param name="settings">The mapping store connection.</param>
-        /// <param name="importStatuses">The list that receives one status per structure.</param>
         public MappingStoreManager(ConnectionStringSettings settings, IList<ArtefactImportStatus> importStatuses)
         {
             this._database = new Database(settings);
             this._importStatuses = importStatuses ?? throw new ArgumentNullException(nameof(importStatuses));
         }
 
-        /// <inheritdoc />
         public void SaveStructures(ISdmxObjects objects)
         {
             foreach (var maintainable in objects.GetAllMaintainables())
@@ -65,7 +56,6 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
             }
         }
 
-        /// <inheritdoc />
         public void DeleteStructures(ISdmxObjects objects)
         {
             // those that depend on others first
@@ -75,7 +65,6 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
             }
         }
 
-        /// <inheritdoc />
         public void SaveStructure(IMaintainableObject maintainable)
         {
             var reference = maintainable.AsReference;

@@ -7,10 +7,8 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Constants
     using System.Linq;
     using Ralralor.Sri.MappingStoreRetrieval.Model;
 
-    /// <summary>The period codes of the frequencies that have periods within a year.</summary>
     public static class PeriodCodelist
     {
-        /// <summary>Gets the period codes by frequency code: A1, S1-S2, T1-T3, Q1-Q4, M01-M12, W01-W53, D001-D366.</summary>
         public static IReadOnlyDictionary<string, PeriodObject> PeriodCodelistIdMap { get; } = new Dictionary<string, PeriodObject>(StringComparer.Ordinal)
         {
             { "A", Create("A", 1, 1) },

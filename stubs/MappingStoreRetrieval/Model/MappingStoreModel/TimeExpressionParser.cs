@@ -5,14 +5,8 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Model.MappingStoreModel
     using System.Collections.Generic;
     using System.Globalization;
 
-    /// <summary>Parses and builds time transcoding expressions.</summary>
-    /// <remarks>Format: ';'-separated parts "date=true", "year=start,length", "period=start,length"; a part that is absent, or an empty number, is not set.</remarks>
     public static class TimeExpressionParser
     {
-        /// <summary>Parses the expression of <paramref name="model"/>.</summary>
-        /// <param name="model">The stored time transcoding.</param>
-        /// <returns>The parsed expression.</returns>
-        /// <exception cref="FormatException">The expression is not in the format above.</exception>
         public static TimeExpressionEntity CreateExpression(TimeTranscodingEntity model)
         {
             if (model == null)
@@ -50,9 +44,6 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Model.MappingStoreModel
             return result;
         }
 
-        /// <summary>Builds the expression that <see cref="CreateExpression"/> parses back into <paramref name="expression"/>.</summary>
-        /// <param name="expression">The expression.</param>
-        /// <returns>The expression text, or null when nothing is set.</returns>
         public static string ToExpression(TimeExpressionEntity expression)
         {
             if (expression == null)

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): where a data attribute is attached.
 namespace Org.Sdmxsource.Sdmx.Api.Constants
 {
-    /// <summary>Where a data attribute is attached.</summary>
     public enum AttributeAttachmentLevel
     {
         Null = 0,

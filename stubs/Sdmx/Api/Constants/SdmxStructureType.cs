@@ -6,7 +6,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
     using System.Globalization;
     using System.Linq;
 
-    /// <summary>An SDMX structure kind, its URN package and class, and its maintainable parent kind.</summary>
     public sealed class SdmxStructureType
     {
         private const string UrnPrefix = "urn:sdmx:org.sdmx.infomodel.";
@@ -52,13 +51,10 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             this._maintainableEnumType = maintainableEnumType;
         }
 
-        /// <summary>Gets the enum value.</summary>
         public SdmxStructureEnumType EnumType { get; }
 
-        /// <summary>Gets the class name used in URNs, e.g. Codelist or Dimension.</summary>
         public string StructureType { get; }
 
-        /// <summary>Gets a value indicating whether this kind is maintainable.</summary>
         public bool IsMaintainable
         {
             get
@@ -67,7 +63,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             }
         }
 
-        /// <summary>Gets the maintainable kind holding this kind (itself for a maintainable).</summary>
         public SdmxStructureType MaintainableStructureType
         {
             get
@@ -76,9 +71,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             }
         }
 
-        /// <summary>Gets the instance of <paramref name="enumType"/>.</summary>
-        /// <param name="enumType">The enum value.</param>
-        /// <returns>The structure type.</returns>
         public static SdmxStructureType GetFromEnum(SdmxStructureEnumType enumType)
         {
             SdmxStructureType structureType;
@@ -90,20 +82,11 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             return structureType;
         }
 
-        /// <summary>Finds the structure type of a URN by its package and class part.</summary>
-        /// <param name="urnPackageAndClass">The part between the prefix and '=', e.g. codelist.Codelist.</param>
-        /// <returns>The structure type, or null.</returns>
         internal static SdmxStructureType ParseUrnClass(string urnPackageAndClass)
         {
             return Instances.Values.FirstOrDefault(t => string.Equals(t._package + "." + t.StructureType, urnPackageAndClass, StringComparison.Ordinal));
         }
 
-        /// <summary>Builds the URN of a structure of this kind.</summary>
-        /// <param name="agencyId">The agency id.</param>
-        /// <param name="maintainableId">The maintainable id.</param>
-        /// <param name="version">The version.</param>
-        /// <param name="identifiableIds">The ids below the maintainable, outermost first.</param>
-        /// <returns>The URN.</returns>
         public Uri GenerateUrn(string agencyId, string maintainableId, string version, params string[] identifiableIds)
         {
             if (string.IsNullOrWhiteSpace(agencyId) || string.IsNullOrWhiteSpace(maintainableId))
@@ -121,7 +104,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             return new Uri(urn);
         }
 
-        /// <inheritdoc />
         public override string ToString()
         {
             return this.StructureType;

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a true/false/unset value.
 namespace Org.Sdmxsource.Sdmx.Api.Constants
 {
-    /// <summary>The values of a <see cref="TertiaryBool"/>.</summary>
     public enum TertiaryBoolEnumType
     {
         Unset = 0,
@@ -9,7 +8,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
         False
     }
 
-    /// <summary>A boolean that may be unset.</summary>
     public sealed class TertiaryBool
     {
         private static readonly TertiaryBool TrueValue = new TertiaryBool(TertiaryBoolEnumType.True);
@@ -23,10 +21,8 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             this.EnumType = enumType;
         }
 
-        /// <summary>Gets the enum value.</summary>
         public TertiaryBoolEnumType EnumType { get; }
 
-        /// <summary>Gets a value indicating whether the value is true.</summary>
         public bool IsTrue
         {
             get
@@ -35,9 +31,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             }
         }
 
-        /// <summary>Gets the instance of <paramref name="enumType"/>.</summary>
-        /// <param name="enumType">The enum value.</param>
-        /// <returns>The instance.</returns>
         public static TertiaryBool GetFromEnum(TertiaryBoolEnumType enumType)
         {
             switch (enumType)
@@ -51,15 +44,11 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             }
         }
 
-        /// <summary>Converts a nullable boolean; null gives unset.</summary>
-        /// <param name="value">The value.</param>
-        /// <returns>The instance.</returns>
         public static TertiaryBool ParseBoolean(bool? value)
         {
             return value.HasValue ? (value.Value ? TrueValue : FalseValue) : UnsetValue;
         }
 
-        /// <inheritdoc />
         public override string ToString()
         {
             return this.EnumType.ToString();

@@ -3,7 +3,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
 {
     using System.Collections.Generic;
 
-    /// <summary>An SDMX time period format.</summary>
     public sealed class TimeFormat
     {
         private static readonly TimeFormat[] All =
@@ -24,7 +23,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             this.ReadableCode = readableCode;
         }
 
-        /// <summary>Gets all formats.</summary>
         public static IEnumerable<TimeFormat> Values
         {
             get
@@ -33,10 +31,8 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
             }
         }
 
-        /// <summary>Gets the name stored for this format, e.g. QuarterOfYear.</summary>
         public string ReadableCode { get; }
 
-        /// <inheritdoc />
         public override string ToString()
         {
             return this.ReadableCode;

@@ -22,7 +22,6 @@ namespace Org.Sdmxsource.Sdmx.StructureRetrieval.Manager
     using Org.Sdmxsource.Sdmx.Util.Objects.Container;
     using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
 
-    /// <summary>Reads maintainables through a <see cref="ISdmxMutableObjectRetrievalManager"/> and returns their immutable instances.</summary>
     public class MutableWrapperSdmxObjectRetrievalManager : ISdmxObjectRetrievalManager
     {
         private static readonly Dictionary<Type, SdmxStructureEnumType> StructureTypes = new Dictionary<Type, SdmxStructureEnumType>
@@ -48,9 +47,6 @@ namespace Org.Sdmxsource.Sdmx.StructureRetrieval.Manager
 
         private readonly ISdmxObjectRetrievalManager _fallbackRetrievalManager;
 
-        /// <summary>Initializes a new instance of the <see cref="MutableWrapperSdmxObjectRetrievalManager"/> class.</summary>
-        /// <param name="mutableRetrievalManager">The mutable retrieval manager.</param>
-        /// <param name="fallbackRetrievalManager">Asked for a single maintainable that the first does not find; may be null.</param>
         public MutableWrapperSdmxObjectRetrievalManager(ISdmxMutableObjectRetrievalManager mutableRetrievalManager, ISdmxObjectRetrievalManager fallbackRetrievalManager = null)
         {
             if (mutableRetrievalManager == null)
@@ -62,14 +58,12 @@ namespace Org.Sdmxsource.Sdmx.StructureRetrieval.Manager
             this._fallbackRetrievalManager = fallbackRetrievalManager;
         }
 
-        /// <inheritdoc />
         public T GetMaintainableObject<T>(IMaintainableRefObject maintainableReference)
             where T : class, IMaintainableObject
         {
             return this.GetMaintainableObject<T>(maintainableReference, false, string.IsNullOrEmpty(maintainableReference?.Version));
         }
 
-        /// <inheritdoc />
         public T GetMaintainableObject<T>(IMaintainableRefObject maintainableReference, bool returnStub, bool returnLatest)
             where T : class, IMaintainableObject
         {
@@ -83,7 +77,6 @@ namespace Org.Sdmxsource.Sdmx.StructureRetrieval.Manager
             return found ?? this._fallbackRetrievalManager?.GetMaintainableObject<T>(maintainableReference, returnStub, returnLatest);
         }
 
-        /// <inheritdoc />
         public ISet<T> GetMaintainableObjects<T>()
             where T : class, IMaintainableObject
         {
@@ -91,7 +84,6 @@ namespace Org.Sdmxsource.Sdmx.StructureRetrieval.Manager
             return new HashSet<T>(this._mutableRetrievalManager.GetMutableMaintainables(query, false, false).Select(m => m.ImmutableInstance).OfType<T>());
         }
 
-        /// <inheritdoc />
         public ISdmxObjects GetMaintainables(IRestStructureQuery query)
         {
             if (query == null)

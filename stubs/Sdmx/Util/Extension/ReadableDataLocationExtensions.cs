@@ -7,13 +7,8 @@ namespace Org.Sdmxsource.Sdmx.Util.Extension
     using Org.Sdmxsource.Sdmx.Api.Model.Objects;
     using Org.Sdmxsource.Sdmx.Api.Util;
 
-    /// <summary>Reads the structures of an SDMX-ML structure message.</summary>
     public static class ReadableDataLocationExtensions
     {
-        /// <summary>Parses the structure message at <paramref name="dataLocation"/>.</summary>
-        /// <param name="dataLocation">The message.</param>
-        /// <param name="parsingManager">The parser.</param>
-        /// <returns>The structures.</returns>
         public static ISdmxObjects GetSdmxObjects(this IReadableDataLocation dataLocation, IStructureParsingManager parsingManager)
         {
             if (dataLocation == null)
@@ -24,10 +19,6 @@ namespace Org.Sdmxsource.Sdmx.Util.Extension
             return parsingManager.ParseStructures(dataLocation);
         }
 
-        /// <summary>Parses the structure message in <paramref name="file"/>.</summary>
-        /// <param name="file">The file.</param>
-        /// <param name="parsingManager">The parser.</param>
-        /// <returns>The structures.</returns>
         public static ISdmxObjects GetSdmxObjects(this FileInfo file, IStructureParsingManager parsingManager)
         {
             using (var location = new FileLocation(file))

@@ -3,10 +3,8 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Objects
 {
     using System.Collections.Generic;
 
-    /// <summary>A structure with annotations.</summary>
     public interface IAnnotableObject
     {
-        /// <summary>Gets the annotations.</summary>
         IList<IAnnotation> Annotations { get; }
     }
 }

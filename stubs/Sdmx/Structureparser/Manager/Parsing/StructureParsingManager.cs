@@ -22,14 +22,8 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
     using Org.Sdmxsource.Sdmx.Util.Objects.Container;
     using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
 
-    /// <summary>
-    /// Reads codelists, concept schemes, data structures, dataflows and structure sets (structure and
-    /// codelist maps) with their names and annotations from an SDMX-ML 2.1 structure message.
-    /// Elements are matched by local name; other structures are skipped.
-    /// </summary>
     public class StructureParsingManager : IStructureParsingManager
     {
-        /// <inheritdoc />
         public ISdmxObjects ParseStructures(IReadableDataLocation dataLocation)
         {
             if (dataLocation == null)
@@ -245,7 +239,6 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
             return annotable;
         }
 
-        /// <summary>Reads the Ref or URN under <paramref name="holder"/>; a Ref without package and class is of <paramref name="defaultType"/>.</summary>
         private static IStructureReference Reference(XElement holder, SdmxStructureEnumType defaultType)
         {
             var urn = Child(holder, "URN");

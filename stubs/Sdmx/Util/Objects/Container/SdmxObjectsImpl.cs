@@ -7,12 +7,10 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Container
     using Org.Sdmxsource.Sdmx.Api.Model.Objects;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Mapping;
 
-    /// <summary>A set of maintainables, one per URN.</summary>
     public class SdmxObjectsImpl : ISdmxObjects
     {
         private readonly Dictionary<Uri, IMaintainableObject> _maintainables = new Dictionary<Uri, IMaintainableObject>();
 
-        /// <inheritdoc />
         public ISet<IStructureSetObject> StructureSets
         {
             get
@@ -21,7 +19,6 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Container
             }
         }
 
-        /// <inheritdoc />
         public void AddIdentifiable(IMaintainableObject maintainable)
         {
             if (maintainable == null)
@@ -32,8 +29,6 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Container
             this._maintainables[maintainable.Urn] = maintainable;
         }
 
-        /// <summary>Adds maintainables, replacing those with the same URN.</summary>
-        /// <param name="maintainables">The maintainables.</param>
         public void AddIdentifiables(IEnumerable<IMaintainableObject> maintainables)
         {
             foreach (var maintainable in maintainables)
@@ -42,14 +37,12 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Container
             }
         }
 
-        /// <inheritdoc />
         public ISet<IMaintainableObject> GetAllMaintainables()
         {
             // a HashSet filled once keeps the order of insertion
             return new HashSet<IMaintainableObject>(this._maintainables.Values.OrderBy(m => m.StructureType.EnumType));
         }
 
-        /// <inheritdoc />
         public void Merge(ISdmxObjects objects)
         {
             if (objects == null)

@@ -9,23 +9,17 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Reference
     using Org.Sdmxsource.Sdmx.Api.Model.Objects;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
 
-    /// <summary>A reference to a maintainable or to an identifiable inside it.</summary>
     public class StructureReferenceImpl : IStructureReference
     {
         private static readonly Regex UrnPattern = new Regex(@"^urn:sdmx:org\.sdmx\.infomodel\.([a-z]+\.[A-Za-z]+)=([^:]+):([^(]+)\(([^)]*)\)(?:\.(.+))?$", RegexOptions.CultureInvariant);
 
         private readonly string[] _identifiableIds;
 
-        /// <summary>Initializes a new instance of the <see cref="StructureReferenceImpl"/> class from a URN.</summary>
-        /// <param name="urn">The URN.</param>
         public StructureReferenceImpl(string urn)
             : this(new Uri(urn))
         {
         }
 
-        /// <summary>Initializes a new instance of the <see cref="StructureReferenceImpl"/> class from a URN.</summary>
-        /// <param name="urn">The URN.</param>
-        /// <exception cref="SdmxSemmanticException">The URN is not an SDMX structure URN.</exception>
         public StructureReferenceImpl(Uri urn)
         {
             if (urn == null)
@@ -47,27 +41,16 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Reference
             this._identifiableIds = match.Groups[5].Success ? match.Groups[5].Value.Split('.') : new string[0];
         }
 
-        /// <summary>Initializes a new instance of the <see cref="StructureReferenceImpl"/> class.</summary>
-        /// <param name="maintainableReference">The agency, id and version.</param>
-        /// <param name="structureType">The kind of the referenced maintainable.</param>
         public StructureReferenceImpl(IMaintainableRefObject maintainableReference, SdmxStructureEnumType structureType)
             : this(maintainableReference.AgencyId, maintainableReference.MaintainableId, maintainableReference.Version, structureType)
         {
         }
 
-        /// <summary>Initializes a new instance of the <see cref="StructureReferenceImpl"/> class referencing <paramref name="identifiable"/>.</summary>
-        /// <param name="identifiable">The referenced structure.</param>
         public StructureReferenceImpl(IIdentifiableObject identifiable)
             : this(identifiable.Urn)
         {
         }
 
-        /// <summary>Initializes a new instance of the <see cref="StructureReferenceImpl"/> class.</summary>
-        /// <param name="agencyId">The agency id.</param>
-        /// <param name="maintainableId">The maintainable id.</param>
-        /// <param name="version">The version.</param>
-        /// <param name="targetStructureType">The kind of the referenced structure.</param>
-        /// <param name="identifiableIds">The ids below the maintainable, outermost first.</param>
         public StructureReferenceImpl(string agencyId, string maintainableId, string version, SdmxStructureEnumType targetStructureType, params string[] identifiableIds)
         {
             this.AgencyId = agencyId;
@@ -81,19 +64,14 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Reference
             }
         }
 
-        /// <inheritdoc />
         public string AgencyId { get; }
 
-        /// <inheritdoc />
         public string MaintainableId { get; }
 
-        /// <inheritdoc />
         public string Version { get; }
 
-        /// <inheritdoc />
         public SdmxStructureType TargetReference { get; }
 
-        /// <inheritdoc />
         public SdmxStructureType MaintainableStructureType
         {
             get
@@ -102,7 +80,6 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Reference
             }
         }
 
-        /// <inheritdoc />
         public IIdentifiableRefObject ChildReference
         {
             get
@@ -117,7 +94,6 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Reference
             }
         }
 
-        /// <inheritdoc />
         public Uri MaintainableUrn
         {
             get
@@ -126,7 +102,6 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Reference
             }
         }
 
-        /// <inheritdoc />
         public Uri TargetUrn
         {
             get
@@ -135,7 +110,6 @@ namespace Org.Sdmxsource.Sdmx.Util.Objects.Reference
             }
         }
 
-        /// <inheritdoc />
         public override string ToString()
         {
             return this.AgencyId != null && this.MaintainableId != null ? this.TargetUrn.ToString() : this.TargetReference + "=" + this.AgencyId + ":" + this.MaintainableId + "(" + this.Version + ")";

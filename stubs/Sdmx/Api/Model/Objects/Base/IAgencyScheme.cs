@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): an agency scheme.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Base
 {
-    /// <summary>An agency scheme.</summary>
     public interface IAgencyScheme : IMaintainableObject
     {
     }

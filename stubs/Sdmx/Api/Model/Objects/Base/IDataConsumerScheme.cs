@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a data consumer scheme.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Base
 {
-    /// <summary>A data consumer scheme.</summary>
     public interface IDataConsumerScheme : IMaintainableObject
     {
     }

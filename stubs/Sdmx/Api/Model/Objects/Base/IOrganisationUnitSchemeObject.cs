@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): an organisation unit scheme.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Base
 {
-    /// <summary>An organisation unit scheme.</summary>
     public interface IOrganisationUnitSchemeObject : IMaintainableObject
     {
     }

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a categorisation.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.CategoryScheme
 {
-    /// <summary>A categorisation.</summary>
     public interface ICategorisationObject : IMaintainableObject
     {
     }

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a category scheme.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.CategoryScheme
 {
-    /// <summary>A category scheme.</summary>
     public interface ICategorySchemeObject : IMaintainableObject
     {
     }

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a hierarchical codelist.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Codelist
 {
-    /// <summary>A hierarchical codelist.</summary>
     public interface IHierarchicalCodelistObject : IMaintainableObject
     {
     }

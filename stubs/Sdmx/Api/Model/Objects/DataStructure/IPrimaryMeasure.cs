@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): the primary measure of a data structure.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.DataStructure
 {
-    /// <summary>The primary measure.</summary>
     public interface IPrimaryMeasure : IComponent
     {
     }

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a metadataflow.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.MetadataStructure
 {
-    /// <summary>A metadataflow.</summary>
     public interface IMetadataFlow : IMaintainableObject
     {
     }

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a metadata structure definition.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.MetadataStructure
 {
-    /// <summary>A metadata structure definition.</summary>
     public interface IMetadataStructureDefinitionObject : IMaintainableObject
     {
     }

@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a content constraint.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Registry
 {
-    /// <summary>A content constraint.</summary>
     public interface IContentConstraintObject : IMaintainableObject
     {
     }

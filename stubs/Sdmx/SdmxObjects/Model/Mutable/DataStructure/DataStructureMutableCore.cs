@@ -9,25 +9,19 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure;
 
-    /// <summary>A data structure under construction.</summary>
     public class DataStructureMutableCore : MaintainableMutableCore, IDataStructureMutableObject
     {
-        /// <summary>Initializes a new instance of the <see cref="DataStructureMutableCore"/> class.</summary>
         public DataStructureMutableCore()
             : base(SdmxStructureEnumType.Dsd)
         {
         }
 
-        /// <summary>Gets the dimensions in order.</summary>
         public IList<DimensionMutableCore> Dimensions { get; } = new List<DimensionMutableCore>();
 
-        /// <summary>Gets the attributes.</summary>
         public IList<AttributeMutableCore> Attributes { get; } = new List<AttributeMutableCore>();
 
-        /// <summary>Gets or sets the primary measure.</summary>
         public PrimaryMeasureMutableCore PrimaryMeasure { get; set; }
 
-        /// <inheritdoc />
         public override IDataStructureObject ImmutableInstance
         {
             get
@@ -36,20 +30,17 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure
             }
         }
 
-        /// <inheritdoc />
         public DimensionMutableCore AddDimension(IStructureReference conceptRef, IStructureReference codelistRef)
         {
             return this.AddDimension(new DimensionMutableCore { ConceptRef = conceptRef, Representation = Coded(codelistRef) });
         }
 
-        /// <inheritdoc />
         public DimensionMutableCore AddDimension(DimensionMutableCore dimension)
         {
             this.Dimensions.Add(dimension);
             return dimension;
         }
 
-        /// <inheritdoc />
         public AttributeMutableCore AddAttribute(IStructureReference conceptRef, IStructureReference codelistRef)
         {
             var attribute = new AttributeMutableCore { ConceptRef = conceptRef, Representation = Coded(codelistRef) };
@@ -57,7 +48,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure
             return attribute;
         }
 
-        /// <inheritdoc />
         public PrimaryMeasureMutableCore AddPrimaryMeasure(IStructureReference conceptRef)
         {
             this.PrimaryMeasure = new PrimaryMeasureMutableCore { ConceptRef = conceptRef };

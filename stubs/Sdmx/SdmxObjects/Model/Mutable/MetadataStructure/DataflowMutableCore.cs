@@ -7,17 +7,13 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.MetadataStructure
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure;
 
-    /// <summary>A dataflow under construction.</summary>
     public class DataflowMutableCore : MaintainableMutableCore
     {
-        /// <summary>Initializes a new instance of the <see cref="DataflowMutableCore"/> class.</summary>
         public DataflowMutableCore()
             : base(SdmxStructureEnumType.Dataflow)
         {
         }
 
-        /// <summary>Initializes a new instance of the <see cref="DataflowMutableCore"/> class with the agency, id, version and names of <paramref name="dataStructure"/>, referencing it.</summary>
-        /// <param name="dataStructure">The data structure.</param>
         public DataflowMutableCore(IDataStructureObject dataStructure)
             : this()
         {
@@ -32,10 +28,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.MetadataStructure
             this.DataStructureRef = dataStructure.AsReference;
         }
 
-        /// <summary>Gets or sets the data structure reference.</summary>
         public IStructureReference DataStructureRef { get; set; }
 
-        /// <inheritdoc />
         public override IDataflowObject ImmutableInstance
         {
             get

@@ -8,11 +8,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Base;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
 
-    /// <summary>An annotation.</summary>
     public class AnnotationCore : IAnnotation
     {
-        /// <summary>Initializes a new instance of the <see cref="AnnotationCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         public AnnotationCore(AnnotationMutableCore mutable)
         {
             this.Id = mutable.Id;
@@ -22,33 +19,24 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             this.Text = mutable.Text.ToList();
         }
 
-        /// <inheritdoc />
         public string Id { get; }
 
-        /// <inheritdoc />
         public string Title { get; }
 
-        /// <inheritdoc />
         public string Type { get; }
 
-        /// <inheritdoc />
         public Uri Uri { get; }
 
-        /// <inheritdoc />
         public IList<ITextTypeWrapper> Text { get; }
     }
 
-    /// <summary>An immutable structure with annotations.</summary>
     public abstract class AnnotableCore : IAnnotableObject
     {
-        /// <summary>Initializes a new instance of the <see cref="AnnotableCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         protected AnnotableCore(AnnotableMutableCore mutable)
         {
             this.Annotations = mutable.Annotations.Select(a => (IAnnotation)new AnnotationCore(a)).ToList();
         }
 
-        /// <inheritdoc />
         public IList<IAnnotation> Annotations { get; }
     }
 }

@@ -10,14 +10,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
     using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
 
-    /// <summary>An immutable structure with an id; its URN follows from its parents.</summary>
     public abstract class IdentifiableCore : AnnotableCore, IIdentifiableObject
     {
-        /// <summary>Initializes a new instance of the <see cref="IdentifiableCore"/> class.</summary>
-        /// <param name="mutable">The annotations.</param>
-        /// <param name="id">The id.</param>
-        /// <param name="structureType">The kind of structure.</param>
-        /// <param name="parent">The identifiable holding this one, null for a maintainable.</param>
         protected IdentifiableCore(AnnotableMutableCore mutable, string id, SdmxStructureEnumType structureType, IIdentifiableObject parent)
             : base(mutable)
         {
@@ -31,16 +25,12 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             this.IdentifiableParent = parent;
         }
 
-        /// <inheritdoc />
         public string Id { get; }
 
-        /// <inheritdoc />
         public SdmxStructureType StructureType { get; }
 
-        /// <inheritdoc />
         public IIdentifiableObject IdentifiableParent { get; }
 
-        /// <inheritdoc />
         public virtual IMaintainableObject MaintainableParent
         {
             get
@@ -49,7 +39,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             }
         }
 
-        /// <inheritdoc />
         public Uri Urn
         {
             get
@@ -58,7 +47,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             }
         }
 
-        /// <inheritdoc />
         public IStructureReference AsReference
         {
             get

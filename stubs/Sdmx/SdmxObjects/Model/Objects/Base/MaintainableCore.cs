@@ -9,11 +9,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
 
-    /// <summary>An immutable maintainable.</summary>
     public abstract class MaintainableCore : NameableCore, IMaintainableObject
     {
-        /// <summary>Initializes a new instance of the <see cref="MaintainableCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         protected MaintainableCore(MaintainableMutableCore mutable)
             : base(mutable, mutable.StructureType.EnumType, null)
         {
@@ -29,22 +26,16 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             this.StructureUrl = mutable.StructureURL;
         }
 
-        /// <inheritdoc />
         public string AgencyId { get; }
 
-        /// <inheritdoc />
         public string Version { get; }
 
-        /// <inheritdoc />
         public TertiaryBool IsFinal { get; }
 
-        /// <inheritdoc />
         public bool Stub { get; }
 
-        /// <inheritdoc />
         public Uri StructureUrl { get; }
 
-        /// <inheritdoc />
         public override IMaintainableObject MaintainableParent
         {
             get
@@ -53,7 +44,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             }
         }
 
-        /// <inheritdoc />
         public virtual IList<ICrossReference> CrossReferences
         {
             get
@@ -62,7 +52,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             }
         }
 
-        /// <inheritdoc />
         public override string ToString()
         {
             return this.Urn.ToString();

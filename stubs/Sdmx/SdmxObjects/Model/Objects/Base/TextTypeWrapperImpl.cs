@@ -4,12 +4,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
     using System;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Base;
 
-    /// <summary>A text in one language.</summary>
     public class TextTypeWrapperImpl : ITextTypeWrapper
     {
-        /// <summary>Initializes a new instance of the <see cref="TextTypeWrapperImpl"/> class.</summary>
-        /// <param name="locale">The language code; null or empty means "en".</param>
-        /// <param name="value">The text.</param>
         public TextTypeWrapperImpl(string locale, string value)
         {
             if (string.IsNullOrWhiteSpace(value))
@@ -21,13 +17,10 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             this.Value = value;
         }
 
-        /// <inheritdoc />
         public string Locale { get; }
 
-        /// <inheritdoc />
         public string Value { get; }
 
-        /// <inheritdoc />
         public override string ToString()
         {
             return this.Locale + ":" + this.Value;

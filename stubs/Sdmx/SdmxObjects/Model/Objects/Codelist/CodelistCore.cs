@@ -9,27 +9,19 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Codelist
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Codelist;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
 
-    /// <summary>A code.</summary>
     public class CodeCore : NameableCore, ICode
     {
-        /// <summary>Initializes a new instance of the <see cref="CodeCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
-        /// <param name="parent">The codelist.</param>
         public CodeCore(CodeMutableCore mutable, ICodelistObject parent)
             : base(mutable, SdmxStructureEnumType.Code, parent)
         {
             this.ParentCode = mutable.ParentCode;
         }
 
-        /// <inheritdoc />
         public string ParentCode { get; }
     }
 
-    /// <summary>A codelist.</summary>
     public class CodelistCore : MaintainableCore, ICodelistObject
     {
-        /// <summary>Initializes a new instance of the <see cref="CodelistCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         public CodelistCore(CodelistMutableCore mutable)
             : base(mutable)
         {
@@ -41,7 +33,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Codelist
             }
         }
 
-        /// <inheritdoc />
         public IList<ICode> Items { get; }
     }
 }

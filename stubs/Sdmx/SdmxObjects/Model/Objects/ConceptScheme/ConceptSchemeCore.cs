@@ -9,23 +9,16 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.ConceptScheme
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.ConceptScheme;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
 
-    /// <summary>A concept.</summary>
     public class ConceptCore : NameableCore, IConceptObject
     {
-        /// <summary>Initializes a new instance of the <see cref="ConceptCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
-        /// <param name="parent">The concept scheme.</param>
         public ConceptCore(ConceptMutableCore mutable, IConceptSchemeObject parent)
             : base(mutable, SdmxStructureEnumType.Concept, parent)
         {
         }
     }
 
-    /// <summary>A concept scheme.</summary>
     public class ConceptSchemeCore : MaintainableCore, IConceptSchemeObject
     {
-        /// <summary>Initializes a new instance of the <see cref="ConceptSchemeCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         public ConceptSchemeCore(ConceptSchemeMutableCore mutable)
             : base(mutable)
         {
@@ -37,7 +30,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.ConceptScheme
             }
         }
 
-        /// <inheritdoc />
         public IList<IConceptObject> Items { get; }
     }
 }

@@ -9,11 +9,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
 
-    /// <summary>A data structure definition.</summary>
     public class DataStructureCore : MaintainableCore, IDataStructureObject
     {
-        /// <summary>Initializes a new instance of the <see cref="DataStructureCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         public DataStructureCore(DataStructureMutableCore mutable)
             : base(mutable)
         {
@@ -38,10 +35,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
             }
         }
 
-        /// <inheritdoc />
         public IList<IDimension> Dimensions { get; }
 
-        /// <inheritdoc />
         public IDimension TimeDimension
         {
             get
@@ -50,16 +45,12 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
             }
         }
 
-        /// <inheritdoc />
         public IList<IAttributeObject> Attributes { get; }
 
-        /// <inheritdoc />
         public IPrimaryMeasure PrimaryMeasure { get; }
 
-        /// <inheritdoc />
         public IList<IComponent> Components { get; }
 
-        /// <inheritdoc />
         public override IList<ICrossReference> CrossReferences
         {
             get
@@ -70,7 +61,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
             }
         }
 
-        /// <inheritdoc />
         public IComponent GetComponent(string id)
         {
             return this.Components.FirstOrDefault(c => c.Id == id);

@@ -10,11 +10,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference;
 
-    /// <summary>A dataflow.</summary>
     public class DataflowCore : MaintainableCore, IDataflowObject
     {
-        /// <summary>Initializes a new instance of the <see cref="DataflowCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         public DataflowCore(DataflowMutableCore mutable)
             : base(mutable)
         {
@@ -33,10 +30,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
             }
         }
 
-        /// <inheritdoc />
         public ICrossReference DataStructureRef { get; }
 
-        /// <inheritdoc />
         public override IList<ICrossReference> CrossReferences
         {
             get

@@ -12,12 +12,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference;
 
-    /// <summary>A map from a source code id to a target code id.</summary>
     public class ItemMapCore : IItemMap
     {
-        /// <summary>Initializes a new instance of the <see cref="ItemMapCore"/> class.</summary>
-        /// <param name="sourceId">The source id.</param>
-        /// <param name="targetId">The target id.</param>
         public ItemMapCore(string sourceId, string targetId)
         {
             if (string.IsNullOrWhiteSpace(sourceId) || string.IsNullOrWhiteSpace(targetId))
@@ -29,19 +25,13 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
             this.TargetId = targetId;
         }
 
-        /// <inheritdoc />
         public string SourceId { get; }
 
-        /// <inheritdoc />
         public string TargetId { get; }
     }
 
-    /// <summary>A component map.</summary>
     public class ComponentMapCore : AnnotableCore, IComponentMapObject
     {
-        /// <summary>Initializes a new instance of the <see cref="ComponentMapCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
-        /// <param name="structureMap">The structure map.</param>
         public ComponentMapCore(ComponentMapMutableCore mutable, IStructureMapObject structureMap)
             : base(mutable)
         {
@@ -56,25 +46,17 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
             this.StructureMap = structureMap;
         }
 
-        /// <inheritdoc />
         public string MapConceptRef { get; }
 
-        /// <inheritdoc />
         public string MapTargetConceptRef { get; }
 
-        /// <inheritdoc />
         public string RepMapRef { get; }
 
-        /// <inheritdoc />
         public IStructureMapObject StructureMap { get; }
     }
 
-    /// <summary>A structure map.</summary>
     public class StructureMapCore : NameableCore, IStructureMapObject
     {
-        /// <summary>Initializes a new instance of the <see cref="StructureMapCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
-        /// <param name="parent">The structure set.</param>
         public StructureMapCore(StructureMapMutableCore mutable, IStructureSetObject parent)
             : base(mutable, SdmxStructureEnumType.StructureMap, parent)
         {
@@ -83,19 +65,12 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
             this.Components = mutable.Components.Select(c => (IComponentMapObject)new ComponentMapCore(c, this)).ToList();
         }
 
-        /// <inheritdoc />
         public ICrossReference SourceRef { get; }
 
-        /// <inheritdoc />
         public ICrossReference TargetRef { get; }
 
-        /// <inheritdoc />
         public IList<IComponentMapObject> Components { get; }
 
-        /// <summary>Makes a cross reference, which must exist.</summary>
-        /// <param name="from">The structure holding it.</param>
-        /// <param name="reference">The reference.</param>
-        /// <returns>The cross reference.</returns>
         internal static ICrossReference Reference(IIdentifiableObject from, IStructureReference reference)
         {
             if (reference == null)
@@ -107,12 +82,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
         }
     }
 
-    /// <summary>A codelist map.</summary>
     public class CodelistMapCore : NameableCore, ICodelistMapObject
     {
-        /// <summary>Initializes a new instance of the <see cref="CodelistMapCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
-        /// <param name="parent">The structure set.</param>
         public CodelistMapCore(CodelistMapMutableCore mutable, IStructureSetObject parent)
             : base(mutable, SdmxStructureEnumType.CodeListMap, parent)
         {
@@ -121,21 +92,15 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
             this.Items = mutable.Items.ToList();
         }
 
-        /// <inheritdoc />
         public ICrossReference SourceRef { get; }
 
-        /// <inheritdoc />
         public ICrossReference TargetRef { get; }
 
-        /// <inheritdoc />
         public IList<IItemMap> Items { get; }
     }
 
-    /// <summary>A structure set.</summary>
     public class StructureSetCore : MaintainableCore, IStructureSetObject
     {
-        /// <summary>Initializes a new instance of the <see cref="StructureSetCore"/> class.</summary>
-        /// <param name="mutable">The values.</param>
         public StructureSetCore(StructureSetMutableCore mutable)
             : base(mutable)
         {
@@ -149,13 +114,10 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
             }
         }
 
-        /// <inheritdoc />
         public IList<IStructureMapObject> StructureMapList { get; }
 
-        /// <inheritdoc />
         public IList<ICodelistMapObject> CodelistMapList { get; }
 
-        /// <inheritdoc />
         public override IList<ICrossReference> CrossReferences
         {
             get

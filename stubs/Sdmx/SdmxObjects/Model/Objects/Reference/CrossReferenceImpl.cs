@@ -5,19 +5,14 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
     using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
 
-    /// <summary>A reference from one structure to another.</summary>
     public class CrossReferenceImpl : StructureReferenceImpl, ICrossReference
     {
-        /// <summary>Initializes a new instance of the <see cref="CrossReferenceImpl"/> class.</summary>
-        /// <param name="referencedFrom">The structure holding the reference.</param>
-        /// <param name="reference">The reference.</param>
         public CrossReferenceImpl(IIdentifiableObject referencedFrom, IStructureReference reference)
             : base(reference.AgencyId, reference.MaintainableId, reference.Version, reference.TargetReference.EnumType, Ids(reference))
         {
             this.ReferencedFrom = referencedFrom;
         }
 
-        /// <inheritdoc />
         public IIdentifiableObject ReferencedFrom { get; }
 
         private static string[] Ids(IStructureReference reference)

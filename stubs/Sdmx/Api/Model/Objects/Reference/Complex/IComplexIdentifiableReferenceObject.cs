@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a condition on the children of a complex structure query.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference.Complex
 {
-    /// <summary>A condition on an identifiable inside the queried maintainables.</summary>
     public interface IComplexIdentifiableReferenceObject
     {
     }

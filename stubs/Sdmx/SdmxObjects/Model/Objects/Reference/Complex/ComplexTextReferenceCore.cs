@@ -5,13 +5,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference.Complex
     using Org.Sdmxsource.Sdmx.Api.Constants;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference.Complex;
 
-    /// <summary>A condition on a text.</summary>
     public class ComplexTextReferenceCore : IComplexTextReference
     {
-        /// <summary>Initializes a new instance of the <see cref="ComplexTextReferenceCore"/> class.</summary>
-        /// <param name="language">The language, or null for any.</param>
-        /// <param name="textSearch">The operator; null means equal.</param>
-        /// <param name="searchParameter">The value searched for.</param>
         public ComplexTextReferenceCore(string language, TextSearch textSearch, string searchParameter)
         {
             this.Language = language;
@@ -19,16 +14,12 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference.Complex
             this.SearchParameter = searchParameter;
         }
 
-        /// <inheritdoc />
         public string Language { get; }
 
-        /// <inheritdoc />
         public TextSearch Operator { get; }
 
-        /// <inheritdoc />
         public string SearchParameter { get; }
 
-        /// <inheritdoc />
         public bool IsMatch(string text)
         {
             text = text ?? string.Empty;
