@@ -24,7 +24,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         /// 2 - Transcoded if the record is contained in the COM_COL_MAPPING_COLUMN table and the corresponding mapping has a record in the TRANSCODING table
         /// </summary>
         private const string MappingStatus =
-            "(select case when count(TR.MAP_ID) > 0 then 2 when count(distinct M.COL_ID) > 0 then 1 else 0 end  " +
+            "(select case when count(TR.MAP_ID) > 0 then 2 when count(M.COL_ID) > 0 then 1 else 0 end  " +
             "from COM_COL_MAPPING_COLUMN M left outer join TRANSCODING TR ON M.MAP_ID = TR.MAP_ID where M.COL_ID = DC.COL_ID ) as IsMapped";
         
         /// <summary>

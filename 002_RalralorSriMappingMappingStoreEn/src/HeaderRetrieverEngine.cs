@@ -6,6 +6,13 @@ using System.Linq;
 
 using Dapper;
 
+using Org.Sdmxsource.Sdmx.Api.Model.Header;
+using Org.Sdmxsource.Sdmx.Api.Model.Objects.Base;
+using Org.Sdmxsource.Sdmx.Api.Model.Objects.DataStructure;
+using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Header;
+using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
+using Ralralor.Sdmxsource.Extension.Engine;
+using Ralralor.Sri.Mapping.Api.Extension;
 using Ralralor.Sri.Mapping.Api.Constant;
 using Ralralor.Sri.Mapping.Api.Engine;
 using Ralralor.Sri.Mapping.Api.Model;
@@ -20,7 +27,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
     /// Reads header templates with their localised name and source and their sender and receiver
     /// parties, using two extra queries per header.
     /// </summary>
-    public class HeaderRetrieverEngine : IEntityRetrieverEngine<HeaderTemplate>
+    public class HeaderRetrieverEngine : IEntityRetrieverEngine<HeaderTemplate>, IHeaderRetrieverEngine
     {
         private const string HeaderAlias = "H";
 
@@ -55,6 +62,66 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             // columns keep their own names.
             _fieldsToReturn.Add(Detail.Full, new[] { $"{HeaderAlias}.HEADER_ID as EntityId", $"{HeaderAlias}.TEST as Test", $"{HeaderAlias}.DATASET_AGENCY as DataSetAgencyId", "A.ID as DFID", "A.VERSION1","A.VERSION2","A.VERSION3","A.AGENCY"});
             _fieldsToReturn.Add(Detail.IdOnly, new[] { $"{HeaderAlias}.HEADER_ID as EntityId" });
+        }
+
+        /// <summary>Gets the entity id of the header that <see cref="GetHeader"/> found last.</summary>
+        public static long LastHeaderSysId { get; private set; }
+
+        /// <summary>Gets the header template of <paramref name="dataflow"/> as an SDMX header, or null.</summary>
+        public IHeader GetHeader(IDataflowObject dataflow)
+        {
+            var template = this.GetEntities(dataflow.Urn.ToString().QueryForThisParentId(), Detail.Full).FirstOrDefault();
+            if (template == null)
+            {
+                return null;
+            }
+
+            LastHeaderSysId = template.GetEntityId();
+            var header = new HeaderImpl(null, ToParty(template.Sender)) { Test = template.Test };
+            AddText(header.Name, template.TransmissionName);
+            AddText(header.Source, template.Source);
+            header.AddAdditionalAttribtue("DataSetAgency", template.DataSetAgencyId);
+            foreach (var receiver in template.Receiver)
+            {
+                header.Receiver.Add(ToParty(receiver));
+            }
+
+            return header;
+        }
+
+        private static IParty ToParty(Party party)
+        {
+            if (party == null)
+            {
+                return null;
+            }
+
+            var contacts = new List<IContact>();
+            foreach (var contact in party.Contact)
+            {
+                var sdmxContact = new ContactCore();
+                AddText(sdmxContact.Name, contact.Name);
+                AddText(sdmxContact.Departments, contact.Department);
+                AddText(sdmxContact.Role, contact.Role);
+                foreach (var email in contact.Email.Where(email => email != null))
+                {
+                    sdmxContact.Email.Add(email);
+                }
+
+                contacts.Add(sdmxContact);
+            }
+
+            var names = new List<ITextTypeWrapper>();
+            AddText(names, party.Name);
+            return new PartyCore(names, party.EntityId, contacts, null);
+        }
+
+        private static void AddText(IList<ITextTypeWrapper> texts, string text)
+        {
+            if (!string.IsNullOrEmpty(text))
+            {
+                texts.Add(new TextTypeWrapperImpl(null, text));
+            }
         }
 
 

@@ -118,6 +118,10 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             dataflowObject.StructureURL = mutableStructureReference.MaintainableUrn;
             var dataflow = dataflowObject.ImmutableInstance;
             var header = _headerRetrieverEngine.GetHeader(dataflow);
+            if (header == null)
+            {
+                return new HeaderEntity[0];
+            }
 
             if (detail != Detail.Full)
             {

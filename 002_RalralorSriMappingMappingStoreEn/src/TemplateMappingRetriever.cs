@@ -122,7 +122,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 			MaintainableRefRetrieverEngine maintainableRefRetrieverEngine =
 													new MaintainableRefRetrieverEngine(
 														this._databaseManager,
-														new MappingStoreRetrieval.Manager.MappingStoreRetrievalManager(_databaseManager));
+														new MappingStoreRetrievalManager(_databaseManager));
 
 			IDictionary<long, string> conceptsUrn = maintainableRefRetrieverEngine.RetrievesUrnMap(SdmxStructureType.GetFromEnum(SdmxStructureEnumType.Concept));
 
@@ -147,7 +147,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 			var templateIdsString = templateMappings.Select(item => item.EntityId).Aggregate((i, j) => i + "," + j).TrimEnd(',');
 			string sql = $@"SELECT TEMPLATE_ID,ITEM_SCHEME_ID,A.AGENCY,A.ID,A.VERSION1,A.VERSION2,A.VERSION3 from TEMPLATE_MAPPING TM INNER JOIN ARTEFACT A ON TM.ITEM_SCHEME_ID = A.ART_ID where TEMPLATE_ID in ({templateIdsString})";
 			var templateMappingDomains = db.Query<dynamic>(sql).ToList();
-			foreach (var templateMapping in templateMappings)
+			foreach (var templateMapping in templateMappings.Where(mapping => templateMappingDomains.Any(item => item.TEMPLATE_ID.ToString() == mapping.EntityId)))
 			{
 				var domain = templateMappingDomains.First(item => item.TEMPLATE_ID.ToString() == templateMapping.EntityId);
 				string version = string.Join(".", new List<dynamic>() { domain.VERSION1, domain.VERSION2, domain.VERSION3 }.Where(l => l != null).Select(l => l.ToString(CultureInfo.InvariantCulture)));

@@ -64,7 +64,7 @@ inner join DSD_CODE DC on I.ITEM_ID = DC.LCD_ID
 inner join ARTEFACT A on DC.CL_ID = A.ART_ID
 where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERSION2=0";
 
-        private readonly MappingStoreRetrieval.Manager.Database _mappingStoreDatabase;
+        private readonly Database _mappingStoreDatabase;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="TranscodingRuleEntityPersistenceEngine"/> class.
@@ -72,7 +72,7 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
         /// <param name="mappingStoreDatabase">
         /// The mapping store database.
         /// </param>
-        public TranscodingRuleEntityPersistenceEngine(MappingStoreRetrieval.Manager.Database mappingStoreDatabase)
+        public TranscodingRuleEntityPersistenceEngine(Database mappingStoreDatabase)
         {
             _mappingStoreDatabase = mappingStoreDatabase;
         }

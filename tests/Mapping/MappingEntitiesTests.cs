@@ -1,22 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
-using Dapper;
 using Org.Sdmxsource.Sdmx.Api.Exception;
-using Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing;
-using Org.Sdmxsource.Sdmx.Util.Extension;
 using Ralralor.Sri.Mapping.Api.Constant;
 using Ralralor.Sri.Mapping.Api.Extension;
 using Ralralor.Sri.Mapping.Api.Manager;
 using Ralralor.Sri.Mapping.Api.Model;
 using Ralralor.Sri.Mapping.MappingStore.Engine;
 using Ralralor.Sri.Mapping.MappingStore.Manager;
-using Ralralor.Sri.MappingStore.Store.Manager;
-using Ralralor.Sri.MappingStore.Store.Model;
 using Tests.Store;
 using Xunit;
 
@@ -39,7 +32,7 @@ namespace Tests.Mapping
         public MappingEntitiesTests(StoreFixture store)
         {
             this._store = store;
-            SaveStructures(store);
+            MappingTestHelper.SaveStructures(store);
             this._databaseManager = new DatabaseManager(new ConfigurationStore(store.Settings));
             this._retriever = new EntityRetrieverManager(this._databaseManager);
             this._persistence = new EntityPersistenceManager(this._databaseManager);
@@ -178,23 +171,6 @@ namespace Tests.Mapping
             return urns.ToDictionary(urn => urn, urn => "read_write");
         }
 
-        /// <summary>Saves the sample dataflow through the structure stand-ins and a category scheme, which they do not save, by SQL.</summary>
-        private static void SaveStructures(StoreFixture store)
-        {
-            var structures = new FileInfo(Path.Combine(AppContext.BaseDirectory, "Data", "Sdmx", "sample-structures.xml")).GetSdmxObjects(new StructureParsingManager());
-            new MappingStoreManager(store.Settings, new List<ArtefactImportStatus>()).SaveStructures(structures);
-            if (store.Database.Query<long>("SELECT COUNT(*) FROM CATEGORY").Single() == 0)
-            {
-                using (var connection = store.Database.CreateConnection())
-                {
-                    connection.Execute(
-                        "INSERT INTO ARTEFACT (ID, AGENCY, VERSION1, VERSION2, ARTEFACT_TYPE, IS_FINAL) VALUES ('CAT_SAMPLE', 'TEST', 1, 0, 'CategoryScheme', 1);" +
-                        "INSERT INTO ITEM (ID) VALUES ('ECO');" +
-                        "INSERT INTO CATEGORY (CAT_ID, CAT_SCH_ID) SELECT LAST_INSERT_ID(), ART_ID FROM ARTEFACT WHERE ID = 'CAT_SAMPLE';");
-                }
-            }
-        }
-
         private DatasetEntity AddDataset()
         {
             var sid = this._store.StoreId;
@@ -204,15 +180,6 @@ namespace Tests.Mapping
                 StoreId = sid, ParentId = connection.EntityId, Name = "sample", Description = "a sample", Query = "select * from T",
                 OrderByClause = "FREQ", JSONQuery = "{}", EditorType = "sql", Permissions = Permissions(DataflowUrn, CategoryUrn)
             });
-        }
-
-        private sealed class ConfigurationStore : IConfigurationStoreManager
-        {
-            private readonly ConnectionStringSettings _settings;
-
-            public ConfigurationStore(ConnectionStringSettings settings) => this._settings = settings;
-
-            public ConnectionStringSettings GetConnectionStringSettings(string storeId) => storeId == this._settings.Name ? this._settings : null;
         }
 
         private sealed class Authorization : IEntityAuthorizationManager

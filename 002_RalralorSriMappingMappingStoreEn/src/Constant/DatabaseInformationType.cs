@@ -51,6 +51,27 @@ namespace Ralralor.Sri.Mapping.MappingStore.Constant
         DataflowUser,
 
         /// <summary>CATEGORY_USER</summary>
-        CategoryUser
+        CategoryUser,
+
+        /// <summary>COMPONENT_MAPPING</summary>
+        ComponentMapping,
+
+        /// <summary>TRANSCODING</summary>
+        Transcoding,
+
+        /// <summary>HEADER</summary>
+        Header,
+
+        /// <summary>PARTY</summary>
+        HeaderParty,
+
+        /// <summary>CONTACT</summary>
+        Contact,
+
+        /// <summary>CONTACT_DETAIL</summary>
+        ContactDetails,
+
+        /// <summary>HEADER_LOCALISED_STRING</summary>
+        HeaderLocalisedString
     }
 }

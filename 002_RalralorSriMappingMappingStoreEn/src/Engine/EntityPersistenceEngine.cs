@@ -81,7 +81,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         /// <param name="patchRequest">The patch request.</param>
         /// <param name="entityType">The entity type.</param>
         /// <param name="entityId">The entity id.</param>
-        public void Update(PatchRequest patchRequest, EntityType entityType, string entityId)
+        public virtual void Update(PatchRequest patchRequest, EntityType entityType, string entityId)
         {
             this.Execute(entityId, this._updateInfoFactoryManager.ForUpdate(patchRequest, entityType));
         }

@@ -8,7 +8,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Manager
     /// <summary>
     /// Gives the database of a store id, from the connection strings of the configuration store
     /// </summary>
-    public class DatabaseManager
+    public class DatabaseManager : IMappingStoreManager
     {
         private readonly IConfigurationStoreManager _configurationStoreManager;
 

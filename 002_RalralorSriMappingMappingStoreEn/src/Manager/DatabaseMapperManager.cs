@@ -33,7 +33,14 @@ namespace Ralralor.Sri.Mapping.MappingStore.Manager
             { DatabaseInformationType.DataflowDdbConnection, Permission("DATAFLOW_DB_CONNECTION", "CONNECTION_ID", "DF_ID") },
             { DatabaseInformationType.CategoryDdbConnection, Permission("CATEGORY_DB_CONNECTION", "CONNECTION_ID", "CAT_ID") },
             { DatabaseInformationType.DataflowUser, Permission("DATAFLOW_USER", "USER_ID", "DF_ID") },
-            { DatabaseInformationType.CategoryUser, Permission("CATEGORY_USER", "USER_ID", "CAT_ID") }
+            { DatabaseInformationType.CategoryUser, Permission("CATEGORY_USER", "USER_ID", "CAT_ID") },
+            { DatabaseInformationType.Header, new DataTableInformation("HEADER", "HEADER_ID", Parent("DF_ID"), Column("TEST", nameof(HeaderTemplate.Test)), Column("DATASET_AGENCY", nameof(HeaderTemplate.DataSetAgencyId))) { EntityType = EntityType.HeaderTemplate } },
+            { DatabaseInformationType.HeaderParty, new DataTableInformation("PARTY", "PARTY_ID", PartyDataTableInformations.Id, PartyDataTableInformations.Type, PartyDataTableInformations.HeaderId) },
+            { DatabaseInformationType.Contact, new DataTableInformation("CONTACT", "CONTACT_ID", ContactDataTableInfo.PartyId) },
+            { DatabaseInformationType.ContactDetails, new DataTableInformation("CONTACT_DETAIL", "CD_ID", ContactDetailsDataTableInfo.ContactId, ContactDetailsDataTableInfo.Type, ContactDetailsDataTableInfo.Value) },
+            { DatabaseInformationType.HeaderLocalisedString, new DataTableInformation("HEADER_LOCALISED_STRING", "HLS_ID", HeaderLocalisedStringDataTableInformations.HeaderId, HeaderLocalisedStringDataTableInformations.PartyId, HeaderLocalisedStringDataTableInformations.ContactId, HeaderLocalisedStringDataTableInformations.Type, HeaderLocalisedStringDataTableInformations.Language, HeaderLocalisedStringDataTableInformations.Text) },
+            { DatabaseInformationType.ComponentMapping, new DataTableInformation("COMPONENT_MAPPING", "MAP_ID", Parent("MAP_SET_ID"), Column("TYPE", "Type"), Column("CONSTANT", "ConstantValue"), Column("DEFAULT_VALUE", "DefaultValue"), Column("IS_METADATA", "IsMetadata")) { EntityType = EntityType.ComponentMapping, ParentEntityType = EntityType.MappingSetEntity } },
+            { DatabaseInformationType.Transcoding, new DataTableInformation("TRANSCODING", "TR_ID", Parent("MAP_ID"), Column("EXPRESSION", "Expression")) { EntityType = EntityType.Transcoding, ParentEntityType = EntityType.ComponentMapping } }
         };
 
         /// <summary>

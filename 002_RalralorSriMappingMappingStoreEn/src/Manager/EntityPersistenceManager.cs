@@ -41,10 +41,14 @@ namespace Ralralor.Sri.Mapping.MappingStore.Manager
                 { typeof(DataSetColumnEntity), storeId => new EntityPersistenceEngine<DataSetColumnEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },
                 { typeof(ColumnDescriptionSourceEntity), storeId => new EntityPersistenceEngine<ColumnDescriptionSourceEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },
                 { typeof(LocalCodeEntity), storeId => new LocalCodePersistenceEngine(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },
+                { typeof(TranscodingRuleEntity), storeId => new TranscodingRuleEntityPersistenceEngine(databaseManager.GetDatabase(storeId)) },
                 { typeof(MappingSetEntity), storeId => new MappingSetPersistenceEngine(databaseManager, updateInfoFactoryManager, storeId, extractor, commands, idFromUrn(storeId)) },
                 { typeof(RegistryEntity), storeId => new EntityPersistenceEngine<RegistryEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },
+                { typeof(HeaderEntity), storeId => new HeaderEntityPersistenceEngine(databaseManager, updateInfoFactoryManager, storeId, extractor, commands, idFromUrn(storeId)) },
                 { typeof(NsiwsEntity), storeId => new EntityPersistenceEngine<NsiwsEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },
-                { typeof(UserEntity), storeId => new PermissionEntityPersistenceEngine<UserEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands, permissions(storeId, DatabaseInformationType.DataflowUser, DatabaseInformationType.CategoryUser)) }
+                { typeof(UserEntity), storeId => new PermissionEntityPersistenceEngine<UserEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands, permissions(storeId, DatabaseInformationType.DataflowUser, DatabaseInformationType.CategoryUser)) },
+                { typeof(ComponentMappingEntity), storeId => new ComponentMappingPersistenceEngine(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },
+                { typeof(TranscodingEntity), storeId => new TranscodingPersistenceEngine(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) }
             };
         }
 

@@ -14,17 +14,23 @@ namespace Ralralor.Sri.Mapping.MappingStore.Manager
     /// </summary>
     public class EntityRetrieverManager : IEntityRetrieverManager
     {
-        private static readonly Dictionary<Type, Func<Database, string, object>> Engines = new Dictionary<Type, Func<Database, string, object>>
+        private static readonly Dictionary<Type, Func<Database, string, DatabaseManager, object>> Engines = new Dictionary<Type, Func<Database, string, DatabaseManager, object>>
         {
-            { typeof(DdbConnectionEntity), (database, storeId) => new DefaultsEntityRetrieverEngine<DdbConnectionEntity>(database) },
-            { typeof(DatasetEntity), (database, storeId) => new DefaultsEntityRetrieverEngine<DatasetEntity>(database) },
-            { typeof(DataSetColumnEntity), (database, storeId) => new DatasetColumnRetrieverEngine(database) },
-            { typeof(ColumnDescriptionSourceEntity), (database, storeId) => new DefaultsEntityRetrieverEngine<ColumnDescriptionSourceEntity>(database) },
-            { typeof(LocalCodeEntity), (database, storeId) => new DefaultsEntityRetrieverEngine<LocalCodeEntity>(database) },
-            { typeof(MappingSetEntity), (database, storeId) => new MappingSetEntityRetriever(database, storeId) },
-            { typeof(RegistryEntity), (database, storeId) => new DefaultsEntityRetrieverEngine<RegistryEntity>(database) },
-            { typeof(NsiwsEntity), (database, storeId) => new DefaultsEntityRetrieverEngine<NsiwsEntity>(database) },
-            { typeof(UserEntity), (database, storeId) => new DefaultsEntityRetrieverEngine<UserEntity>(database) }
+            { typeof(DdbConnectionEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<DdbConnectionEntity>(database) },
+            { typeof(DatasetEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<DatasetEntity>(database) },
+            { typeof(DataSetColumnEntity), (database, storeId, manager) => new DatasetColumnRetrieverEngine(database) },
+            { typeof(ColumnDescriptionSourceEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<ColumnDescriptionSourceEntity>(database) },
+            { typeof(LocalCodeEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<LocalCodeEntity>(database) },
+            { typeof(TranscodingRuleEntity), (database, storeId, manager) => new TranscodingRuleRetrieverEngine(database) },
+            { typeof(MappingSetEntity), (database, storeId, manager) => new MappingSetEntityRetriever(database, storeId) },
+            { typeof(RegistryEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<RegistryEntity>(database) },
+            { typeof(HeaderTemplate), (database, storeId, manager) => new HeaderRetrieverEngine(database) },
+            { typeof(HeaderEntity), (database, storeId, manager) => new SdmxHeaderTemplateRetrieverEngine(database) },
+            { typeof(NsiwsEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<NsiwsEntity>(database) },
+            { typeof(UserEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<UserEntity>(database) },
+            { typeof(ComponentMappingEntity), (database, storeId, manager) => new ComponentMappingRetrieverEngine(database) },
+            { typeof(TranscodingEntity), (database, storeId, manager) => new TranscodingRetrieverEngine(database, manager, storeId) },
+            { typeof(TemplateMapping), (database, storeId, manager) => new TemplateMappingRetriever(database) }
         };
 
         private readonly DatabaseManager _databaseManager;
@@ -61,7 +67,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Manager
         public IEntityRetrieverEngine<TEntity> GetRetrieverEngine<TEntity>(string storeId)
             where TEntity : IEntity
         {
-            return (IEntityRetrieverEngine<TEntity>)Engines[typeof(TEntity)](this._databaseManager.GetDatabase(storeId), storeId);
+            return (IEntityRetrieverEngine<TEntity>)Engines[typeof(TEntity)](this._databaseManager.GetDatabase(storeId), storeId, this._databaseManager);
         }
     }
 }

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using Org.Sdmxsource.Sdmx.Api.Model.Objects.Base;
+using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Header;
+using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
+using Ralralor.Sri.Mapping.Api.Constant;
+using Ralralor.Sri.Mapping.Api.Extension;
+using Ralralor.Sri.Mapping.Api.Model;
+using Ralralor.Sri.Mapping.MappingStore.Manager;
+using Tests.Store;
+using Xunit;
+
+namespace Tests.Mapping
+{
+    public class HeaderTests : IClassFixture<StoreFixture>
+    {
+        private const string DataflowUrn = "urn:sdmx:org.sdmx.infomodel.datastructure.Dataflow=TEST:DF_SAMPLE(1.0)";
+
+        private readonly StoreFixture _store;
+
+        private readonly EntityRetrieverManager _retriever;
+
+        private readonly EntityPersistenceManager _persistence;
+
+        public HeaderTests(StoreFixture store)
+        {
+            this._store = store;
+            MappingTestHelper.SaveStructures(store);
+            var databaseManager = new DatabaseManager(new ConfigurationStore(store.Settings));
+            this._retriever = new EntityRetrieverManager(databaseManager);
+            this._persistence = new EntityPersistenceManager(databaseManager);
+        }
+
+        [Fact]
+        public void HeaderIsAddedReadAsTemplateAndSdmxHeaderPatchedAndDeleted()
+        {
+            var sid = this._store.StoreId;
+            var header = new HeaderImpl("IREF", Party("SENDER", "Sender org", "Ann", "ann@sender.org")) { Test = true };
+            header.Name.Add(new TextTypeWrapperImpl("en", "transmission"));
+            header.Source.Add(new TextTypeWrapperImpl("en", "source"));
+            header.Receiver.Add(Party("RECEIVER", "Receiver org", "Bob", "bob@receiver.org"));
+            var id = this._persistence.Add(new HeaderEntity { StoreId = sid, ParentId = DataflowUrn, SdmxHeader = header }).EntityId;
+
+            HeaderTemplate Template() => this._retriever.GetEntities<HeaderTemplate>(sid, DataflowUrn.QueryForThisParentId(), Detail.Full).Single();
+            var template = Template();
+            Assert.Equal((id, "transmission", "source", true), (template.EntityId, template.TransmissionName, template.Source, template.Test));
+            Assert.Equal(("SENDER", "Sender org", "ann@sender.org"), (template.Sender.EntityId, template.Sender.Name, template.Sender.Contact.Single().Email.Single()));
+            var receiverContact = template.Receiver.Single().Contact.Single();
+            Assert.Equal(("RECEIVER", "Bob", "dept", "role"), (template.Receiver[0].EntityId, receiverContact.Name, receiverContact.Department, receiverContact.Role));
+
+            var byDataflow = this._retriever.GetEntities<HeaderEntity>(sid, DataflowUrn.QueryForThisParentId(), Detail.Full).Single();
+            Assert.Equal((id, "SENDER", "bob@receiver.org"), (byDataflow.EntityId, byDataflow.SdmxHeader.Sender.Id, byDataflow.SdmxHeader.Receiver.Single().Contacts.Single().Email.Single()));
+            Assert.Equal(DataflowUrn, this._retriever.GetEntities<HeaderEntity>(sid, id.QueryForThisEntityId(), Detail.Full).Single().ParentId);
+            Assert.Equal(new[] { id }, this._retriever.GetEntities<HeaderEntity>(sid, EntityQuery.Empty, Detail.Full).Select(h => h.EntityId));
+
+            var engine = this._persistence.GetEngine<HeaderEntity>(sid);
+            engine.Update(
+                new PatchRequest
+                {
+                    new PatchDocument { Op = "replace", Path = "/sender/id", Value = "NEW_SENDER" },
+                    new PatchDocument { Op = "replace", Path = "/sender/name", Value = "New org" },
+                    new PatchDocument { Op = "replace", Path = "/sender/contact/email", Value = "new@sender.org" }
+                },
+                EntityType.HeaderTemplate,
+                id);
+            template = Template();
+            Assert.Equal(("NEW_SENDER", "New org", "new@sender.org", "Ann"), (template.Sender.EntityId, template.Sender.Name, template.Sender.Contact[0].Email[0], template.Sender.Contact[0].Name));
+            Assert.Equal("RECEIVER", template.Receiver.Single().EntityId);
+
+            engine.Delete(id, EntityType.HeaderTemplate);
+            Assert.Empty(this._retriever.GetEntities<HeaderEntity>(sid, DataflowUrn.QueryForThisParentId(), Detail.Full));
+        }
+
+        private static PartyCore Party(string id, string name, string contactName, string email)
+        {
+            var contact = new ContactCore();
+            contact.Name.Add(new TextTypeWrapperImpl("en", contactName));
+            contact.Departments.Add(new TextTypeWrapperImpl("en", "dept"));
+            contact.Role.Add(new TextTypeWrapperImpl("en", "role"));
+            contact.Email.Add(email);
+            contact.Telephone.Add("+1 555");
+            return new PartyCore(new List<ITextTypeWrapper> { new TextTypeWrapperImpl("en", name) }, id, new List<IContact> { contact }, null);
+        }
+    }
+}
