@@ -65,10 +65,10 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         public long Create(string sid, string datasetId, string column, ICodelistMutableObject codelist)
         {
             var datasetEntity = _retrieverManager.GetRetrieverEngine<DatasetEntity>(sid).GetEntities(
-                new EntityQuery() { EntityId = new Criteria(Constant.OperatorType.Exact, datasetId) },
-                Constant.Detail.IdOnly).FirstOrDefault();
+                new EntityQuery() { EntityId = new Criteria(OperatorType.Exact, datasetId) },
+                Detail.IdOnly).FirstOrDefault();
             var datasetColumnEntity = _retrieverManager.GetRetrieverEngine<DataSetColumnEntity>(datasetEntity.StoreId)
-                .GetEntities(new EntityQuery() { ParentId = new Criteria(Constant.OperatorType.Exact, datasetEntity.EntityId) }, Constant.Detail.IdOnly).ToArray()
+                .GetEntities(new EntityQuery() { ParentId = new Criteria(OperatorType.Exact, datasetEntity.EntityId) }, Detail.IdOnly).ToArray()
                 .FirstOrDefault(entity => entity.Name == column);
 
             var localCodes = _dataSetDataRetrievalManager.GetLocalCodesWithDescription(

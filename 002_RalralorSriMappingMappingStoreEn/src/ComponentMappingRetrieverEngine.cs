@@ -248,6 +248,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 dynamic first = grouping.First();
                 var mapping = new ComponentMappingEntity
                                   {
+                                      StoreId = this._databaseManager.Name,
                                       ConstantValue = first.CONSTANTVALUE, 
                                       Type = first.TYPE, 
                                       DefaultValue = first.DEFAULTVALUE,

@@ -23,12 +23,10 @@ using Ralralor.Sri.MappingStore.Store;
 using Ralralor.Sri.MappingStore.Store.Manager;
 using Ralralor.Sri.MappingStore.Store.Model;
 using Org.Sdmxsource.Sdmx.Api.Constants;
-using Org.Sdmxsource.Sdmx.Api.Engine;
 using Org.Sdmxsource.Sdmx.Api.Exception;
 using Org.Sdmxsource.Sdmx.Api.Manager.Persist;
 using Org.Sdmxsource.Sdmx.Api.Manager.Retrieval;
 using Org.Sdmxsource.Sdmx.Api.Manager.Retrieval.Mutable;
-using Org.Sdmxsource.Sdmx.Api.Model.Core;
 using Org.Sdmxsource.Sdmx.Api.Model.Objects;
 using Org.Sdmxsource.Sdmx.Api.Model.Objects.Base;
 using Org.Sdmxsource.Sdmx.Api.Model.Objects.CategoryScheme;
@@ -107,7 +105,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				var entitiesResult = CopyEntities(this._sourceStoreId, targetStoreId);
 				var exceptions = entitiesResult.Item2;
 				StringBuilder messageBuilder = new StringBuilder();
-				messageBuilder.Append(string.Join("\n", entitiesResult.Item1));
+				messageBuilder.AppendLine(string.Join("\n", entitiesResult.Item1));
 				int successful = results.Where(
 					(result) => result.ImportMessage.Status == ImportMessageStatus.Success)
 					.Count();
@@ -161,6 +159,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 			try
 			{
 				result = CopyEntities(targetStoreId, entityType, entityQuery, copyParents);
+				exceptions.AddRange(result.Item2);
 			}
 			catch (SystemException)
 			{
@@ -260,7 +259,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				return;
 			}
 
-			var query = new RESTStructureQueryCore(StructureQueryDetail.GetFromEnum(StructureQueryDetailEnumType.AllStubs),
+			var query = new RESTStructureQueryCore(StructureQueryDetail.GetFromEnum(StructureQueryDetailEnumType.Full),
 				StructureReferenceDetail.GetFromEnum(StructureReferenceDetailEnumType.Descendants), null, targetDataflow, false); 
 			var objects = this._sourceSdmxRetrievalManager.GetMaintainables(query);
 			GetPersistManager(targetMappingStore, new List<ArtefactImportStatus>())

@@ -173,7 +173,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full);
                 if (trancodes.Any())
                 {
-                    templateMapping.Transcodings = trancodes.ToDictionary(x => x.DsdCodeEntity != null ? x.DsdCodeEntity.ObjectId : x.UncodedValue, x => x.LocalCodes.First().ObjectId);
+                    templateMapping.Transcodings = trancodes.ToDictionary(x => x.LocalCodes.First().ObjectId, x => x.DsdCodeEntity != null ? x.DsdCodeEntity.ObjectId : x.UncodedValue);
                 }
 
                 deferred.Mappings.Add(templateMapping);
@@ -257,16 +257,16 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 
                         if (mapping.ItemSchemeId != null)
                         {
-                            trancodeRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Value, ParentId = datasetColumn.EntityId } };
+                            trancodeRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Key, ParentId = datasetColumn.EntityId } };
                             trancodeRule.DsdCodeEntity = new IdentifiableEntity(EntityType.CodeEntity)
                             {
-                                ObjectId = valuePair.Key
+                                ObjectId = valuePair.Value
                             };
                         }
                         else
                         {
-                            trancodeRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Value, ParentId = datasetColumn.EntityId } };
-                            trancodeRule.UncodedValue = valuePair.Key;
+                            trancodeRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Key, ParentId = datasetColumn.EntityId } };
+                            trancodeRule.UncodedValue = valuePair.Value;
                         }
 
                         _transcodingRuleEntityPersistenceEngine.Add(trancodeRule);
@@ -278,10 +278,10 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         private TrancodingRule CreateRuleFrom(KeyValuePair<string,string> x, DataSetColumnEntity datasetColumn)
         {
             var item = new TrancodingRule();
-            item.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = x.Value, ParentId = datasetColumn.EntityId } };
+            item.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = x.Key, ParentId = datasetColumn.EntityId } };
             item.DsdCodeEntity = new IdentifiableEntity(EntityType.CodeEntity)
             {
-                ObjectId = x.Key
+                ObjectId = x.Value
             };
             return item;
         }

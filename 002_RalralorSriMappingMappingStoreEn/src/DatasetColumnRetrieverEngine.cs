@@ -58,6 +58,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             _fieldsToReturn = new Dictionary<Detail, IList<string>>();
             _fieldsToReturn.Add(Detail.Full, new[] { "DC.COL_ID as EntityId", "DC.NAME as Name", "DC.Description Description", "DC.DS_ID as ParentId", "DC.LASTRETRIEVAL as LastRetrieval", MappingStatus, TimePreFormattedStatus });
             _fieldsToReturn.Add(Detail.Base, new[] { "DC.COL_ID as EntityId", "DC.NAME as Name" });
+            _fieldsToReturn.Add(Detail.IdOnly, _fieldsToReturn[Detail.Base]);
             _fieldsToReturn.Add(Detail.AllStubs, new[] { "DC.COL_ID as EntityId" });
         }
 

@@ -9,6 +9,7 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
     using Org.Sdmxsource.Sdmx.Api.Model.Mutable.Base;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.CategoryScheme;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Codelist;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.ConceptScheme;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure;
@@ -89,6 +90,8 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
                     return new CodelistMutableCore();
                 case SdmxStructureEnumType.ConceptScheme:
                     return new ConceptSchemeMutableCore();
+                case SdmxStructureEnumType.CategoryScheme:
+                    return new CategorySchemeMutableCore();
                 case SdmxStructureEnumType.Dsd:
                     return new DataStructureMutableCore();
                 case SdmxStructureEnumType.Dataflow:
@@ -142,6 +145,12 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             if (conceptScheme != null)
             {
                 this.ReadItems(row.ArtId, type, conceptScheme.Items, id => new ConceptMutableCore { Id = id });
+            }
+
+            var categoryScheme = maintainable as CategorySchemeMutableCore;
+            if (categoryScheme != null)
+            {
+                this.ReadCategories(categoryScheme, row.ArtId);
             }
 
             var dataStructure = maintainable as DataStructureMutableCore;
@@ -199,6 +208,17 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
             }
 
             return nameable;
+        }
+
+        private void ReadCategories(CategorySchemeMutableCore categoryScheme, long artId)
+        {
+            var names = this.ItemNames(artId, "CATEGORY", "CAT_ID", "CAT_SCH_ID");
+            var rows = this._database.Query<MapRow>("SELECT C.CAT_ID AS OwnerId, I.ID AS Id, C.PARENT_CAT_ID AS ParentId FROM CATEGORY C INNER JOIN ITEM I ON I.ITEM_ID = C.CAT_ID WHERE C.CAT_SCH_ID = @artId ORDER BY C.CAT_ID", new { artId }).ToList();
+            var categories = rows.ToDictionary(r => r.OwnerId, r => Named(new CategoryMutableCore { Id = r.Id }, names[r.OwnerId]));
+            foreach (var row in rows)
+            {
+                (row.ParentId.HasValue ? categories[row.ParentId.Value].Items : categoryScheme.Items).Add(categories[row.OwnerId]);
+            }
         }
 
         private void ReadComponents(DataStructureMutableCore dataStructure, long artId)
@@ -288,6 +308,8 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Manager
         private class MapRow
         {
             public long OwnerId { get; set; }
+
+            public long? ParentId { get; set; }
 
             public string Id { get; set; }
 

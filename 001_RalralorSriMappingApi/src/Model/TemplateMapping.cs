@@ -38,7 +38,7 @@ namespace Ralralor.Sri.Mapping.Api.Model
         /// <summary>Gets or sets the codelist of the component.</summary>
         public IStructureReference ItemSchemeId { get; set; }
 
-        /// <summary>Gets or sets the transcodings, the code to the local code.</summary>
+        /// <summary>Gets or sets the transcodings, the local code to the code.</summary>
         public IDictionary<string, string> Transcodings { get; set; }
 
         /// <summary>Gets or sets the time transcodings.</summary>

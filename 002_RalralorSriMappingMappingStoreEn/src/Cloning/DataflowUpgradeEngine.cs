@@ -25,7 +25,7 @@ using Org.Sdmxsource.Util.Extensions;
 namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
 {
     // ReSharper disable once ClassNeverInstantiated.Global - used by DI container
-    internal class DataflowUpgradeEngine : IDataflowUpgrade
+    public class DataflowUpgradeEngine : IDataflowUpgrade
     {
         private readonly DataSetCopy _dataSetCopy;
         private readonly EntityCloneHelper _entityCloneHelper;

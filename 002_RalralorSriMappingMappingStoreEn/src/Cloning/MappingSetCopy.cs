@@ -179,6 +179,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
         private static ComponentMappingEntity CloneComponentMapping(ComponentMappingEntity sourceEntity,  DataSetMapObject dataSetMapObject)
         {
             var targetEntity = sourceEntity.CreateDeepCopy<ComponentMappingEntity>();
+            targetEntity.Component?.EntityId = null;
             if (ObjectUtil.ValidCollection(sourceEntity.GetColumns()))
             {
                 if (dataSetMapObject?.ColumnMap != null)
@@ -387,6 +388,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
                 return result;
             }
 
+            result.DsdCodeEntity?.EntityId = null;
             result.LocalCodes.Clear();
 
             foreach (var localCodeEntity in sourceRuleEntity.LocalCodes)

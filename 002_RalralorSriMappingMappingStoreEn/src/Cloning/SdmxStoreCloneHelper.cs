@@ -27,7 +27,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
     /// <summary>
     /// A helper class for Mapping Store to handle SDMX Structures
     /// </summary>
-    internal class SdmxStoreCloneHelper 
+    public class SdmxStoreCloneHelper 
     {
         /// <summary>
         /// Class that is able to read structure set XML files

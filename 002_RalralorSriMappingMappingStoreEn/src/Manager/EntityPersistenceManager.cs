@@ -37,6 +37,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Manager
             this._engines = new Dictionary<Type, Func<string, object>>
             {
                 { typeof(DdbConnectionEntity), storeId => new PermissionEntityPersistenceEngine<DdbConnectionEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands, permissions(storeId, DatabaseInformationType.DataflowDdbConnection, DatabaseInformationType.CategoryDdbConnection)) },
+                { typeof(IConnectionEntity), storeId => new PermissionEntityPersistenceEngine<IConnectionEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands, permissions(storeId, DatabaseInformationType.DataflowDdbConnection, DatabaseInformationType.CategoryDdbConnection)) },
                 { typeof(DatasetEntity), storeId => new DatasetPersistenceEngine<DatasetEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands, idFromUrn(storeId)) },
                 { typeof(DataSetColumnEntity), storeId => new EntityPersistenceEngine<DataSetColumnEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },
                 { typeof(ColumnDescriptionSourceEntity), storeId => new EntityPersistenceEngine<ColumnDescriptionSourceEntity>(databaseManager, updateInfoFactoryManager, storeId, extractor, commands) },

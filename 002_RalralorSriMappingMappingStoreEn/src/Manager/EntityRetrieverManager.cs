@@ -17,6 +17,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Manager
         private static readonly Dictionary<Type, Func<Database, string, DatabaseManager, object>> Engines = new Dictionary<Type, Func<Database, string, DatabaseManager, object>>
         {
             { typeof(DdbConnectionEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<DdbConnectionEntity>(database) },
+            { typeof(IConnectionEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<DdbConnectionEntity>(database) },
             { typeof(DatasetEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<DatasetEntity>(database) },
             { typeof(DataSetColumnEntity), (database, storeId, manager) => new DatasetColumnRetrieverEngine(database) },
             { typeof(ColumnDescriptionSourceEntity), (database, storeId, manager) => new DefaultsEntityRetrieverEngine<ColumnDescriptionSourceEntity>(database) },

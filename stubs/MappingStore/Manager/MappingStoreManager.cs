@@ -12,6 +12,7 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
     using Org.Sdmxsource.Sdmx.Api.Manager.Persist;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Base;
+    using Org.Sdmxsource.Sdmx.Api.Model.Objects.CategoryScheme;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Codelist;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.ConceptScheme;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.DataStructure;
@@ -35,7 +36,7 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
 
         private static readonly SdmxStructureEnumType[] StoredTypes =
         {
-            SdmxStructureEnumType.CodeList, SdmxStructureEnumType.ConceptScheme, SdmxStructureEnumType.Dsd, SdmxStructureEnumType.Dataflow, SdmxStructureEnumType.StructureSet
+            SdmxStructureEnumType.CodeList, SdmxStructureEnumType.ConceptScheme, SdmxStructureEnumType.CategoryScheme, SdmxStructureEnumType.Dsd, SdmxStructureEnumType.Dataflow, SdmxStructureEnumType.StructureSet
         };
 
         private readonly Database _database;
@@ -161,6 +162,12 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
                 }
             }
 
+            var categoryScheme = maintainable as ICategorySchemeObject;
+            if (categoryScheme != null)
+            {
+                InsertCategories(connection, artId, null, categoryScheme.Items);
+            }
+
             var dataStructure = maintainable as IDataStructureObject;
             if (dataStructure != null)
             {
@@ -203,6 +210,16 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
             }
 
             return artId;
+        }
+
+        private static void InsertCategories(DbConnection connection, long artId, long? parentId, IEnumerable<ICategoryObject> categories)
+        {
+            foreach (var category in categories)
+            {
+                long itemId = InsertItem(connection, category);
+                connection.Execute("INSERT INTO CATEGORY (CAT_ID, CAT_SCH_ID, PARENT_CAT_ID) VALUES (@itemId, @artId, @parentId)", new { itemId, artId, parentId });
+                InsertCategories(connection, artId, itemId, category.Items);
+            }
         }
 
         private void DeleteStructure(IMaintainableObject maintainable)

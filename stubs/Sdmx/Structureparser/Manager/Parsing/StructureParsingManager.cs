@@ -12,6 +12,7 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
     using Org.Sdmxsource.Sdmx.Api.Util;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
+    using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.CategoryScheme;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Codelist;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.ConceptScheme;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure;
@@ -68,6 +69,13 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
                 objects.AddIdentifiable(conceptScheme.ImmutableInstance);
             }
 
+            foreach (var element in Children(Child(structures, "CategorySchemes"), "CategoryScheme"))
+            {
+                var categoryScheme = Maintainable(new CategorySchemeMutableCore(), element);
+                ReadCategories(element, categoryScheme.Items);
+                objects.AddIdentifiable(categoryScheme.ImmutableInstance);
+            }
+
             foreach (var element in Children(Child(structures, "DataStructures"), "DataStructure"))
             {
                 objects.AddIdentifiable(ReadDataStructure(element).ImmutableInstance);
@@ -86,6 +94,16 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
             }
 
             return objects;
+        }
+
+        private static void ReadCategories(XElement parent, IList<CategoryMutableCore> categories)
+        {
+            foreach (var element in Children(parent, "Category"))
+            {
+                var category = Nameable(new CategoryMutableCore(), element);
+                ReadCategories(element, category.Items);
+                categories.Add(category);
+            }
         }
 
         private static DataStructureMutableCore ReadDataStructure(XElement element)
