@@ -12,4 +12,5 @@ fi
 source tests/db.sh start
 trap 'source tests/db.sh stop' EXIT
 
-dotnet test Ralralor.slnx "$@"
+dotnet test Ralralor.slnx "$@" | tee /tmp/mappingstore-test.log
+sed -nE 's/.*Failed: +([0-9]+), Passed: +([0-9]+), Skipped: +([0-9]+).*/tests: \2 passed, \1 failed, \3 skipped/p' /tmp/mappingstore-test.log
