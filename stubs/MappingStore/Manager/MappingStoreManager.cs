@@ -257,7 +257,7 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
         private void Report(long primaryKey, ImportMessageStatus status, IStructureReference reference, string message)
         {
             var text = string.Format("{0} {1}:{2}({3}) {4}", reference.MaintainableStructureType, reference.AgencyId, reference.MaintainableId, reference.Version, message);
-            this._importStatuses.Add(new ArtefactImportStatus(primaryKey, new ImportMessage(status, reference, text)));
+            this._importStatuses.Add(new ArtefactImportStatus(primaryKey, new ImportMessage(status, text)));
         }
     }
 }

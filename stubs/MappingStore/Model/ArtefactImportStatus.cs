@@ -1,20 +1,15 @@
 // Stand-in for the outside mapping store library (Ralralor.Sri.MappingStore.Store): the report of saving or deleting a structure.
 namespace Ralralor.Sri.MappingStore.Store.Model
 {
-    using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
-
     public class ImportMessage
     {
-        public ImportMessage(ImportMessageStatus status, IStructureReference structureReference, string message)
+        public ImportMessage(ImportMessageStatus status, string message)
         {
             this.Status = status;
-            this.StructureReference = structureReference;
             this.Message = message;
         }
 
         public ImportMessageStatus Status { get; }
-
-        public IStructureReference StructureReference { get; }
 
         public string Message { get; }
     }

@@ -3,7 +3,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
 {
     public enum ComplexStructureQueryDetailEnumType
     {
-        Null = 0,
         Stub,
         CompleteStub,
         Full

@@ -3,7 +3,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
 {
     public enum StructureQueryDetailEnumType
     {
-        Null = 0,
         AllStubs,
         ReferencedStubs,
         Full

@@ -5,12 +5,8 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
     {
         Null = 0,
         None,
-        Parents,
-        ParentsSiblings,
         Children,
-        Descendants,
-        All,
-        Specific
+        Descendants
     }
 
     public sealed class StructureReferenceDetail

@@ -3,7 +3,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Constants
 {
     public enum TextSearchEnumType
     {
-        Null = 0,
         Equal,
         NotEqual,
         Contains,

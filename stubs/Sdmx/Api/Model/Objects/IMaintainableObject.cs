@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a maintainable structure.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects
 {
-    using System;
     using System.Collections.Generic;
     using Org.Sdmxsource.Sdmx.Api.Constants;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
@@ -15,8 +14,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Objects
         TertiaryBool IsFinal { get; }
 
         bool Stub { get; }
-
-        Uri StructureUrl { get; }
 
         IList<ICrossReference> CrossReferences { get; }
     }

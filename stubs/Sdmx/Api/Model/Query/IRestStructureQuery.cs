@@ -10,8 +10,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Query
 
         StructureReferenceDetail StructureReferenceDetail { get; }
 
-        SdmxStructureType SpecificStructureReference { get; }
-
         IStructureReference StructureReference { get; }
 
         bool ReturnLatest { get; }

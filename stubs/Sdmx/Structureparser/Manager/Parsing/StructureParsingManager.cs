@@ -51,7 +51,6 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
                 foreach (var codeElement in Children(element, "Code"))
                 {
                     var code = Nameable(new CodeMutableCore(), codeElement);
-                    code.ParentCode = RefElement(Child(codeElement, "Parent"))?.Attribute("id")?.Value;
                     codelist.Items.Add(code);
                 }
 
@@ -121,25 +120,7 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
 
             foreach (var attributeElement in Children(Child(components, "AttributeList"), "Attribute"))
             {
-                var attribute = Component(new AttributeMutableCore(), attributeElement);
-                attribute.AssignmentStatus = attributeElement.Attribute("assignmentStatus")?.Value ?? attribute.AssignmentStatus;
-                var relationship = Child(attributeElement, "AttributeRelationship");
-                var dimensions = Children(relationship, "Dimension").Select(d => RefElement(d)?.Attribute("id")?.Value).Where(id => id != null).ToList();
-                if (dimensions.Count > 0)
-                {
-                    attribute.AttachmentLevel = AttributeAttachmentLevel.DimensionGroup;
-                    dimensions.ForEach(attribute.DimensionReferences.Add);
-                }
-                else if (Child(relationship, "Group") != null)
-                {
-                    attribute.AttachmentLevel = AttributeAttachmentLevel.Group;
-                }
-                else if (Child(relationship, "PrimaryMeasure") == null)
-                {
-                    attribute.AttachmentLevel = AttributeAttachmentLevel.DataSet;
-                }
-
-                dataStructure.Attributes.Add(attribute);
+                dataStructure.Attributes.Add(Component(new AttributeMutableCore(), attributeElement));
             }
 
             var measure = Child(Child(components, "MeasureList"), "PrimaryMeasure");
@@ -198,8 +179,7 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
             {
                 component.Representation = new RepresentationMutableCore
                 {
-                    Representation = Reference(Child(representation, "Enumeration"), SdmxStructureEnumType.CodeList),
-                    TextType = Child(representation, "TextFormat")?.Attribute("textType")?.Value
+                    Representation = Reference(Child(representation, "Enumeration"), SdmxStructureEnumType.CodeList)
                 };
             }
 
@@ -215,8 +195,6 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
             var isFinal = element.Attribute("isFinal")?.Value;
             maintainable.FinalStructure = TertiaryBool.ParseBoolean(isFinal == null ? (bool?)null : isFinal == "true");
             maintainable.Stub = element.Attribute("isExternalReference")?.Value == "true";
-            var structureUrl = element.Attribute("structureURL")?.Value;
-            maintainable.StructureURL = structureUrl != null ? new Uri(structureUrl) : null;
             return maintainable;
         }
 

@@ -3,6 +3,5 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Codelist
 {
     public interface ICode : INameableObject
     {
-        string ParentCode { get; }
     }
 }

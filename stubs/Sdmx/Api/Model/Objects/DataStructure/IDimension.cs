@@ -3,8 +3,6 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.DataStructure
 {
     public interface IDimension : IComponent
     {
-        int Position { get; }
-
         bool TimeDimension { get; }
 
         bool MeasureDimension { get; }

@@ -6,7 +6,5 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.DataStructure
     public interface IRepresentation
     {
         ICrossReference Representation { get; }
-
-        string TextType { get; }
     }
 }

@@ -3,6 +3,5 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference
 {
     public interface ICrossReference : IStructureReference
     {
-        IIdentifiableObject ReferencedFrom { get; }
     }
 }

@@ -9,7 +9,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Codelist
 
     public class CodeMutableCore : NameableMutableCore
     {
-        public string ParentCode { get; set; }
     }
 
     public class CodelistMutableCore : ItemSchemeMutableCore<CodeMutableCore>, ICodelistMutableObject

@@ -1,16 +1,12 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): data structure components under construction.
 namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure
 {
-    using System.Collections.Generic;
-    using Org.Sdmxsource.Sdmx.Api.Constants;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.Base;
 
     public class RepresentationMutableCore
     {
         public IStructureReference Representation { get; set; }
-
-        public string TextType { get; set; }
     }
 
     public abstract class ComponentMutableCore : IdentifiableMutableCore
@@ -29,11 +25,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Mutable.DataStructure
 
     public class AttributeMutableCore : ComponentMutableCore
     {
-        public string AssignmentStatus { get; set; } = "Conditional";
-
-        public AttributeAttachmentLevel AttachmentLevel { get; set; } = AttributeAttachmentLevel.Observation;
-
-        public IList<string> DimensionReferences { get; } = new List<string>();
     }
 
     public class PrimaryMeasureMutableCore : ComponentMutableCore

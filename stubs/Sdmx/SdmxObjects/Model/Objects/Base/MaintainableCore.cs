@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): an immutable maintainable structure.
 namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
 {
-    using System;
     using System.Collections.Generic;
     using Org.Sdmxsource.Sdmx.Api.Constants;
     using Org.Sdmxsource.Sdmx.Api.Exception;
@@ -23,7 +22,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
             this.Version = string.IsNullOrWhiteSpace(mutable.Version) ? "1.0" : mutable.Version;
             this.IsFinal = mutable.FinalStructure;
             this.Stub = mutable.Stub;
-            this.StructureUrl = mutable.StructureURL;
         }
 
         public string AgencyId { get; }
@@ -33,8 +31,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base
         public TertiaryBool IsFinal { get; }
 
         public bool Stub { get; }
-
-        public Uri StructureUrl { get; }
 
         public override IMaintainableObject MaintainableParent
         {

@@ -14,10 +14,7 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Codelist
         public CodeCore(CodeMutableCore mutable, ICodelistObject parent)
             : base(mutable, SdmxStructureEnumType.Code, parent)
         {
-            this.ParentCode = mutable.ParentCode;
         }
-
-        public string ParentCode { get; }
     }
 
     public class CodelistCore : MaintainableCore, ICodelistObject

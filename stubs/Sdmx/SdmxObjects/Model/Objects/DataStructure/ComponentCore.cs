@@ -14,15 +14,12 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
 
     public class RepresentationCore : IRepresentation
     {
-        public RepresentationCore(RepresentationMutableCore mutable, IComponent component)
+        public RepresentationCore(RepresentationMutableCore mutable)
         {
-            this.Representation = mutable.Representation != null ? new CrossReferenceImpl(component, mutable.Representation) : null;
-            this.TextType = mutable.TextType;
+            this.Representation = mutable.Representation != null ? new CrossReferenceImpl(mutable.Representation) : null;
         }
 
         public ICrossReference Representation { get; }
-
-        public string TextType { get; }
     }
 
     public abstract class ComponentCore : IdentifiableCore, IComponent
@@ -35,8 +32,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
                 throw new SdmxSemmanticException("Component " + this.Id + " without a concept");
             }
 
-            this.ConceptRef = new CrossReferenceImpl(this, mutable.ConceptRef);
-            this.Representation = mutable.Representation != null ? new RepresentationCore(mutable.Representation, this) : null;
+            this.ConceptRef = new CrossReferenceImpl(mutable.ConceptRef);
+            this.Representation = mutable.Representation != null ? new RepresentationCore(mutable.Representation) : null;
         }
 
         public ICrossReference ConceptRef { get; }
@@ -51,15 +48,12 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
 
     public class DimensionCore : ComponentCore, IDimension
     {
-        public DimensionCore(DimensionMutableCore mutable, int position, IDataStructureObject parent)
+        public DimensionCore(DimensionMutableCore mutable, IDataStructureObject parent)
             : base(mutable, mutable.TimeDimension ? SdmxStructureEnumType.TimeDimension : mutable.MeasureDimension ? SdmxStructureEnumType.MeasureDimension : SdmxStructureEnumType.Dimension, parent)
         {
-            this.Position = position;
             this.TimeDimension = mutable.TimeDimension;
             this.MeasureDimension = mutable.MeasureDimension;
         }
-
-        public int Position { get; }
 
         public bool TimeDimension { get; }
 
@@ -71,16 +65,7 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
         public AttributeCore(AttributeMutableCore mutable, IDataStructureObject parent)
             : base(mutable, SdmxStructureEnumType.DataAttribute, parent)
         {
-            this.AssignmentStatus = mutable.AssignmentStatus;
-            this.AttachmentLevel = mutable.AttachmentLevel;
-            this.DimensionReferences = mutable.DimensionReferences.ToList();
         }
-
-        public string AssignmentStatus { get; }
-
-        public AttributeAttachmentLevel AttachmentLevel { get; }
-
-        public IList<string> DimensionReferences { get; }
     }
 
     public class PrimaryMeasureCore : ComponentCore, IPrimaryMeasure

@@ -14,7 +14,7 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
         public DataStructureCore(DataStructureMutableCore mutable)
             : base(mutable)
         {
-            this.Dimensions = mutable.Dimensions.Select((d, i) => (IDimension)new DimensionCore(d, i + 1, this)).ToList();
+            this.Dimensions = mutable.Dimensions.Select(d => (IDimension)new DimensionCore(d, this)).ToList();
             this.Attributes = mutable.Attributes.Select(a => (IAttributeObject)new AttributeCore(a, this)).ToList();
             this.PrimaryMeasure = mutable.PrimaryMeasure != null ? new PrimaryMeasureCore(mutable.PrimaryMeasure, this) : null;
             this.Components = this.Dimensions.Cast<IComponent>().Concat(this.Attributes).ToList();

@@ -22,7 +22,7 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.DataStructure
                     throw new SdmxSemmanticException("Dataflow " + this.Urn + " must reference a data structure");
                 }
 
-                this.DataStructureRef = new CrossReferenceImpl(this, mutable.DataStructureRef);
+                this.DataStructureRef = new CrossReferenceImpl(mutable.DataStructureRef);
             }
             else if (!mutable.Stub)
             {

@@ -78,7 +78,7 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Mapping
                 throw new SdmxSemmanticException(from.Urn + " needs a source and a target");
             }
 
-            return new CrossReferenceImpl(from, reference);
+            return new CrossReferenceImpl(reference);
         }
     }
 

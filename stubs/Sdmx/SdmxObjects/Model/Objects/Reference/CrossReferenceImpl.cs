@@ -1,19 +1,15 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a reference held by a structure.
 namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference
 {
-    using Org.Sdmxsource.Sdmx.Api.Model.Objects;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference;
     using Org.Sdmxsource.Sdmx.Util.Objects.Reference;
 
     public class CrossReferenceImpl : StructureReferenceImpl, ICrossReference
     {
-        public CrossReferenceImpl(IIdentifiableObject referencedFrom, IStructureReference reference)
+        public CrossReferenceImpl(IStructureReference reference)
             : base(reference.AgencyId, reference.MaintainableId, reference.Version, reference.TargetReference.EnumType, Ids(reference))
         {
-            this.ReferencedFrom = referencedFrom;
         }
-
-        public IIdentifiableObject ReferencedFrom { get; }
 
         private static string[] Ids(IStructureReference reference)
         {

@@ -17,7 +17,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference
 
             this.StructureQueryDetail = queryDetail ?? StructureQueryDetail.GetFromEnum(StructureQueryDetailEnumType.Full);
             this.StructureReferenceDetail = referenceDetail ?? StructureReferenceDetail.GetFromEnum(StructureReferenceDetailEnumType.None);
-            this.SpecificStructureReference = specificStructureReference;
             this.StructureReference = structureReference;
             this.ReturnLatest = returnLatest;
         }
@@ -25,8 +24,6 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference
         public StructureQueryDetail StructureQueryDetail { get; }
 
         public StructureReferenceDetail StructureReferenceDetail { get; }
-
-        public SdmxStructureType SpecificStructureReference { get; }
 
         public IStructureReference StructureReference { get; }
 

@@ -1,8 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a complex structure query.
 namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference.Complex
 {
-    using System.Collections.Generic;
-    using Org.Sdmxsource.Sdmx.Api.Constants;
     using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference.Complex;
 
     public interface IComplexStructureReferenceObject
@@ -13,14 +11,8 @@ namespace Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference.Complex
 
         ComplexVersionReferenceCore VersionReference { get; }
 
-        SdmxStructureType ReferencedStructureType { get; }
-
         ComplexAnnotationReferenceCore AnnotationReference { get; }
 
         IComplexTextReference NameReference { get; }
-
-        IComplexTextReference DescriptionReference { get; }
-
-        IList<IComplexIdentifiableReferenceObject> ChildReference { get; }
     }
 }

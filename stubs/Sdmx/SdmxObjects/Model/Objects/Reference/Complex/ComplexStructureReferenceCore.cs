@@ -1,7 +1,6 @@
 // Stand-in for the outside SDMX object model (Org.Sdmxsource): a complex structure query.
 namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference.Complex
 {
-    using System;
     using System.Collections.Generic;
     using Org.Sdmxsource.Sdmx.Api.Constants;
     using Org.Sdmxsource.Sdmx.Api.Model.Objects.Reference.Complex;
@@ -10,14 +9,11 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference.Complex
     {
         public ComplexStructureReferenceCore(IComplexTextReference agencyId, IComplexTextReference id, ComplexVersionReferenceCore versionReference, SdmxStructureType referencedStructureType, ComplexAnnotationReferenceCore annotationReference, IComplexTextReference nameReference, IComplexTextReference descriptionReference, List<IComplexIdentifiableReferenceObject> childReference)
         {
-            this.ReferencedStructureType = referencedStructureType ?? throw new ArgumentNullException(nameof(referencedStructureType));
             this.AgencyId = agencyId;
             this.Id = id;
             this.VersionReference = versionReference;
             this.AnnotationReference = annotationReference;
             this.NameReference = nameReference;
-            this.DescriptionReference = descriptionReference;
-            this.ChildReference = childReference;
         }
 
         public IComplexTextReference AgencyId { get; }
@@ -26,14 +22,8 @@ namespace Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Reference.Complex
 
         public ComplexVersionReferenceCore VersionReference { get; }
 
-        public SdmxStructureType ReferencedStructureType { get; }
-
         public ComplexAnnotationReferenceCore AnnotationReference { get; }
 
         public IComplexTextReference NameReference { get; }
-
-        public IComplexTextReference DescriptionReference { get; }
-
-        public IList<IComplexIdentifiableReferenceObject> ChildReference { get; }
     }
 }
