@@ -4,6 +4,10 @@ using System.Linq;
 using MySqlConnector;
 using Ralralor.Sri.Mapping.MappingStore.Engine;
 using Ralralor.Sri.MappingStoreRetrieval.Manager;
+using Xunit;
+
+// The engines keep process-wide state (HeaderRetrieverEngine.LastHeaderSysId): test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests.Store
 {
