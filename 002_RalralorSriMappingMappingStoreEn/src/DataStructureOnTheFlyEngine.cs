@@ -236,6 +236,16 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                     transcoding.TimeTranscoding = mapping.TimeTranscoding;
                     foreach (TimeTranscodingEntity timeTranscoding in transcoding.TimeTranscoding)
                     {
+                        if (timeTranscoding.IsDateTime)
+                        {
+                            timeTranscoding.DateColumn = datasetColumn;
+                        }
+                        else
+                        {
+                            timeTranscoding.Year?.Column = datasetColumn;
+                            timeTranscoding.Period?.Column = datasetColumn;
+                        }
+
                         PeriodObject codeList;
                         if (PeriodCodelist.PeriodCodelistIdMap.TryGetValue(timeTranscoding.Frequency, out codeList)) 
                         {

@@ -56,6 +56,8 @@ namespace Tests.Copy
                 var (engine, retriever, mappingSet) = Populate(source, target);
                 MappingTestHelper.Save(source, "Copy/other-structures.xml");
                 MappingTestHelper.Save(target, "Copy/other-structures.xml");
+                //// the copied columns get other ids than the source's
+                target.Database.ExecuteNonQueryFormat("ALTER TABLE DATASET_COLUMN AUTO_INCREMENT = 100");
 
                 var copy = engine.Copy(target.StoreId, EntityType.MappingSetEntity, mappingSet.EntityId.QueryForThisEntityId());
 
@@ -68,7 +70,7 @@ namespace Tests.Copy
                 var clone = retriever.GetEntities<DatasetEntity>(sid, EntityQuery.Empty, Detail.Full).Single(d => d.EntityId != dataset.EntityId);
                 var connection = retriever.GetEntities<DdbConnectionEntity>(sid, clone.ParentId.QueryForThisEntityId(), Detail.Full).Single();
                 Assert.Equal(("Copy of ds (1)", "Copy of ddb (1)"), (clone.Name, connection.Name));
-                Assert.Equal("FREQ", retriever.GetEntities<DataSetColumnEntity>(sid, clone.QueryForThisParentId(), Detail.Full).Single().Name);
+                Assert.Equal("FREQ FROM TIME TO", string.Join(" ", retriever.GetEntities<DataSetColumnEntity>(sid, clone.QueryForThisParentId(), Detail.Full).Select(c => c.Name).OrderBy(n => n)));
                 var refused = engine.Copy(EntityType.MappingSetEntity, mappingSet.EntityId.QueryForThisEntityId(), false);
                 Assert.IsType<ResourceConflictException>(refused.Exceptions.Single());
 
@@ -89,8 +91,10 @@ namespace Tests.Copy
             persistence.Add(new UserEntity { StoreId = sid, UserName = "reader", Permissions = new Dictionary<string, string> { [CategoryUrn] = "read" } });
             var connection = persistence.Add(new DdbConnectionEntity { StoreId = sid, Name = "ddb" });
             var dataset = persistence.Add(new DatasetEntity { StoreId = sid, ParentId = connection.EntityId, Name = "ds", Query = "select * from T" });
-            var column = persistence.Add(new DataSetColumnEntity { StoreId = sid, ParentId = dataset.EntityId, Name = "FREQ" });
-            var mappingSet = persistence.Add(new MappingSetEntity { StoreId = sid, ParentId = DataflowUrn, DataSetId = dataset.EntityId, Name = "ms" });
+            var columns = persistence.AddEntities(new[] { "FREQ", "TIME", "FROM", "TO" }.Select(n => new DataSetColumnEntity { StoreId = sid, ParentId = dataset.EntityId, Name = n }).ToList()).ToList();
+            var column = columns[0];
+            var mappingSet = persistence.Add(new MappingSetEntity { StoreId = sid, ParentId = DataflowUrn, DataSetId = dataset.EntityId, Name = "ms",
+                TimePreFormattedEntity = new TimePreFormattedEntity { OutputColumn = columns[1], FromColumn = columns[2], ToColumn = columns[3] } });
             var mapping = new ComponentMappingEntity { StoreId = sid, ParentId = mappingSet.EntityId, Component = new Component { ObjectId = "FREQ" }, Type = ComponentMappingType.Standard.AsMappingStoreType() };
             mapping.GetColumns().Add(column);
             var transcoding = persistence.Add(new TranscodingEntity { StoreId = sid, ParentId = persistence.Add(mapping).EntityId });
@@ -110,12 +114,14 @@ namespace Tests.Copy
             var mappingSet = retriever.GetEntities<MappingSetEntity>(storeId, DataflowUrn.QueryForThisParentId(), Detail.Full).Single();
             var dataset = retriever.GetEntities<DatasetEntity>(storeId, mappingSet.DataSetId.QueryForThisEntityId(), Detail.Full).Single();
             Assert.Equal(("ms", "ds", "ddb"), (mappingSet.Name, dataset.Name, retriever.GetEntities<DdbConnectionEntity>(storeId, dataset.ParentId.QueryForThisEntityId(), Detail.Full).Single().Name));
-            var column = retriever.GetEntities<DataSetColumnEntity>(storeId, dataset.QueryForThisParentId(), Detail.Full).Single();
+            var columns = retriever.GetEntities<DataSetColumnEntity>(storeId, dataset.QueryForThisParentId(), Detail.Full).ToDictionary(c => c.Name, c => c.EntityId);
+            var time = mappingSet.TimePreFormattedEntity;
+            Assert.Equal((columns["TIME"], columns["FROM"], columns["TO"]), (time.OutputColumn.EntityId, time.FromColumn.EntityId, time.ToColumn.EntityId));
             var mapping = retriever.GetEntities<ComponentMappingEntity>(storeId, mappingSet.QueryForThisParentId(), Detail.Full).Single();
-            Assert.Equal(("FREQ", column.EntityId), (mapping.Component.ObjectId, mapping.GetColumns().Single().EntityId));
+            Assert.Equal(("FREQ", columns["FREQ"]), (mapping.Component.ObjectId, mapping.GetColumns().Single().EntityId));
             var rule = retriever.GetEntities<TranscodingRuleEntity>(storeId, mapping.TranscodingId.QueryForThisParentId(), Detail.Full).Single();
             var localCode = rule.LocalCodes.Single();
-            Assert.Equal(("M", "MM", column.EntityId), (rule.DsdCodeEntity.ObjectId, localCode.ObjectId, localCode.ParentId));
+            Assert.Equal(("M", "MM", columns["FREQ"]), (rule.DsdCodeEntity.ObjectId, localCode.ObjectId, localCode.ParentId));
         }
 
         private sealed class Stores : IConfigurationStoreManager

@@ -37,8 +37,9 @@ namespace Tests.Copy
             Uri Urn(string id) => new Uri("urn:sdmx:org.sdmx.infomodel.datastructure.Dataflow=TEST:" + id + "(1.0)");
             var from = Urn("DF_SAMPLE");
             var dataset = persistence.Add(new DatasetEntity { StoreId = sid, ParentId = persistence.Add(new DdbConnectionEntity { StoreId = sid, Name = "ddb" }).EntityId, Name = "ds", Query = "select 1" });
-            var columns = persistence.AddEntities(new[] { "FREQ", "STATUS" }.Select(n => new DataSetColumnEntity { StoreId = sid, ParentId = dataset.EntityId, Name = n }).ToList()).ToList();
-            var source = persistence.Add(new MappingSetEntity { StoreId = sid, ParentId = from.ToString(), DataSetId = dataset.EntityId, Name = "ms" });
+            var columns = persistence.AddEntities(new[] { "FREQ", "STATUS", "TIME", "FROM", "TO" }.Select(n => new DataSetColumnEntity { StoreId = sid, ParentId = dataset.EntityId, Name = n }).ToList()).ToList();
+            var source = persistence.Add(new MappingSetEntity { StoreId = sid, ParentId = from.ToString(), DataSetId = dataset.EntityId, Name = "ms",
+                TimePreFormattedEntity = new TimePreFormattedEntity { OutputColumn = columns[2], FromColumn = columns[3], ToColumn = columns[4] } });
             string Map(string component, int column)
             {
                 var mapping = new ComponentMappingEntity { StoreId = sid, ParentId = source.EntityId, Component = new Component { ObjectId = component } };
@@ -58,6 +59,9 @@ namespace Tests.Copy
             {
                 var set = retriever.GetEntities<MappingSetEntity>(sid, Urn(target).ToString().QueryForThisParentId(), Detail.Full).Single();
                 Assert.NotEqual(dataset.EntityId, set.DataSetId);
+                var names = retriever.GetEntities<DataSetColumnEntity>(sid, set.DataSetId.QueryForThisParentId(), Detail.Full).ToDictionary(c => c.EntityId, c => c.Name);
+                var time = set.TimePreFormattedEntity;
+                Assert.Equal(("TIME", "FROM", "TO"), (names[time.OutputColumn.EntityId], names[time.FromColumn.EntityId], names[time.ToColumn.EntityId]));
                 return string.Join("; ", retriever.GetEntities<ComponentMappingEntity>(sid, set.QueryForThisParentId(), Detail.Full).OrderBy(m => m.Component.ObjectId).Select(m =>
                 {
                     var column = m.GetColumns().Single();

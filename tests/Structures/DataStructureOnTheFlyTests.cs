@@ -67,10 +67,10 @@ namespace Tests.Structures
 
             Assert.Equal(("ds", "On the fly"), (read.Dataset.Name, read.DsdNames["en"]));
             Assert.Equal(
-                new[] { ("F", "FREQ", "Dimension", "CL_FREQ", "AN=A,MO=M,YR=A", (string)null), ("S", "OBS_STATUS", "DataAttribute", null, "0=E", null), ("T", "TIME_PERIOD", "TimeDimension", null, null, "Q"), ("V", "OBS_VALUE", "PrimaryMeasure", null, null, null) },
+                new[] { ("F", "FREQ", "Dimension", "CL_FREQ", "AN=A,MO=M,YR=A", (string)null), ("S", "OBS_STATUS", "DataAttribute", null, "0=E", null), ("T", "TIME_PERIOD", "TimeDimension", null, null, "Q T0,4 T4,2"), ("V", "OBS_VALUE", "PrimaryMeasure", null, null, null) },
                 read.Mappings.OrderBy(m => m.ColumnName).Select(m => (m.ColumnName, m.ComponentId, m.ComponentType, m.ItemSchemeId?.MaintainableId,
                     m.Transcodings == null ? null : string.Join(",", m.Transcodings.OrderBy(t => t.Key).Select(t => t.Key + "=" + t.Value)),
-                    m.TimeTranscoding?.SingleOrDefault()?.Frequency)));
+                    m.TimeTranscoding?.Select(t => $"{t.Frequency} {t.Year?.Column?.Name}{t.Year?.Start},{t.Year?.Length} {t.Period?.Column?.Name}{t.Period?.Start},{t.Period?.Length}").SingleOrDefault())));
 
             engine.Delete(sid, dsd);
 
