@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml;
 using Org.Sdmxsource.Sdmx.Api.Exception;
 using Ralralor.Sri.Mapping.Api.Constant;
+using Ralralor.Sri.Mapping.Api.Exceptions;
 using Ralralor.Sri.Mapping.Api.Extension;
 using Ralralor.Sri.Mapping.Api.Manager;
 using Ralralor.Sri.Mapping.Api.Model;
@@ -113,6 +114,16 @@ namespace Tests.Mapping
             Assert.Equal(both, datasets[0].Permissions.Keys.OrderBy(k => k));
             Assert.Equal(new[] { DataflowUrn }, connections[0].Permissions.Keys);
             Assert.Equal(both, users[0].Permissions.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void CategoryPermissionFindsItsCategoryByTheWholePath()
+        {
+            const string trade = "urn:sdmx:org.sdmx.infomodel.categoryscheme.Category=TEST:CAT_SAMPLE(1.0).SOC.TRADE";
+            var user = this._persistence.Add(new UserEntity { StoreId = this._store.StoreId, UserName = "trade", Permissions = Permissions(trade) });
+
+            Assert.Equal(new[] { trade }, this._retriever.GetEntities<UserEntity>(this._store.StoreId, user.EntityId.QueryForThisEntityId(), Detail.Full).Single().Permissions.Keys);
+            Assert.Throws<ResourceNotFoundException>(() => this._persistence.Add(new UserEntity { StoreId = this._store.StoreId, UserName = "none", Permissions = Permissions(trade.Replace("SOC.TRADE", "SOC.ECO")) }));
         }
 
         [Fact]

@@ -39,15 +39,18 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             string sql;
             if (reference.TargetReference.EnumType == SdmxStructureEnumType.Category)
             {
-                var category = reference.ChildReference;
-                while (category.ChildReference != null)
+                // category ids are unique only among siblings: join each category of the path to its parent
+                var level = 0;
+                sql = " FROM ARTEFACT A";
+                for (var category = reference.ChildReference; category != null; category = category.ChildReference, level++)
                 {
-                    category = category.ChildReference;
+                    var parent = level == 0 ? "IS NULL" : "= C" + (level - 1) + ".CAT_ID";
+                    var name = "category" + level;
+                    parameters.Add(name, category.Id);
+                    sql += $" INNER JOIN CATEGORY C{level} ON C{level}.CAT_SCH_ID = A.ART_ID AND C{level}.PARENT_CAT_ID {parent} INNER JOIN ITEM I{level} ON I{level}.ITEM_ID = C{level}.CAT_ID AND I{level}.ID = {this._database.BuildParameterName(name)}";
                 }
 
-                var id = builder.Build(new Criteria<string>(OperatorType.Exact, category.Id), "ID", "I");
-                parameters = parameters.Concat(id.Parameters).ToDictionary(pair => pair.Key, pair => pair.Value);
-                sql = "SELECT C.CAT_ID FROM CATEGORY C INNER JOIN ITEM I ON I.ITEM_ID = C.CAT_ID INNER JOIN ARTEFACT A ON A.ART_ID = C.CAT_SCH_ID WHERE " + artefact.WhereClause + " AND " + id.WhereClause;
+                sql = "SELECT C" + (level - 1) + ".CAT_ID" + sql + " WHERE " + artefact.WhereClause;
             }
             else
             {
