@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Org.Sdmxsource.Sdmx.Api.Model.Objects.Base;
 using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Header;
 using Org.Sdmxsource.Sdmx.SdmxObjects.Model.Objects.Base;
 using Ralralor.Sri.Mapping.Api.Constant;
+using Ralralor.Sri.Mapping.Api.Engine.Streaming;
 using Ralralor.Sri.Mapping.Api.Extension;
 using Ralralor.Sri.Mapping.Api.Model;
 using Ralralor.Sri.Mapping.MappingStore.Manager;
@@ -69,6 +71,49 @@ namespace Tests.Mapping
 
             engine.Delete(id, EntityType.HeaderTemplate);
             Assert.Empty(this._retriever.GetEntities<HeaderEntity>(sid, DataflowUrn.QueryForThisParentId(), Detail.Full));
+        }
+
+        [Fact]
+        public void RegistryWebServiceAndHeaderTemplateAreImportedFromAnEntityMessage()
+        {
+            var sid = this._store.StoreId;
+            var header = new HeaderImpl(null, Party("SENDER", "Sender org", "Ann", "ann@sender.org")) { Test = true };
+            header.Name.Add(new TextTypeWrapperImpl("en", "transmission"));
+            header.Receiver.Add(Party("RECEIVER", "Receiver org", "Bob", "bob@receiver.org"));
+            header.AddAdditionalAttribtue("DataSetAgency", "AG");
+            var stream = new MemoryStream();
+            using (var writer = new EntityStreamingWriter(stream))
+            {
+                writer.Write(new IEntity[]
+                {
+                    new HeaderEntity { EntityId = "1", ParentId = DataflowUrn, SdmxHeader = header },
+                    new NsiwsEntity { EntityId = "2", Name = "ws", Url = "http://ws", Technology = "REST", UserName = "wsuser", Proxy = true },
+                    new RegistryEntity { EntityId = "3", Name = "registry", Url = "http://registry", Technology = "SOAP", UserName = "reguser", IsPublic = true, Proxy = true, Upgrades = true }
+                });
+            }
+
+            var mapping = new EntityIdMapping();
+            T Import<T>(EntityType type, string id) where T : IEntity
+            {
+                var reader = new EntityStreamingReader(sid, new MemoryStream(stream.ToArray()), type);
+                reader.MoveToNextMessage();
+                reader.MoveToNextEntityTypeSection();
+                this._persistence.GetEngine<T>(sid).Import(reader, null, mapping);
+                return this._retriever.GetEntities<T>(sid, mapping.Get(type, id).QueryForThisEntityId(), Detail.Full).Single();
+            }
+
+            var registry = Import<RegistryEntity>(EntityType.Registry, "3");
+            Assert.Equal(("registry", "http://registry", "SOAP", "reguser", true, true, true), (registry.Name, registry.Url, registry.Technology, registry.UserName, registry.IsPublic, registry.Proxy, registry.Upgrades));
+            var nsiws = Import<NsiwsEntity>(EntityType.Nsiws, "2");
+            Assert.Equal(("ws", "http://ws", "REST", "wsuser", true), (nsiws.Name, nsiws.Url, nsiws.Technology, nsiws.UserName, nsiws.Proxy));
+            var read = Import<HeaderEntity>(EntityType.HeaderTemplate, "1");
+            var sender = read.SdmxHeader.Sender;
+            var contact = sender.Contacts.Single();
+            Assert.Equal(
+                (DataflowUrn, "transmission", true, "AG", "SENDER", "Sender org", "Ann", "dept", "role", "ann@sender.org", "RECEIVER"),
+                (read.ParentId, read.SdmxHeader.Name.Single().Value, read.SdmxHeader.Test, read.SdmxHeader.GetAdditionalAttribtue("DataSetAgency"), sender.Id, sender.Name.Single().Value,
+                    contact.Name.Single().Value, contact.Departments.Single().Value, contact.Role.Single().Value, contact.Email.Single(), read.SdmxHeader.Receiver.Single().Id));
+            this._persistence.GetEngine<HeaderEntity>(sid).Delete(read.EntityId, EntityType.HeaderTemplate);
         }
 
         private static PartyCore Party(string id, string name, string contactName, string email)
