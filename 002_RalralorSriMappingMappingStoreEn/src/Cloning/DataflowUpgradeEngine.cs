@@ -172,14 +172,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
             targetMappingSetEntity.Name = _entityCloneHelper.GetCloneName(sourceMappingSetEntity, "Copy of {0} ");
             // ReSharper disable once PossibleNullReferenceException
             targetMappingSetEntity.DataSetId = clonedDataSetMap.TargetEntity.EntityId;
-            var timePreFormatted = targetMappingSetEntity.TimePreFormattedEntity;
-            if (timePreFormatted != null)
-            {
-                timePreFormatted.OutputColumn = clonedDataSetMap.ColumnMap.GetTargetEntity(timePreFormatted.OutputColumn);
-                timePreFormatted.FromColumn = clonedDataSetMap.ColumnMap.GetTargetEntity(timePreFormatted.FromColumn);
-                timePreFormatted.ToColumn = clonedDataSetMap.ColumnMap.GetTargetEntity(timePreFormatted.ToColumn);
-            }
-
+            clonedDataSetMap.MapColumns(targetMappingSetEntity.TimePreFormattedEntity);
             var mappingSetFullObject = new MappingSetFullObject
             {
                 Dataflow = targetDataflow,

@@ -98,7 +98,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
                 sourceMappingSet,
                 sourceMappingSet.ParentId,
                 targetParentStoreId,
-                entity => CloneMappingSetEntity(entity, targetParent, dataSetMapObject.ColumnMap));
+                entity => CloneMappingSetEntity(entity, targetParent, dataSetMapObject));
             mappingSetMapObject.Entity = targetMappingSet;
             using (var scope = new SingleRequestScope())
             {
@@ -200,20 +200,13 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
         /// </summary>
         /// <param name="entity">The entity to be cloned</param>
         /// <param name="targetParent">The parent</param>
-        /// <param name="columnMap">The copies of the parent's columns</param>
+        /// <param name="dataSetMapObject">The parent's copy with the copies of its columns</param>
         /// <returns>a clone of the entity</returns>
-        private static MappingSetEntity CloneMappingSetEntity(MappingSetEntity entity, DatasetEntity targetParent, EntityMap<DataSetColumnEntity> columnMap)
+        private static MappingSetEntity CloneMappingSetEntity(MappingSetEntity entity, DatasetEntity targetParent, DataSetMapObject dataSetMapObject)
         {
             var result = entity.CreateDeepCopy<MappingSetEntity>();
             result.DataSetId = targetParent?.EntityId;
-            var timePreFormatted = result.TimePreFormattedEntity;
-            if (timePreFormatted != null)
-            {
-                timePreFormatted.OutputColumn = columnMap.GetTargetEntity(timePreFormatted.OutputColumn);
-                timePreFormatted.FromColumn = columnMap.GetTargetEntity(timePreFormatted.FromColumn);
-                timePreFormatted.ToColumn = columnMap.GetTargetEntity(timePreFormatted.ToColumn);
-            }
-
+            dataSetMapObject.MapColumns(result.TimePreFormattedEntity);
             return result;
         }
 

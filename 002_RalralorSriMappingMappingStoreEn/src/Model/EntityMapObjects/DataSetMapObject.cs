@@ -19,5 +19,17 @@ namespace Ralralor.Sri.Mapping.MappingStore.Model.EntityMapObjects
 
         /// <summary>Gets the copies of the local codes.</summary>
         public EntityMap<LocalCodeEntity> LocalCodeMap { get; } = new EntityMap<LocalCodeEntity>();
+
+        /// <summary>Points the output, from and to columns of a copied time pre-formatted entity, if any, at the copies of those columns.</summary>
+        /// <param name="timePreFormatted">The copied time pre-formatted entity, or <c>null</c>.</param>
+        public void MapColumns(TimePreFormattedEntity timePreFormatted)
+        {
+            if (timePreFormatted != null)
+            {
+                timePreFormatted.OutputColumn = this.ColumnMap.GetTargetEntity(timePreFormatted.OutputColumn);
+                timePreFormatted.FromColumn = this.ColumnMap.GetTargetEntity(timePreFormatted.FromColumn);
+                timePreFormatted.ToColumn = this.ColumnMap.GetTargetEntity(timePreFormatted.ToColumn);
+            }
+        }
     }
 }
