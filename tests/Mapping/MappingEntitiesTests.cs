@@ -140,7 +140,12 @@ namespace Tests.Mapping
             Assert.Throws<SdmxUnauthorisedException>(() => refused.Add(new RegistryEntity { StoreId = sid, Name = "refused" }));
             Assert.Throws<SdmxUnauthorisedException>(() => refused.GetEngine<RegistryEntity>(sid).Update(rename, EntityType.Registry, registry.EntityId));
             Assert.Throws<SdmxUnauthorisedException>(() => refused.GetEngine<RegistryEntity>(sid).Delete(registry.EntityId, EntityType.Registry));
+            var firstOnly = new EntityPersistenceManager(this._databaseManager, new Authorization(entity => (entity as RegistryEntity)?.Name == "allowed"));
+            Assert.Throws<SdmxUnauthorisedException>(() => firstOnly.AddEntities(new List<RegistryEntity> { new RegistryEntity { StoreId = sid, Name = "allowed" }, new RegistryEntity { StoreId = sid, Name = "refused" } }));
             Assert.Equal(count, Count());
+            var dataset = this.AddDataset();
+            Assert.Throws<SdmxUnauthorisedException>(() => refused.GetEngine<DatasetEntity>(sid).DeleteChildren(dataset.ParentId, EntityType.DatasetEntity));
+            Assert.Single(this._retriever.GetEntities<DatasetEntity>(sid, dataset.EntityId.QueryForThisEntityId(), Detail.Full));
             Assert.Equal("kept", this._retriever.GetEntities<RegistryEntity>(sid, registry.EntityId.QueryForThisEntityId(), Detail.Full).Single().Name);
 
             allowed.Add(new RegistryEntity { StoreId = sid, Name = "allowed" });
@@ -195,13 +200,15 @@ namespace Tests.Mapping
 
         private sealed class Authorization : IEntityAuthorizationManager
         {
-            private readonly bool _allow;
+            private readonly System.Func<IEntity, bool> _allow;
 
-            public Authorization(bool allow) => this._allow = allow;
+            public Authorization(bool allow) => this._allow = entity => allow;
 
-            public bool CanAccess(string storeId, string entityId, EntityType entityType, AccessType accessType) => this._allow;
+            public Authorization(System.Func<IEntity, bool> allow) => this._allow = allow;
 
-            public bool CanAccess(IEntity entity, AccessType accessType) => this._allow;
+            public bool CanAccess(string storeId, string entityId, EntityType entityType, AccessType accessType) => this._allow(null);
+
+            public bool CanAccess(IEntity entity, AccessType accessType) => this._allow(entity);
         }
     }
 }

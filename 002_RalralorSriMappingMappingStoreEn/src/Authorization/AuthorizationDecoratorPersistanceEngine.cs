@@ -113,9 +113,12 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Authorization
                 throw new ArgumentNullException("entities");
             }
 
-            var entity = entities.First();
-            entity.StoreId = _mappingStoreId;
-            if (this._authorizationManager.CanAccess(entities.First(), AccessType.Create))
+            foreach (var entity in entities)
+            {
+                entity.StoreId = _mappingStoreId;
+            }
+
+            if (entities.All(entity => this._authorizationManager.CanAccess(entity, AccessType.Create)))
             {
                 return this._entityPersistenceEngine.Add(entities);
             }
@@ -149,7 +152,13 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Authorization
         /// </param>
         public void DeleteChildren(string entityId, EntityType childrenEntityType)
         {
-            this._entityPersistenceEngine.DeleteChildren(entityId, childrenEntityType);
+            if (this._authorizationManager.CanAccess(this._mappingStoreId, entityId, childrenEntityType, AccessType.Delete))
+            {
+                this._entityPersistenceEngine.DeleteChildren(entityId, childrenEntityType);
+                return;
+            }
+
+            throw new SdmxUnauthorisedException();
         }
 
         /// <summary>
