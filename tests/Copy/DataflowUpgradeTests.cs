@@ -77,6 +77,7 @@ namespace Tests.Copy
             engine.Upgrade(from, Urn("DF_UPG"), new[] { file });
             Assert.Equal("FREQ<FREQ 1>Y 12>M; OBS_CONF<STATUS", Read("DF_UPG"));
             Assert.Throws<ResourceConflictException>(() => engine.Upgrade(from, Urn("DF_UPG"), new[] { file }));
+            Assert.Throws<ResourceNotFoundException>(() => engine.Upgrade(Urn("DF_SAME"), from, null));
             engine.Upgrade(from, Urn("DF_SAME"), null);
             Assert.Equal("FREQ<FREQ 1>A 12>M; OBS_STATUS<STATUS", Read("DF_SAME"));
         }

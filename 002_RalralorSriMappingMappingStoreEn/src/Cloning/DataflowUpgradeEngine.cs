@@ -101,6 +101,11 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
             {
                 scope.TrySetAuthorizationState(true);
                 MappingSetFullObject mappingSetMap = BuildFullObject(structureMapObject, foundSourceDataflow.AsReference, targetDataflow);
+                if (mappingSetMap == null)
+                {
+                    throw new ResourceNotFoundException($"No Mapping Set with a Dataset to copy found for Dataflow: {foundSourceDataflow.Urn}");
+                }
+
                 return SaveMap(mappingSetMap);
             }
         }
