@@ -132,7 +132,11 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                         string.Format(
                             CultureInfo.InvariantCulture, 
                             "C.ID as {0}", 
-                            "Name".ToUpper(CultureInfo.InvariantCulture))
+                            "Name".ToUpper(CultureInfo.InvariantCulture)),
+                        string.Format(
+                            CultureInfo.InvariantCulture, 
+                            "CM.MAP_SET_ID as {0}", 
+                            "ParentId".ToUpper(CultureInfo.InvariantCulture))
                     });
             this._fieldsToReturn.Add(
                 Detail.NameableOnly, 
@@ -145,7 +149,11 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                         string.Format(
                             CultureInfo.InvariantCulture, 
                             "C.ID as {0}", 
-                            "Name".ToUpper(CultureInfo.InvariantCulture))
+                            "Name".ToUpper(CultureInfo.InvariantCulture)),
+                        string.Format(
+                            CultureInfo.InvariantCulture, 
+                            "CM.MAP_SET_ID as {0}", 
+                            "ParentId".ToUpper(CultureInfo.InvariantCulture))
                     });
         }
 

@@ -43,7 +43,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 																				  },
 																				  {
 																					  Detail.IdOnly,
-																					  new[] { "TEMPLATE_ID as EntityId" }
+																					  new[] { "TEMPLATE_ID as EntityId", "CON_ID as ConceptId" }
 																				  },
 																			  };
 

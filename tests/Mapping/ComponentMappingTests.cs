@@ -57,6 +57,7 @@ namespace Tests.Mapping
                 mappings.Where(m => !m.IsMetadata).Select(m => (m.Component.ObjectId, m.ConstantValue, m.DefaultValue, string.Join(",", m.GetColumns().Select(c => c.Name)), m.HasTranscoding())).OrderBy(m => m.Item1));
             Assert.Equal(("META", "VALUE", (Component)null), mappings.Where(m => m.IsMetadata).Select(m => (m.MetadataAttributeSdmxId, m.GetColumns().Single().Name, m.Component)).Single());
             Assert.All(mappings, m => Assert.Equal(ComponentMappingType.Standard, m.Type.AsApiMappingType()));
+            Assert.Equal(mappings.Select(m => m.EntityId), this._retriever.GetEntities<ComponentMappingEntity>(this._store.StoreId, this._mappingSet.QueryForThisParentId(), Detail.IdOnly).Select(m => m.EntityId));
             var status = this._retriever.GetEntities<DataSetColumnEntity>(this._store.StoreId, this._columns[0].ParentId.QueryForThisParentId(), Detail.Full).ToDictionary(c => c.Name, c => c.IsMapped);
             Assert.Equal((ColumnMappingStatus.Transcoded, ColumnMappingStatus.Mapped, ColumnMappingStatus.NotMapped), (status["FREQ"], status["VALUE"], status["UNUSED"]));
         }
@@ -130,6 +131,7 @@ namespace Tests.Mapping
             var t = read["T"];
             Assert.Null(t.ItemSchemeId);
             Assert.Equal(("Q", false, 4, 2, 0, 4), t.TimeTranscoding.Select(x => (x.Frequency, x.IsDateTime, x.Period.Start, x.Period.Length, x.Year.Start, x.Year.Length)).Single());
+            Assert.Equal(read.Count, this._retriever.GetEntities<TemplateMapping>(this._store.StoreId, EntityQuery.Empty, Detail.IdOnly).Count());
         }
 
         private ComponentMappingEntity AddMapping(string componentId, string constant, params DataSetColumnEntity[] columns)
