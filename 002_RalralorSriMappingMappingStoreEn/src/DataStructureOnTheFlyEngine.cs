@@ -146,7 +146,11 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             MappingSetEntity mappingSetEntity = this._mappingSetEntityRetriever.GetEntities(new EntityQuery
             {
                 ParentId = new Criteria<string>(OperatorType.Exact, new DataflowMutableCore(dataStructureMutableObject.ImmutableInstance).Urn.ToString()),
-            }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full).First();
+            }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full).FirstOrDefault();
+            if (mappingSetEntity == null)
+            {
+                return deferred;
+            }
 
             foreach (ComponentMapping currentMappingEntity in 
                 _componentMappingRetriever.GetEntities(new EntityQuery()
@@ -247,9 +251,9 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                         }
 
                         PeriodObject codeList;
-                        if (PeriodCodelist.PeriodCodelistIdMap.TryGetValue(timeTranscoding.Frequency, out codeList)) 
+                        if (mapping.Transcodings != null && PeriodCodelist.PeriodCodelistIdMap.TryGetValue(timeTranscoding.Frequency, out codeList)) 
                         {
-                            timeTranscoding.Period.Rules = mapping.Transcodings.Select(x => CreateRuleFrom(x, datasetColumn)).Where(x => codeList.Codes.Contains(x.DsdCodeEntity.ObjectId)).ToList();
+                            timeTranscoding.Period?.Rules = mapping.Transcodings.Select(x => CreateRuleFrom(x, datasetColumn)).Where(x => codeList.Codes.Contains(x.DsdCodeEntity.ObjectId)).ToList();
                         }
                     }
                 }

@@ -61,6 +61,7 @@ namespace Tests.Structures
                 new EntityCloneHelper(retriever, persistence, sid));
             var dsd = new StructureReferenceImpl("TEST", "DSD_FLY", "1.0", SdmxStructureEnumType.Dsd);
             var mappings = retriever.GetEntities<TemplateMapping>(sid, EntityQuery.Empty, Detail.Full).ToList();
+            mappings.Single(m => m.ColumnName == "T").Transcodings = null;
 
             engine.Add(sid, new DSDOnTheFlyEntity { DsdId = dsd, DsdNames = new Dictionary<string, string> { { "en", "On the fly" } }, Dataset = dataset, Mappings = mappings });
             var read = engine.GetByAnnotation(sid, dsd);
