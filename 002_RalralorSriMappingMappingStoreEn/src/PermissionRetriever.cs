@@ -69,7 +69,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             foreach (var entity in entities)
             {
                 entity.Permissions = new Dictionary<string, string>(StringComparer.Ordinal);
-                foreach (var row in entityAndDataflowList.Where(item => item.ENTITYID.ToString() == entity.EntityId))
+                foreach (var row in entityAndDataflowList.Where(item => item.ENTITYID.ToString() == entity.EntityId && item.DATAFLOWID != null))
                 {
                     var keyValuePair = this.CreatePermissionForDataflow(row);
                     if (!entity.Permissions.ContainsKey(keyValuePair.Key))
@@ -96,7 +96,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             PermissionsDatabaseDetails permissionDetails = GetPermissionsDatabaseDetails(entities);
 
             string sql =
-                $"Select {permissionDetails.EntityIdColumn},DD.DF_ID as DATAFLOWID,CD.CAT_ID as CATEGORYID,A.ID,A.VERSION1,A.VERSION2,A.VERSION3,A.AGENCY from {permissionDetails.EntityTable} Left outer JOIN {permissionDetails.DataflowTable} DD ON PARENT.{permissionDetails.ForeignKey} = DD.{permissionDetails.ForeignKey} Left outer JOIN {permissionDetails.CategoryTable} CD ON PARENT.{permissionDetails.ForeignKey} = CD.{permissionDetails.ForeignKey} INNER JOIN ARTEFACT A ON A.ART_ID = DD.DF_ID where PARENT.{permissionDetails.ForeignKey} IN {parameterName}";
+                $"Select {permissionDetails.EntityIdColumn},DD.DF_ID as DATAFLOWID,CD.CAT_ID as CATEGORYID,A.ID,A.VERSION1,A.VERSION2,A.VERSION3,A.AGENCY from {permissionDetails.EntityTable} Left outer JOIN {permissionDetails.DataflowTable} DD ON PARENT.{permissionDetails.ForeignKey} = DD.{permissionDetails.ForeignKey} Left outer JOIN {permissionDetails.CategoryTable} CD ON PARENT.{permissionDetails.ForeignKey} = CD.{permissionDetails.ForeignKey} Left outer JOIN ARTEFACT A ON A.ART_ID = DD.DF_ID where PARENT.{permissionDetails.ForeignKey} IN {parameterName}";
 
             int idx = 0;
             List<dynamic> list = new List<dynamic>();

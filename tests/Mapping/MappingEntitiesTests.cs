@@ -102,7 +102,8 @@ namespace Tests.Mapping
             var dataset = this.AddDataset();
             var user = this._persistence.Add(new UserEntity { StoreId = this._store.StoreId, UserName = "permitted", Permissions = Permissions(DataflowUrn, CategoryUrn) });
             var retriever = new PermissionRetriever(this._store.Database);
-            var datasets = new List<DatasetEntity> { new DatasetEntity { EntityId = dataset.EntityId } };
+            var categoryOnly = this._persistence.Add(new DatasetEntity { StoreId = this._store.StoreId, ParentId = dataset.ParentId, Name = "category only", Query = "select 1", Permissions = Permissions(CategoryUrn) });
+            var datasets = new List<DatasetEntity> { new DatasetEntity { EntityId = dataset.EntityId }, new DatasetEntity { EntityId = categoryOnly.EntityId } };
             var connections = new List<DdbConnectionEntity> { new DdbConnectionEntity { EntityId = dataset.ParentId } };
             var users = new List<UserEntity> { new UserEntity { EntityId = user.EntityId } };
 
@@ -112,6 +113,7 @@ namespace Tests.Mapping
 
             var both = new[] { CategoryUrn, DataflowUrn };
             Assert.Equal(both, datasets[0].Permissions.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { CategoryUrn }, datasets[1].Permissions.Keys);
             Assert.Equal(new[] { DataflowUrn }, connections[0].Permissions.Keys);
             Assert.Equal(both, users[0].Permissions.Keys.OrderBy(k => k));
         }
