@@ -181,7 +181,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         private string GetDetailsValue(List<dynamic> partyRows, string type)
         {
             // Only rows joined through the contact count here, not rows joined through the party.
-            return GetValueOrNull(partyRows, item => item.CONTACTID == item.DETAILCONTACTID && item.DETAILSTYPE == type, item => item.DETAILSVALUE);
+            return GetValueOrNull(partyRows, item => item.CONTACTID != null && item.CONTACTID == item.DETAILCONTACTID && item.DETAILSTYPE == type, item => item.DETAILSVALUE);
         }
 
         private string GetValueOrNull(List<dynamic> partyRows, Func<dynamic, bool> criteria, Func<dynamic, string> property)

@@ -41,17 +41,19 @@ namespace Tests.Mapping
             header.Name.Add(new TextTypeWrapperImpl("en", "transmission"));
             header.Source.Add(new TextTypeWrapperImpl("en", "source"));
             header.Receiver.Add(Party("RECEIVER", "Receiver org", "Bob", "bob@receiver.org"));
+            header.Receiver.Add(new PartyCore(new List<ITextTypeWrapper> { new TextTypeWrapperImpl("en", "Empty org") }, "EMPTY", new List<IContact>(), null));
             var id = this._persistence.Add(new HeaderEntity { StoreId = sid, ParentId = DataflowUrn, SdmxHeader = header }).EntityId;
 
             HeaderTemplate Template() => this._retriever.GetEntities<HeaderTemplate>(sid, DataflowUrn.QueryForThisParentId(), Detail.Full).Single();
             var template = Template();
             Assert.Equal((id, "transmission", "source", true), (template.EntityId, template.TransmissionName, template.Source, template.Test));
             Assert.Equal(("SENDER", "Sender org", "ann@sender.org"), (template.Sender.EntityId, template.Sender.Name, template.Sender.Contact.Single().Email.Single()));
-            var receiverContact = template.Receiver.Single().Contact.Single();
+            var receiverContact = template.Receiver[0].Contact.Single();
             Assert.Equal(("RECEIVER", "Bob", "dept", "role"), (template.Receiver[0].EntityId, receiverContact.Name, receiverContact.Department, receiverContact.Role));
+            Assert.Equal(("EMPTY", "Empty org", null), (template.Receiver[1].EntityId, template.Receiver[1].Name, template.Receiver[1].Contact.Single().Name));
 
             var byDataflow = this._retriever.GetEntities<HeaderEntity>(sid, DataflowUrn.QueryForThisParentId(), Detail.Full).Single();
-            Assert.Equal((id, "SENDER", "bob@receiver.org"), (byDataflow.EntityId, byDataflow.SdmxHeader.Sender.Id, byDataflow.SdmxHeader.Receiver.Single().Contacts.Single().Email.Single()));
+            Assert.Equal((id, "SENDER", "bob@receiver.org"), (byDataflow.EntityId, byDataflow.SdmxHeader.Sender.Id, byDataflow.SdmxHeader.Receiver[0].Contacts.Single().Email.Single()));
             Assert.Equal(DataflowUrn, this._retriever.GetEntities<HeaderEntity>(sid, id.QueryForThisEntityId(), Detail.Full).Single().ParentId);
             Assert.Equal(new[] { id }, this._retriever.GetEntities<HeaderEntity>(sid, EntityQuery.Empty, Detail.Full).Select(h => h.EntityId));
 
@@ -67,7 +69,7 @@ namespace Tests.Mapping
                 id);
             template = Template();
             Assert.Equal(("NEW_SENDER", "New org", "new@sender.org", "Ann"), (template.Sender.EntityId, template.Sender.Name, template.Sender.Contact[0].Email[0], template.Sender.Contact[0].Name));
-            Assert.Equal("RECEIVER", template.Receiver.Single().EntityId);
+            Assert.Equal(new[] { "RECEIVER", "EMPTY" }, template.Receiver.Select(r => r.EntityId));
 
             engine.Delete(id, EntityType.HeaderTemplate);
             Assert.Empty(this._retriever.GetEntities<HeaderEntity>(sid, DataflowUrn.QueryForThisParentId(), Detail.Full));
