@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
+using Ralralor.Sri.Mapping.Api.Constant;
 using Ralralor.Sri.Mapping.Api.Engine.Streaming;
 using Ralralor.Sri.Mapping.Api.Model;
 using Xunit;
@@ -47,6 +48,26 @@ namespace Tests.Api
             Assert.Equal(("12", "IT", null), ((string)rows[0][1]["parentId"], (string)rows[0][1]["id"], (string)rows[0][1]["name"]));
             Assert.Equal(("11", "M", null), ((string)rows[1][0]["parentId"], (string)rows[1][0]["id"], (string)rows[1][0]["name"]));
             Assert.Equal("row 3 is empty", (string)json["errors"][0]);
+        }
+
+        [Fact]
+        public void MessagesWithoutRowsAreWrittenAndClosed()
+        {
+            var errors = new MemoryStream();
+            using (var data = new LocalDataWriter(errors))
+            {
+                data.StartMessage(new[] { "FREQ" }, 0, 0);
+                data.WriteErrors(new[] { "no rows" });
+            }
+
+            Assert.Equal("no rows", (string)JObject.Parse(Encoding.UTF8.GetString(errors.ToArray()))["errors"][0]);
+            var status = new MemoryStream();
+            using (var data = new LocalDataWriter(status))
+            {
+                data.WriteStatus(StatusType.Error, "failed");
+            }
+
+            Assert.Equal("failed", (string)JObject.Parse(Encoding.UTF8.GetString(status.ToArray()))["Message"]);
         }
 
         [Fact]

@@ -188,6 +188,10 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
                 new Transition(State.WroteErrorMessages, State.WroteDescriptions, null,
                     Condition.WriteDescription),
                 new Transition(State.WroteDescriptions, State.WroteErrorMessages, null,
+                    Condition.WriteErrorMessage),
+                new Transition(State.StartedMessage, State.WroteErrorMessages, null,
+                    Condition.WriteErrorMessage),
+                new Transition(State.WroteProperty, State.WroteErrorMessages, null,
                     Condition.WriteErrorMessage)
             };
             this.entityStreamingWriter = new EntityStreamingWriter(this.writer);
@@ -344,7 +348,11 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
             {
                 if (this.writer != null)
                 {
-                    this.writer.WriteEndObject();
+                    if (this.writer.WriteState == WriteState.Object)
+                    {
+                        this.writer.WriteEndObject();
+                    }
+
                     this.writer.Flush();
                     this.writer.Close();
                 }
