@@ -341,12 +341,12 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
 
             // Coordinates are set only when non-empty. Non-numeric text makes Convert.ToInt32
             // throw FormatException.
-            if (!string.IsNullOrEmpty(tableInstanceEl.SelectToken("XCoordinate").Value<string>()))
+            if (!string.IsNullOrEmpty(tableInstanceEl.SelectToken("XCoordinate")?.Value<string>()))
             {
                 ti.XCoordinate = Convert.ToInt32(tableInstanceEl.SelectToken("XCoordinate").Value<string>());
             }
 
-            if (!string.IsNullOrEmpty(tableInstanceEl.SelectToken("YCoordinate").Value<string>()))
+            if (!string.IsNullOrEmpty(tableInstanceEl.SelectToken("YCoordinate")?.Value<string>()))
             {
                 ti.YCoordinate = Convert.ToInt32(tableInstanceEl.SelectToken("YCoordinate").Value<string>());
             }
@@ -442,7 +442,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
                     tableInstanceColumnIdDict.Add(columnInstanceId, table);
 
                     var columnInstanceRefIndex = order;
-                    if (!string.IsNullOrEmpty(columnInstanceRefEl.SelectToken("Index").Value<string>()))
+                    if (!string.IsNullOrEmpty(columnInstanceRefEl.SelectToken("Index")?.Value<string>()))
                     {
                         // int.Parse throws FormatException on non-numeric Index text.
                         columnInstanceRefIndex = int.Parse(columnInstanceRefEl.SelectToken("Index").Value<string>());
