@@ -5,7 +5,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
 {
     /// <summary>
     /// One column pair of a relation, From to To. Creating it adds it to the relation's mappings,
-    /// and it throws when the relation has no query metadata.
+    /// or throws, adding nothing, when the relation has no query metadata.
     /// </summary>
     public class ColumnMapping : IColumnMapping
     {
@@ -15,13 +15,13 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
         public ColumnMapping(IRelation relation)
         {
             _relation = relation;
-            _relation.ColumnMappings.DoAdd(this);
-
             _queryMetadata = relation.QueryMetadata;
             if (relation.QueryMetadata == null)
             {
                 throw new Exception("Relation does not belong to a QueryMetadata");
             }
+
+            _relation.ColumnMappings.DoAdd(this);
         }
 
         public IColumnInstance ColumnInstanceFrom { get; set; }
