@@ -75,7 +75,7 @@ namespace Ralralor.Sdmxsource.Extension.Util
                 return null;
             }
 
-            string[] splitedHeader = header.Replace(Unit + "=", "").Split(',');
+            string[] splitedHeader = header.Replace(" ", string.Empty).Replace(Unit + "=", "").Split(',');
             // Only a single range is accepted, so "values=0-9,20-29" yields null.
             if (splitedHeader.Length != 1)
             {
