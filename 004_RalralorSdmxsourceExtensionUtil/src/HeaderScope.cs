@@ -70,12 +70,13 @@ namespace Ralralor.Sdmxsource.Extension.Util
 
         public static Tuple<long?, long?> ParseHeaderString(string header)
         {
-            if (header.Replace(" ", string.Empty).IndexOf(Unit + "=", StringComparison.Ordinal) == -1)
+            string compactHeader = header.Replace(" ", string.Empty);
+            if (compactHeader.IndexOf(Unit + "=", StringComparison.Ordinal) == -1)
             {
                 return null;
             }
 
-            string[] splitedHeader = header.Replace(" ", string.Empty).Replace(Unit + "=", "").Split(',');
+            string[] splitedHeader = compactHeader.Replace(Unit + "=", "").Split(',');
             // Only a single range is accepted, so "values=0-9,20-29" yields null.
             if (splitedHeader.Length != 1)
             {
