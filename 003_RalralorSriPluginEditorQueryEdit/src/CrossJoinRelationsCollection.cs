@@ -40,9 +40,9 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
             return false;
         }
 
-        public void DoAdd(ICrossJoinRelation ur)
+        public void DoAdd(ICrossJoinRelation crossJoinRelation)
         {
-            base.Add(ur);
+            base.Add(crossJoinRelation);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
             StringBuilder sb = new StringBuilder("select ");
 
             // True once a column has been written, so a comma goes before each later one.
-            bool first = false;
+            bool columnWritten = false;
             foreach (IColumnInstance ci in tableInstance.ColumnInstances)
             {
                 if (!queryMetadata.ColumnsMerging.Contains(ci))
@@ -44,7 +44,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
                 {
                     if (ci.IsReturned)
                     {
-                        if (first)
+                        if (columnWritten)
                         {
                             sb.Append(", ");
                         }
@@ -58,7 +58,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
                             sb.Append(ci.Name);
                         }
 
-                        first = true;
+                        columnWritten = true;
                     }
                 }
             }

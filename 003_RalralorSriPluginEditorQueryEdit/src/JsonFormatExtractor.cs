@@ -44,7 +44,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
             var tableInstancesEl = session.SelectToken("Dataset.TableInstances");
             if (tableInstancesEl != null)
             {
-                HandleSingleTableInstanceNode(tableInstancesEl, _queryMetadata, _tableInstanceIdDict, _tableInstanceColumnIdDict, _columnInstanceSortIndexDict);
+                ReadTableInstances(tableInstancesEl, _queryMetadata, _tableInstanceIdDict, _tableInstanceColumnIdDict, _columnInstanceSortIndexDict);
             }
 
             var columnInstancesEl = session.SelectToken("Dataset.ColumnInstances");
@@ -91,13 +91,13 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
             var constraintsEl = session.SelectToken("Dataset.Constraints");
             if (constraintsEl != null)
             {
-                GetWhereDetailsWhenCountIsOne(constraintsEl, _queryMetadata, _columnInstanceIdDict);
+                ReadConstraints(constraintsEl, _queryMetadata, _columnInstanceIdDict);
             }
 
             var tableConstraintsEl = session.SelectToken("Dataset.TableConstraints");
             if (tableConstraintsEl != null)
             {
-                GetTableConstraints(tableConstraintsEl, _tableInstanceIdDict, _columnInstanceIdDict, _queryMetadata);
+                ReadTableConstraints(tableConstraintsEl, _tableInstanceIdDict, _columnInstanceIdDict, _queryMetadata);
             }
 
             var unionsEl = session.SelectToken("Dataset.Unions");
@@ -251,13 +251,13 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
         protected virtual IColumnMapping ReadColumnMapping(IRelation relation, Dictionary<string, IColumnInstance> columnInstanceIdDict, JToken columnMappingNodeEl)
         {
             IColumnMapping cm = relation.AddColumnMapping();
-            IColumnInstance fromIntanceColumn;
-            if (!columnInstanceIdDict.TryGetValue(columnMappingNodeEl.Value<string>("ColumnInstanceRefFrom"), out fromIntanceColumn))
+            IColumnInstance fromInstanceColumn;
+            if (!columnInstanceIdDict.TryGetValue(columnMappingNodeEl.Value<string>("ColumnInstanceRefFrom"), out fromInstanceColumn))
             {
                 throw new Exception("Invalid QueryMetadata XML: ColumnMapping with ColumnInstanceRefFrom not found ");
             }
 
-            cm.ColumnInstanceFrom = fromIntanceColumn;
+            cm.ColumnInstanceFrom = fromInstanceColumn;
             IColumnInstance toInstanceColumn;
             if (!columnInstanceIdDict.TryGetValue(columnMappingNodeEl.Value<string>("ColumnInstanceRefTo"), out toInstanceColumn))
             {
@@ -379,7 +379,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
         /// Each TableConstraint node adds the table's whole Constraints collection to
         /// TableConstraints, so a table listed twice is added twice.
         /// </summary>
-        private void GetTableConstraints(JToken tableConstraintsNodes, Dictionary<string, ITableInstance> tableInstanceIdDict, Dictionary<string, IColumnInstance> columnInstanceIdDict, IQueryMetadata queryMetadata)
+        private void ReadTableConstraints(JToken tableConstraintsNodes, Dictionary<string, ITableInstance> tableInstanceIdDict, Dictionary<string, IColumnInstance> columnInstanceIdDict, IQueryMetadata queryMetadata)
         {
             foreach (JToken tableConstraintEl in tableConstraintsNodes.GetChildren("TableConstraint"))
             {
@@ -391,7 +391,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
                     {
                         IAllowedValues av = ReadAllowedValues(tableInstance, columnInstanceIdDict, allowedValuesNodeEl);
                         // Reads the Value children into the constraint just created.
-                        ReadAllowedValues(allowedValuesNodeEl, av);
+                        ReadValues(allowedValuesNodeEl, av);
                     }
                 }
 
@@ -399,7 +399,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
             }
         }
 
-        private void ReadAllowedValues(JToken allowedValuesNode, IAllowedValues allowedValues)
+        private void ReadValues(JToken allowedValuesNode, IAllowedValues allowedValues)
         {
             foreach (JToken valueNodeEl in allowedValuesNode.GetChildren("Value"))
             {
@@ -413,12 +413,12 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
         /// <summary>
         /// Each AllowedValues node becomes a query-level constraint carrying its values.
         /// </summary>
-        private void GetWhereDetailsWhenCountIsOne(JToken whereDetailsNodes, IQueryMetadata queryMetadata, Dictionary<string, IColumnInstance> columnInstanceIdDict)
+        private void ReadConstraints(JToken constraintsNode, IQueryMetadata queryMetadata, Dictionary<string, IColumnInstance> columnInstanceIdDict)
         {
-            foreach (JToken allowedValuesNodeEl in whereDetailsNodes.GetChildren("AllowedValues"))
+            foreach (JToken allowedValuesNodeEl in constraintsNode.GetChildren("AllowedValues"))
             {
                 IAllowedValues av = ReadAllowedValues(queryMetadata, columnInstanceIdDict, allowedValuesNodeEl);
-                ReadAllowedValues(allowedValuesNodeEl, av);
+                ReadValues(allowedValuesNodeEl, av);
             }
         }
 
@@ -426,7 +426,7 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
         /// Registers each table by ID and maps every referenced column ID to its table and sort
         /// index. A column ID listed under two tables makes Add throw.
         /// </summary>
-        private void HandleSingleTableInstanceNode(JToken tableInstances, IQueryMetadata queryMetadata, Dictionary<string, ITableInstance> tableInstanceIdDict, Dictionary<string, ITableInstance> tableInstanceColumnIdDict, Dictionary<string, int> columnInstanceSortIndexDict)
+        private void ReadTableInstances(JToken tableInstances, IQueryMetadata queryMetadata, Dictionary<string, ITableInstance> tableInstanceIdDict, Dictionary<string, ITableInstance> tableInstanceColumnIdDict, Dictionary<string, int> columnInstanceSortIndexDict)
         {
             foreach (JToken tableInstanceEl in tableInstances.GetChildren("TableInstance"))
             {

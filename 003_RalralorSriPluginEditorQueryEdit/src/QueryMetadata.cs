@@ -263,8 +263,8 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
 
       // Used as a set of visited table IDs; the values are never read. IDs are compared ordinally,
       // so IDs differing only in case count as different tables.
-      var imputedTables = new Dictionary<string, object>(StringComparer.Ordinal);
-      var direction = new Stack<ITableInstance>();
+      var visitedTableIds = new Dictionary<string, object>(StringComparer.Ordinal);
+      var tablesToVisit = new Stack<ITableInstance>();
       var currentTable = this._tableInstances[0];
       var relations = new List<IRelationBase>();
       // Only one family of relations is walked, chosen from the first table: column table
@@ -299,20 +299,20 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
 
       // Depth-first walk from the first table. A table can be pushed several times, so the ID
       // check below is what stops cycles from looping forever.
-      direction.Push(currentTable);
-      while (direction.Count > 0)
+      tablesToVisit.Push(currentTable);
+      while (tablesToVisit.Count > 0)
       {
-        var table = direction.Pop();
-        if (!imputedTables.ContainsKey(table.ID))
+        var table = tablesToVisit.Pop();
+        if (!visitedTableIds.ContainsKey(table.ID))
         {
-          imputedTables.Add(table.ID, null);
-          PushNextRelation(table, direction, relations);
+          visitedTableIds.Add(table.ID, null);
+          PushRelatedTables(table, tablesToVisit, relations);
         }
       }
 
       // Any table the walk never reached sits in a separate group, so the query has more than one
       // set of tables.
-      if (imputedTables.Count < this._tableInstances.Count)
+      if (visitedTableIds.Count < this._tableInstances.Count)
       {
         return true;
       }
@@ -349,29 +349,29 @@ namespace Ralralor.Sri.Plugin.Editor.QueryEditor
     }
 
     /// <summary>
-    /// Pushes the next relation.
+    /// Pushes the tables related to the current table.
     /// </summary>
     /// <typeparam name="T"> <paramref name="stack" /> to push, can be Relation or Union relation.
     /// </typeparam>
     /// <param name="currentTable">The current table.</param>
     /// <param name="stack">The stack.</param>
     /// <param name="relations">The relations.</param>
-    private static void PushNextRelation<T>(ITableInstance currentTable, Stack<ITableInstance> stack, IEnumerable<T> relations) where T : IRelationBase
+    private static void PushRelatedTables<T>(ITableInstance currentTable, Stack<ITableInstance> stack, IEnumerable<T> relations) where T : IRelationBase
     {
       // Relations are treated as undirected, so a table reached through either end pushes the
       // table at the other end. Relations with a null endpoint lead nowhere.
-      foreach (var unionRelation in relations)
+      foreach (var relation in relations)
       {
-        if (unionRelation.TableInstanceFrom != null && unionRelation.TableInstanceFrom.ID == currentTable.ID)
+        if (relation.TableInstanceFrom != null && relation.TableInstanceFrom.ID == currentTable.ID)
         {
-          if (unionRelation.TableInstanceTo != null)
+          if (relation.TableInstanceTo != null)
           {
-            stack.Push(unionRelation.TableInstanceTo);
+            stack.Push(relation.TableInstanceTo);
           }
         }
-        else if (unionRelation.TableInstanceTo != null && unionRelation.TableInstanceTo.ID == currentTable.ID && unionRelation.TableInstanceFrom != null)
+        else if (relation.TableInstanceTo != null && relation.TableInstanceTo.ID == currentTable.ID && relation.TableInstanceFrom != null)
         {
-          stack.Push(unionRelation.TableInstanceFrom);
+          stack.Push(relation.TableInstanceFrom);
         }
       }
     }
