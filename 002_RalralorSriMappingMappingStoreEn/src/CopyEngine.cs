@@ -252,15 +252,15 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 		/// <param name="targetRetrievalManager">The target retrieval manager.</param>
 		private void CopyDataflow(ConnectionStringSettings targetMappingStore, Uri dataflowUrn, ISdmxObjectRetrievalManager targetRetrievalManager)
 		{
-			IStructureReference targetDataflow = new StructureReferenceImpl(dataflowUrn);
-			var targetDataflowObj = targetRetrievalManager.GetMaintainableObject<IDataflowObject>(targetDataflow, true, false);
+			IStructureReference dataflowReference = new StructureReferenceImpl(dataflowUrn);
+			var targetDataflowObj = targetRetrievalManager.GetMaintainableObject<IDataflowObject>(dataflowReference, true, false);
 			if (targetDataflowObj != null)
 			{
 				return;
 			}
 
 			var query = new RESTStructureQueryCore(StructureQueryDetail.GetFromEnum(StructureQueryDetailEnumType.Full),
-				StructureReferenceDetail.GetFromEnum(StructureReferenceDetailEnumType.Descendants), null, targetDataflow, false); 
+				StructureReferenceDetail.GetFromEnum(StructureReferenceDetailEnumType.Descendants), null, dataflowReference, false); 
 			var objects = this._sourceSdmxRetrievalManager.GetMaintainables(query);
 			GetPersistManager(targetMappingStore, new List<ArtefactImportStatus>())
 				.SaveStructures(objects);
@@ -868,14 +868,14 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 							this._entityRetrieverManager.GetEntities<DatasetEntity>(sourceStoreId, entityQuery, Detail.Full).ToLookup((e) => e.ParentId);
 						var connections1 =
 							this._entityRetrieverManager.GetEntities<IConnectionEntity>(sourceStoreId, EntityQuery.Empty, Detail.Full).Where((entity) => ddbConnectionEntityIdWithDataSets1.Contains(entity.EntityId)).ToArray();
-						var datasetMap1 = new EntityMap<IConnectionEntity>();
+						var ddbConnectionMap1 = new EntityMap<IConnectionEntity>();
 						messages.Add(
-							CopyDdbConnection(targetStoreId, entityCloneHelper, datasetMap1, exceptions, connections1));
-						var otherMap = new Dictionary<string, DataSetMapObject>(StringComparer.Ordinal);
+							CopyDdbConnection(targetStoreId, entityCloneHelper, ddbConnectionMap1, exceptions, connections1));
+						var datasetMap1 = new Dictionary<string, DataSetMapObject>(StringComparer.Ordinal);
 						messages.Add(CopyDataSet(
 							entityCloneHelper,
+							ddbConnectionMap1,
 							datasetMap1,
-							otherMap,
 							exceptions,
 							ddbConnectionEntityIdWithDataSets1.SelectMany((entities) => entities).ToArray()));
 						break;
@@ -1037,13 +1037,13 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 			sdmx.AddIdentifiables(dataConsumers);
 			var organisationUnitSchemes = retrieval.GetMaintainableObjects<IOrganisationUnitSchemeObject>();
 			sdmx.AddIdentifiables(organisationUnitSchemes);
-			var metadataflows = retrieval.GetMaintainableObjects<IMetadataStructureDefinitionObject>();
-			sdmx.AddIdentifiables(metadataflows);
+			var metadataStructures = retrieval.GetMaintainableObjects<IMetadataStructureDefinitionObject>();
+			sdmx.AddIdentifiables(metadataStructures);
 			var metadataflow = retrieval.GetMaintainableObjects<IMetadataFlow>();
 			sdmx.AddIdentifiables(metadataflow);
 
-			var categorySchemeMap = retrieval.GetMaintainableObjects<ICategorisationObject>();
-			sdmx.AddIdentifiables(categorySchemeMap);
+			var categorisations = retrieval.GetMaintainableObjects<ICategorisationObject>();
+			sdmx.AddIdentifiables(categorisations);
 			var hierarchicalCodelists = retrieval.GetMaintainableObjects<IHierarchicalCodelistObject>();
 			sdmx.AddIdentifiables(hierarchicalCodelists);
 			var structureSet = retrieval.GetMaintainableObjects<IStructureSetObject>();
@@ -1079,8 +1079,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 		private static ISdmxObjectRetrievalManager GetRetrievalManager(Database database)
 		{
 			var mappingStoreRetrievalManager = new MappingStoreRetrievalManager(new RetrievalEngineContainer(database));
-			var sourceSdmxRetrievalManager = new MutableWrapperSdmxObjectRetrievalManager(mappingStoreRetrievalManager);
-			return sourceSdmxRetrievalManager;
+			return new MutableWrapperSdmxObjectRetrievalManager(mappingStoreRetrievalManager);
 		}
 	}
 }

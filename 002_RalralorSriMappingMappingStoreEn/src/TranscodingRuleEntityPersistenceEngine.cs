@@ -109,7 +109,7 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
                 connection.Open();
                 using (DbTransaction transaction = connection.BeginTransaction())
                 {
-                    foreach (PatchDocument document in (List<PatchDocument>)patchRequest)
+                    foreach (PatchDocument document in patchRequest)
                     {
                         var pathSplit = document.Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
                         if (document.Path.StartsWith("/local_code", StringComparison.OrdinalIgnoreCase) && pathSplit.Length == 3)
@@ -176,9 +176,9 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
                 .Any(entity => string.IsNullOrWhiteSpace(entity.EntityId));
 
             var parentId = entities.First().GetParentId();
-            using (var disp = new ContextWithTransaction(this._mappingStoreDatabase))
+            using (var context = new ContextWithTransaction(this._mappingStoreDatabase))
             {
-                var connection = disp.Connection;
+                var connection = context.Connection;
                 if (findOutIfCodeEntityIdIsNeeded)
                 {
                     this.AddMissingEntityId(entities, connection, null);
@@ -187,13 +187,13 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
                 // We need to add the local codes here before we can
                 // add dsdcodes
                 AddNewLocalCode(
-                    disp.Connection,
+                    context.Connection,
                     null,
                     entities.SelectMany(entity => entity.LocalCodes.Where(nameableEntity => string.IsNullOrWhiteSpace(nameableEntity.EntityId))));
                 var listOfParameters
-                    = Add(entities, disp.Connection, null);
-                AddExtraLocalCodes(entities, listOfParameters, disp.Connection, null, disp.DatabaseUnderContext);
-                disp.Complete();
+                    = Add(entities, context.Connection, null);
+                AddExtraLocalCodes(entities, listOfParameters, context.Connection, null, context.DatabaseUnderContext);
+                context.Complete();
 
                 return listOfParameters.Select(parameters => parameters.Get<long>("p_pk"));
             }
@@ -210,13 +210,13 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
             DbConnection connection,
             DbTransaction transaction)
         {
-            var transcodings = entities.Select(entity => entity.ParentId).First();
-            var transcodingId = _mappingStoreDatabase.BuildParameterName("parentId");
-            var sql = string.Format(CultureInfo.InvariantCulture, SqlGetCodeEntityId, transcodingId);
+            var transcodingId = entities.Select(entity => entity.ParentId).First();
+            var parentIdParameterName = _mappingStoreDatabase.BuildParameterName("parentId");
+            var sql = string.Format(CultureInfo.InvariantCulture, SqlGetCodeEntityId, parentIdParameterName);
 
             var parameter = new
             {
-                parentId = transcodings
+                parentId = transcodingId
             };
 
             var map = connection.Query(sql, parameter, transaction: transaction);
@@ -393,8 +393,8 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
         /// <returns>the SDMX RI database identifier</returns>
         private static long Import(TranscodingRuleEntity entity, Database database)
         {
-            var esp = new StoredProcedures();
-            var insertLocalCode = esp.InsertLocalCode;
+            var storedProcedures = new StoredProcedures();
+            var insertLocalCode = storedProcedures.InsertLocalCode;
             using (var dbCommand = insertLocalCode.CreateCommandWithDefaults(database))
             {
                 for (int i = 0; i < entity.LocalCodes.Count; i++)
@@ -408,7 +408,7 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
                 }
             }
 
-            var updateTranscodingRule = esp.UpdateTranscodingRule;
+            var updateTranscodingRule = storedProcedures.UpdateTranscodingRule;
 
             using (var dbCommand = updateTranscodingRule.CreateCommandWithDefaults(database))
             {
@@ -470,9 +470,9 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
                 {
                     var dsdCodeEntityIdParamName
                         = _mappingStoreDatabase.BuildParameterName("dsdCodeEntityId");
-                    var valueParamName = _mappingStoreDatabase.BuildParameterName("entityIdValue");
+                    var entityIdValueParameterName = _mappingStoreDatabase.BuildParameterName("entityIdValue");
                     connection.Execute("UPDATE TRANSCODING_RULE_DSD_CODE SET CD_ID = " + dsdCodeEntityIdParamName + " WHERE TR_RULE_ID = "
-                                       + valueParamName, new { dsdCodeEntityId, entityIdValue }, transaction);
+                                       + entityIdValueParameterName, new { dsdCodeEntityId, entityIdValue }, transaction);
                 }
             }
         }
@@ -494,9 +494,9 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
             {
                 var valueToPut = document.Value?.ToString();
                 var valueParameterName = _mappingStoreDatabase.BuildParameterName("value");
-                var valueParamName = _mappingStoreDatabase.BuildParameterName("entityIdValue");
+                var entityIdValueParameterName = _mappingStoreDatabase.BuildParameterName("entityIdValue");
                 connection.Execute("UPDATE TRANSCODING_RULE SET UNCODED_VALUE = " + valueParameterName + " WHERE TR_RULE_ID = "
-                                   + valueParamName, new { value = valueToPut, entityIdValue }, transaction);
+                                   + entityIdValueParameterName, new { value = valueToPut, entityIdValue }, transaction);
             }
         }
 
@@ -521,10 +521,10 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
                 DbString valueToPut = new DbString() { Value = document.Value?.ToString() ?? string.Empty, IsAnsi = true };
                 var valueParameterName = _mappingStoreDatabase.BuildParameterName("value");
                 var localCodeEntityIdParameterName = _mappingStoreDatabase.BuildParameterName("localCodeEntityId");
-                var valueParamName = _mappingStoreDatabase.BuildParameterName("entityIdValue");
+                var entityIdValueParameterName = _mappingStoreDatabase.BuildParameterName("entityIdValue");
                 connection.Execute(
                     "UPDATE ITEM SET ID = " + valueParameterName + " WHERE ITEM_ID = " + localCodeEntityIdParameterName
-                    + " and EXISTS (SELECT LCD_ID FROM TRANSCODING_RULE_LOCAL_CODE WHERE TR_RULE_ID = " + valueParamName
+                    + " and EXISTS (SELECT LCD_ID FROM TRANSCODING_RULE_LOCAL_CODE WHERE TR_RULE_ID = " + entityIdValueParameterName
                     + " and LCD_ID = " + localCodeEntityIdParameterName + ") ", new { value = valueToPut, localCodeEntityId, entityIdValue }, transaction);
             }
         }
@@ -695,7 +695,7 @@ where A.ID = 'CL_UPDATE_STATUS' and A.AGENCY = 'MA' and A.VERSION1 =1 and A.VERS
             }
             else
             {
-                _log.ErrorFormat("Code {0} not found in codemap", (object)code.ObjectId);
+                _log.ErrorFormat("Code {0} not found in codemap", code.ObjectId);
                 throw new ResourceNotFoundException("TranscodingRuleEntity.DsdCodeEntity.ObjectId not found in mapping store DB");
             }
         }
