@@ -39,7 +39,7 @@ using Org.Sdmxsource.Util.Extensions;
 using ComponentMapping = Ralralor.Sri.Mapping.Api.Model.ComponentMappingEntity;
 using DatabaseManager = Ralralor.Sri.Mapping.MappingStore.Manager.DatabaseManager;
 using Dataset = Ralralor.Sri.Mapping.Api.Model.DatasetEntity;
-using TrancodingRule = Ralralor.Sri.Mapping.Api.Model.TranscodingRuleEntity;
+using TranscodingRule = Ralralor.Sri.Mapping.Api.Model.TranscodingRuleEntity;
 
 namespace Ralralor.Sri.Mapping.MappingStore.Engine
 {
@@ -59,7 +59,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         private readonly MaintainableRefRetrieverEngine _maintainableRefRetrieverEngine;
         private readonly EntityCloneHelper _entityCloneHelper;
 
-        public DataStructureOnTheFlyEngine(DatabaseManager databaseManager, DefaultsEntityRetrieverEngine<DataSetColumnEntity> datasetSetColumnRetriver, MappingSetPersistenceEngine mappingSetPersistenceEngine, ComponentMappingPersistenceEngine componentMappingPersistenceEngine, TranscodingPersistenceEngine transcodingPersistenceEngine, TranscodingRuleEntityPersistenceEngine transcodingRuleEntityPersistenceEngine, DefaultsEntityRetrieverEngine<Dataset> _datasetRetriver, MappingSetEntityRetriever mappingSetEntityRetriever, ComponentMappingRetrieverEngine componentMappingRetriever, TranscodingRetrieverEngine transcodingRetrieverEngine, TranscodingRuleRetrieverEngine transcodingRuleRetrieverEngine, MaintainableRefRetrieverEngine maintainableRefRetrieverEngine, EntityCloneHelper entityCloneHelper)
+        public DataStructureOnTheFlyEngine(DatabaseManager databaseManager, DefaultsEntityRetrieverEngine<DataSetColumnEntity> datasetSetColumnRetriver, MappingSetPersistenceEngine mappingSetPersistenceEngine, ComponentMappingPersistenceEngine componentMappingPersistenceEngine, TranscodingPersistenceEngine transcodingPersistenceEngine, TranscodingRuleEntityPersistenceEngine transcodingRuleEntityPersistenceEngine, DefaultsEntityRetrieverEngine<Dataset> datasetRetriver, MappingSetEntityRetriever mappingSetEntityRetriever, ComponentMappingRetrieverEngine componentMappingRetriever, TranscodingRetrieverEngine transcodingRetrieverEngine, TranscodingRuleRetrieverEngine transcodingRuleRetrieverEngine, MaintainableRefRetrieverEngine maintainableRefRetrieverEngine, EntityCloneHelper entityCloneHelper)
         {
             _databaseManager = databaseManager;
             _datasetSetColumnRetriver = datasetSetColumnRetriver;
@@ -67,7 +67,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             _componentMappingPersistenceEngine = componentMappingPersistenceEngine;
             _transcodingPersistenceEngine = transcodingPersistenceEngine;
             _transcodingRuleEntityPersistenceEngine = transcodingRuleEntityPersistenceEngine;
-            this._datasetRetriver = _datasetRetriver;
+            this._datasetRetriver = datasetRetriver;
             _mappingSetEntityRetriever = mappingSetEntityRetriever;
             _componentMappingRetriever = componentMappingRetriever;
             _transcodingRetrieverEngine = transcodingRetrieverEngine;
@@ -135,7 +135,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             {
                 Name = dataStructureMutableObject.Annotations.First(x => !string.IsNullOrWhiteSpace(x.Title)).Title,
             };
-            var deferred = new DSDOnTheFlyEntity
+            var dsdOnTheFlyEntity = new DSDOnTheFlyEntity
             {
                 DsdId = new StructureReferenceImpl(dataStructureMutableObject.ImmutableInstance),
                 Dataset = datasetEntity,
@@ -149,7 +149,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full).FirstOrDefault();
             if (mappingSetEntity == null)
             {
-                return deferred;
+                return dsdOnTheFlyEntity;
             }
 
             foreach (ComponentMapping currentMappingEntity in 
@@ -171,19 +171,19 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                     }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full)
                     .First();
                 templateMapping.TimeTranscoding = transcodingEntity.TimeTranscoding;
-                var trancodes = this._transcodingRuleRetrieverEngine.GetEntities(new EntityQuery
+                var transcodingRules = this._transcodingRuleRetrieverEngine.GetEntities(new EntityQuery
                 {
                     ParentId = new Criteria<string>(OperatorType.Exact, transcodingEntity.EntityId.ToString()),
                 }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full);
-                if (trancodes.Any())
+                if (transcodingRules.Any())
                 {
-                    templateMapping.Transcodings = trancodes.ToDictionary(x => x.LocalCodes.First().ObjectId, x => x.DsdCodeEntity != null ? x.DsdCodeEntity.ObjectId : x.UncodedValue);
+                    templateMapping.Transcodings = transcodingRules.ToDictionary(x => x.LocalCodes.First().ObjectId, x => x.DsdCodeEntity != null ? x.DsdCodeEntity.ObjectId : x.UncodedValue);
                 }
 
-                deferred.Mappings.Add(templateMapping);
+                dsdOnTheFlyEntity.Mappings.Add(templateMapping);
             }
 
-            return deferred;
+            return dsdOnTheFlyEntity;
         }
 
         private IDataStructureMutableObject GetDSDByAnnotation(string sid, StructureReferenceImpl dsd)
@@ -195,8 +195,8 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                         new ComplexTextReferenceCore(null, TextSearch.GetFromEnum(TextSearchEnumType.Equal), dsd.AgencyId),
                         new ComplexTextReferenceCore(null, TextSearch.GetFromEnum(TextSearchEnumType.Equal), dsd.MaintainableId),
                         new ComplexVersionReferenceCore(TertiaryBool.ParseBoolean(false), dsd.Version, null, null), SdmxStructureType.GetFromEnum(SdmxStructureEnumType.Dsd),
-                        new ComplexAnnotationReferenceCore((IComplexTextReference)new ComplexTextReferenceCore((string)null, TextSearch.GetFromEnum(TextSearchEnumType.Equal), DSDAnnotationEnum.Creator.ToString()), (IComplexTextReference)null, (IComplexTextReference)null),
-                        (IComplexTextReference)null, (IComplexTextReference)null, (List<IComplexIdentifiableReferenceObject>)null),
+                        new ComplexAnnotationReferenceCore(new ComplexTextReferenceCore(null, TextSearch.GetFromEnum(TextSearchEnumType.Equal), DSDAnnotationEnum.Creator.ToString()), null, null),
+                        null, null, null),
                     ComplexStructureQueryDetail.GetFromEnum(ComplexStructureQueryDetailEnumType.Full)).ToList().FirstOrDefault();
             return retrievedDSD;
         }
@@ -215,8 +215,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 StoreId = sid,
                 Name = dataset.Name
             };
-            var nameCloned = _entityCloneHelper.GetCloneName(mappingSetEntity, dsd.AgencyId + "_" + dsd.MaintainableId + "_" + dsd.Version + "_{0}");
-            mappingSetEntity.Name = nameCloned;
+            mappingSetEntity.Name = _entityCloneHelper.GetCloneName(mappingSetEntity, dsd.AgencyId + "_" + dsd.MaintainableId + "_" + dsd.Version + "_{0}");
             long mappingSetId = _mappingSetPersistenceEngine.Add(mappingSetEntity);
             IEnumerable<DataSetColumnEntity> datasetColumns = _datasetSetColumnRetriver.GetEntities(new EntityQuery() { ParentId = new Criteria<string>(OperatorType.Exact, dataset.EntityId) }, Ralralor.Sri.Mapping.Api.Constant.Detail.Full);
             foreach (var mapping in mappings)
@@ -264,34 +263,34 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 {
                     foreach (var valuePair in mapping.Transcodings)
                     {
-                        var trancodeRule = new TrancodingRule
+                        var transcodingRule = new TranscodingRule
                         {
                             ParentId = transcodingId.ToString()
                         };
 
                         if (mapping.ItemSchemeId != null)
                         {
-                            trancodeRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Key, ParentId = datasetColumn.EntityId } };
-                            trancodeRule.DsdCodeEntity = new IdentifiableEntity(EntityType.CodeEntity)
+                            transcodingRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Key, ParentId = datasetColumn.EntityId } };
+                            transcodingRule.DsdCodeEntity = new IdentifiableEntity(EntityType.CodeEntity)
                             {
                                 ObjectId = valuePair.Value
                             };
                         }
                         else
                         {
-                            trancodeRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Key, ParentId = datasetColumn.EntityId } };
-                            trancodeRule.UncodedValue = valuePair.Value;
+                            transcodingRule.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = valuePair.Key, ParentId = datasetColumn.EntityId } };
+                            transcodingRule.UncodedValue = valuePair.Value;
                         }
 
-                        _transcodingRuleEntityPersistenceEngine.Add(trancodeRule);
+                        _transcodingRuleEntityPersistenceEngine.Add(transcodingRule);
                     }
                 }
             }
         }
 
-        private TrancodingRule CreateRuleFrom(KeyValuePair<string,string> x, DataSetColumnEntity datasetColumn)
+        private TranscodingRule CreateRuleFrom(KeyValuePair<string,string> x, DataSetColumnEntity datasetColumn)
         {
-            var item = new TrancodingRule();
+            var item = new TranscodingRule();
             item.LocalCodes = new List<LocalCodeEntity> { new LocalCodeEntity { ObjectId = x.Key, ParentId = datasetColumn.EntityId } };
             item.DsdCodeEntity = new IdentifiableEntity(EntityType.CodeEntity)
             {
@@ -306,15 +305,15 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             ISdmxObjects sdmxObjects = new SdmxObjectsImpl();
             BuildConceptScheme(dsd, mappings, dsdNames);
             sdmxObjects.AddIdentifiable(BuildConceptScheme(dsd, mappings, dsdNames));
-            IDataStructureObject immutableInstance = BuildDataStructure(dsd, mappings, dsdNames, dataset, sid);
-            sdmxObjects.AddIdentifiable(immutableInstance);
-            IDataflowObject immutableInstance1 = new DataflowMutableCore(immutableInstance)
+            IDataStructureObject dataStructure = BuildDataStructure(dsd, mappings, dsdNames, dataset, sid);
+            sdmxObjects.AddIdentifiable(dataStructure);
+            IDataflowObject dataflow = new DataflowMutableCore(dataStructure)
                 {
                     FinalStructure = TertiaryBool.GetFromEnum(TertiaryBoolEnumType.True)
             }.ImmutableInstance;
-            sdmxObjects.AddIdentifiable(immutableInstance1);
+            sdmxObjects.AddIdentifiable(dataflow);
             storageManager.SaveStructures(sdmxObjects);
-            return immutableInstance1.Urn.AbsoluteUri;
+            return dataflow.Urn.AbsoluteUri;
         }
 
         private IConceptSchemeObject BuildConceptScheme(StructureReferenceImpl dsd, List<TemplateMapping> mappings, Dictionary<string, string> dsdNames)
