@@ -52,9 +52,9 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             + "LEFT OUTER JOIN DATASET_COLUMN DC ON DC.COL_ID = MCOL.COL_ID";
 
         /// <summary>
-        ///     The _database manager.
+        /// The database.
         /// </summary>
-        private readonly Database _databaseManager;
+        private readonly Database _database;
 
         /// <summary>
         ///     The _fields to return.
@@ -74,7 +74,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         /// </param>
         public ComponentMappingRetrieverEngine(Database databaseManager)
         {
-            this._databaseManager = databaseManager;
+            this._database = databaseManager;
             if (databaseManager == null)
             {
                 throw new ArgumentNullException(nameof(databaseManager));
@@ -84,7 +84,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 
             this._integerAdditionalProperties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { { "ParentId", "COMP_ID" }, { "ColumnId", "COL_ID" }
                                                                                 };
-            this._databaseManager = databaseManager;
+            this._database = databaseManager;
             this._fieldsToReturn = new Dictionary<Detail, IList<string>>();
             this._fieldsToReturn.Add(
                 Detail.Full,
@@ -180,24 +180,24 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 throw new ArgumentNullException(nameof(query));
             }
 
-            Database db = this._databaseManager;
+            Database db = this._database;
 
             var builder = new WhereClauseBuilder(db);
-            IList<WhereClauseParameters> more = new List<WhereClauseParameters>();
-            more.Add(builder.Build(query.EntityId.ValueConvert(), "MAP_ID", ComponentMappingAlias));
-            more.Add(builder.Build(query.ParentId, "MAP_SET_ID", ComponentMappingAlias));
+            IList<WhereClauseParameters> whereClauseParametersList = new List<WhereClauseParameters>();
+            whereClauseParametersList.Add(builder.Build(query.EntityId.ValueConvert(), "MAP_ID", ComponentMappingAlias));
+            whereClauseParametersList.Add(builder.Build(query.ParentId, "MAP_SET_ID", ComponentMappingAlias));
 
             foreach (var pair in this._integerAdditionalProperties)
             {
                 ICriteria<string> criteria;
                 if (query.AdditionalCriteria.TryGetValue(pair.Key, out criteria))
                 {
-                    more.Add(builder.Build(criteria.ValueConvert(), pair.Value, ComponentMappingAlias));
+                    whereClauseParametersList.Add(builder.Build(criteria.ValueConvert(), pair.Value, ComponentMappingAlias));
                 }
             }
 
             string fieldsToReturn = string.Join(", ", this._fieldsToReturn[detail]);
-            WhereClauseParameters[] parametersArray = more.Where(parameters => parameters != null).ToArray();
+            WhereClauseParameters[] parametersArray = whereClauseParametersList.Where(parameters => parameters != null).ToArray();
             IEnumerable<string> whereClause = parametersArray.Select(parameters => parameters.WhereClause);
             string where = parametersArray.Length > 0 ? "WHERE" : string.Empty;
 
@@ -256,7 +256,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 dynamic first = grouping.First();
                 var mapping = new ComponentMappingEntity
                                   {
-                                      StoreId = this._databaseManager.Name,
+                                      StoreId = this._database.Name,
                                       ConstantValue = first.CONSTANTVALUE, 
                                       Type = first.TYPE, 
                                       DefaultValue = first.DEFAULTVALUE,

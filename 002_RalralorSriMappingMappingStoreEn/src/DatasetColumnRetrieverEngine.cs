@@ -43,7 +43,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         /// The alias for DATASET_COLUMN table
         /// </summary>
         private const string DatasetColumnAlias = "DC";
-        private readonly Database _databaseManager;
+        private readonly Database _database;
         private readonly IDictionary<Detail, IList<string>> _fieldsToReturn;
 
         public DatasetColumnRetrieverEngine(Database databaseManager)
@@ -53,7 +53,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 throw new ArgumentNullException(nameof(databaseManager));
             }
 
-            this._databaseManager = databaseManager;
+            this._database = databaseManager;
 
             _fieldsToReturn = new Dictionary<Detail, IList<string>>();
             _fieldsToReturn.Add(Detail.Full, new[] { "DC.COL_ID as EntityId", "DC.NAME as Name", "DC.Description Description", "DC.DS_ID as ParentId", "DC.LASTRETRIEVAL as LastRetrieval", MappingStatus, TimePreFormattedStatus });
@@ -88,7 +88,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 
         private void RetrieveEntities(IEntityQuery query, Detail detail, Action<DataSetColumnEntity> action)
         {
-            var database = this._databaseManager;
+            var database = this._database;
             var whereClauseBuilder = new WhereClauseBuilder(database);
             var whereClauseParametersList = new List<Model.WhereClauseParameters>
             {

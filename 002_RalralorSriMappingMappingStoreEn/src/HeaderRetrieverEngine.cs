@@ -37,7 +37,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         /// </summary>
         private const string JoinString = "HEADER H INNER JOIN DATAFLOW DF ON DF.DF_ID = H.DF_ID " +
                                           "INNER JOIN ARTEFACT A ON A.ART_ID = DF.DF_ID ";
-        private readonly Database _databaseManager;
+        private readonly Database _database;
 
         /// <summary>
         ///     dictionary that contains the constant 
@@ -47,14 +47,14 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         public HeaderRetrieverEngine(
             Database databaseManager)
         {
-            _databaseManager = databaseManager;
+            _database = databaseManager;
             if (databaseManager == null)
             {
                 throw new ArgumentNullException(nameof(databaseManager));
             }
 
             //Assign reference
-            _databaseManager = databaseManager;
+            _database = databaseManager;
 
             // value to be returned
             _fieldsToReturn = new Dictionary<Detail, IList<string>>();
@@ -143,7 +143,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             {
                 throw new ArgumentNullException(nameof(query));
             }
-            var db = _databaseManager;
+            var db = _database;
             WhereClauseBuilder builder = new WhereClauseBuilder(db);
             var whereClauseTemplates = new List<WhereClauseParameters>
             {
@@ -153,20 +153,20 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             // Only Full and IdOnly are keyed, so any other detail throws KeyNotFoundException.
             var fieldsToReturn = string.Join(", ", _fieldsToReturn[detail]);
             var whereClauseParameterses = whereClauseTemplates.Where(parameters => parameters != null).ToArray();
-            var selectedparameters =  whereClauseParameterses.Select(parameters => parameters.WhereClause);
+            var whereClauses =  whereClauseParameterses.Select(parameters => parameters.WhereClause);
             // A null clause from a builder means no filter for that field; with neither filter,
             // every header is returned.
             var whereClause = whereClauseParameterses.Length != 0 ? "WHERE" : string.Empty;
-            var sql = string.Format(CultureInfo.InvariantCulture,"select {0} FROM {1} {2} {3}", fieldsToReturn, JoinString, whereClause, string.Join(" AND ", selectedparameters));
+            var sql = string.Format(CultureInfo.InvariantCulture,"select {0} FROM {1} {2} {3}", fieldsToReturn, JoinString, whereClause, string.Join(" AND ", whereClauses));
             // Parameter names are merged case-insensitively, so the two builders must not produce
             // names differing only in case, or ToDictionary throws.
-            var parameters1 = new DynamicParameters(whereClauseParameterses.SelectMany(
+            var queryParameters = new DynamicParameters(whereClauseParameterses.SelectMany(
                                                         parameters => parameters.Parameters).ToDictionary(
                                                         pair => pair.Key,
                                                         pair => pair.Value,
                                                         StringComparer.OrdinalIgnoreCase));
 
-            var retVal = db.Query<HeaderTemplate>(sql, parameters1).ToList();
+            var retVal = db.Query<HeaderTemplate>(sql, queryParameters).ToList();
             // Names, sources and parties are filled in even for IdOnly, costing two queries per
             // header.
             foreach (HeaderTemplate headerTemplate in retVal)

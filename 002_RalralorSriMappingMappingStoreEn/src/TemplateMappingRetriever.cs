@@ -22,9 +22,9 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 	public class TemplateMappingRetriever : IEntityRetrieverEngine<TemplateMapping>
 	{
 		/// <summary>
-		/// The _database manager
+		/// The database.
 		/// </summary>
-		private readonly Database _databaseManager;
+		private readonly Database _database;
 
 		/// <summary>
 		/// The fields to return
@@ -53,7 +53,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 		/// <param name="databaseManager">The database manager.</param>
 		public TemplateMappingRetriever(Database databaseManager)
 		{
-			_databaseManager = databaseManager;
+			_database = databaseManager;
 		}
 
 		/// <summary>
@@ -73,7 +73,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				throw new ArgumentNullException("query");
 			}
 
-			Database db = _databaseManager;
+			Database db = _database;
 
 			WhereClauseBuilder whereClauseBuilder = new WhereClauseBuilder(db);
 
@@ -97,11 +97,11 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 					whereStr,
 					string.Join(" AND ", clauses));
 
-			DynamicParameters parameters1 =
+			DynamicParameters dynamicParameters =
 				new DynamicParameters(
 					where.SelectMany(parameters => parameters.Parameters)
 						.ToDictionary(pair => pair.Key, pair => pair.Value, StringComparer.OrdinalIgnoreCase));
-			var templateMappings = db.Query<TemplateMapping>(sql, parameters1).ToArray();
+			var templateMappings = db.Query<TemplateMapping>(sql, dynamicParameters).ToArray();
 
 			if (!templateMappings.Any())
 			{
@@ -121,8 +121,8 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 		{
 			MaintainableRefRetrieverEngine maintainableRefRetrieverEngine =
 													new MaintainableRefRetrieverEngine(
-														this._databaseManager,
-														new MappingStoreRetrievalManager(_databaseManager));
+														this._database,
+														new MappingStoreRetrievalManager(_database));
 
 			IDictionary<long, string> conceptsUrn = maintainableRefRetrieverEngine.RetrievesUrnMap(SdmxStructureType.GetFromEnum(SdmxStructureEnumType.Concept));
 

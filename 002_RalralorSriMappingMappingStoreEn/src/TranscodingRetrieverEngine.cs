@@ -37,7 +37,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
         /// <summary>
         /// The database manager
         /// </summary>
-        private readonly Database _databaseManager;
+        private readonly Database _database;
 
         /// <summary>
         /// The mapping store manager
@@ -73,7 +73,7 @@ WHERE TR_ID = {0}  ";
         /// <exception cref="ArgumentNullException"><paramref name="databaseManager"/> is null</exception>
         public TranscodingRetrieverEngine(Database databaseManager, IMappingStoreManager mappingStoreManager, string storeId)
         {
-            _databaseManager = databaseManager;
+            _database = databaseManager;
             _mappingStoreManager = mappingStoreManager;
             _storeId = storeId;
             if (databaseManager == null)
@@ -82,7 +82,7 @@ WHERE TR_ID = {0}  ";
             }
 
             this._advanceTimeTranscodingRetriever = new AdvanceTimeTranscodingRetriever(databaseManager);
-            this._databaseManager = databaseManager;
+            this._database = databaseManager;
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ WHERE TR_ID = {0}  ";
                 throw new ArgumentNullException(nameof(query));
             }
 
-            Database db = this._databaseManager;
+            Database db = this._database;
             var builder = new WhereClauseBuilder(db);
 
             var whereClauseParametersList = new List<WhereClauseParameters>
@@ -111,9 +111,9 @@ WHERE TR_ID = {0}  ";
                                             };
 
             var whereClauseParametersArray = whereClauseParametersList.Where(parameters => parameters != null).ToArray();
-            var i = whereClauseParametersArray.Select(parameters => parameters.WhereClause);
+            var whereClauses = whereClauseParametersArray.Select(parameters => parameters.WhereClause);
             var whereClause = whereClauseParametersArray.Length > 0 ? "WHERE" : string.Empty;
-            var sqlQuery = string.Format(CultureInfo.InvariantCulture, TranscodingQuery, whereClause, string.Join(" AND ", i));
+            var sqlQuery = string.Format(CultureInfo.InvariantCulture, TranscodingQuery, whereClause, string.Join(" AND ", whereClauses));
             var queryParameters = new DynamicParameters(whereClauseParametersArray.SelectMany(parameters => parameters.Parameters).ToDictionary(pair => pair.Key, pair => pair.Value, StringComparer.OrdinalIgnoreCase));
 
             var res = from t in db.Query<dynamic>(sqlQuery, queryParameters)
@@ -164,13 +164,13 @@ WHERE TR_ID = {0}  ";
             var rules = new List<TranscodingRuleEntity>();
             if (_mappingStoreManager != null && MappingStoreVersionHelper.IsVersion53(_mappingStoreManager, _storeId))
             {
-                var tranRule = new TranscodingRuleRetrieverEngine53(_databaseManager);
-                rules = tranRule.GetEntities(new EntityQuery() { ParentId = new Criteria<string>(OperatorType.Exact, transcodingEntity.EntityId) }, Detail.Full).ToList();
+                var transcodingRuleRetriever = new TranscodingRuleRetrieverEngine53(_database);
+                rules = transcodingRuleRetriever.GetEntities(new EntityQuery() { ParentId = new Criteria<string>(OperatorType.Exact, transcodingEntity.EntityId) }, Detail.Full).ToList();
             }
             else
             {
-                var tranRule = new TranscodingRuleRetrieverEngine(_databaseManager);
-                rules = tranRule.GetEntities(new EntityQuery() { ParentId = new Criteria<string>(OperatorType.Exact, transcodingEntity.EntityId) }, Detail.Full).ToList();
+                var transcodingRuleRetriever = new TranscodingRuleRetrieverEngine(_database);
+                rules = transcodingRuleRetriever.GetEntities(new EntityQuery() { ParentId = new Criteria<string>(OperatorType.Exact, transcodingEntity.EntityId) }, Detail.Full).ToList();
             }
 
             foreach (dynamic t in list)
