@@ -73,7 +73,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 
             foreach (var row in _database.Query<dynamic>(query, new { transcoding }))
             {
-                var tmp = new TimeFormatConfiguration();
+                var timeFormatConfiguration = new TimeFormatConfiguration();
                 string outputFormatText = row.OUTPUT_FORMAT as string;
                 TimeFormat sdmxOutputFormat = TimeFormat.Values.FirstOrDefault(t => t.ReadableCode.Equals(outputFormatText));
 
@@ -82,8 +82,8 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                     throw new IncompleteMappingSetException("Cannot determine output time format from the database value '" + outputFormatText + "'");
                 }
 
-                tmp.OutputFormat = sdmxOutputFormat;
-                tmp.CriteriaValue = row.CRITERIA_VALUE;
+                timeFormatConfiguration.OutputFormat = sdmxOutputFormat;
+                timeFormatConfiguration.CriteriaValue = row.CRITERIA_VALUE;
 
                 var confValue = row.DURATION_MAP;
 
@@ -124,8 +124,8 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                     }
                 }
 
-                tmp.SetConfiguration(mappingEntity, start, end);
-                entity.TimeFormatConfigurations.Add(tmp.CriteriaValue, tmp);
+                timeFormatConfiguration.SetConfiguration(mappingEntity, start, end);
+                entity.TimeFormatConfigurations.Add(timeFormatConfiguration.CriteriaValue, timeFormatConfiguration);
             }
         }
 
@@ -138,26 +138,26 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             DisseminationDatabaseTimeFormat disseminationDatabaseTimeFormat;
             if (Enum.TryParse(formatValue, out disseminationDatabaseTimeFormat))
             {
-                var start = new TimeParticleConfiguration();
-                start.Format = disseminationDatabaseTimeFormat;
+                var particleConfiguration = new TimeParticleConfiguration();
+                particleConfiguration.Format = disseminationDatabaseTimeFormat;
 
                 foreach (var conf in timeParticleConfig)
                 {
                     switch (conf.Item1)
                     {
                         case TimeColumnType.Date:
-                            start.DateColumn = conf.Item2.Column;
+                            particleConfiguration.DateColumn = conf.Item2.Column;
                             break;
                         case TimeColumnType.Period:
-                            start.Period = (PeriodTimeRelatedColumnInfo)conf.Item2;
+                            particleConfiguration.Period = (PeriodTimeRelatedColumnInfo)conf.Item2;
                             break;
                         case TimeColumnType.Year:
-                            start.Year = conf.Item2;
+                            particleConfiguration.Year = conf.Item2;
                             break;
                     }
                 }
 
-                return start;
+                return particleConfiguration;
             }
 
             return null;
@@ -178,11 +178,11 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 ParentId = Convert.ToString((long)row.DS_ID, CultureInfo.InvariantCulture),
             };
 
-            TimeRelatedColumnInfo tmp;
+            TimeRelatedColumnInfo columnInfo;
             switch (columnType)
             {
                 case TimeColumnType.Year:
-                    tmp = new TimeRelatedColumnInfo
+                    columnInfo = new TimeRelatedColumnInfo
                     {
                         Column = column,
                         Start = row.START_POS,
@@ -190,18 +190,18 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                     };
                     break;
                 case TimeColumnType.Period:
-                    tmp = this.BuildPeriodTimeRelatedColumnInfo(row, column);
+                    columnInfo = this.BuildPeriodTimeRelatedColumnInfo(row, column);
                     break;
 
                 default:
-                    tmp = new TimeRelatedColumnInfo
+                    columnInfo = new TimeRelatedColumnInfo
                     {
                         Column = column,
                     };
                     break;
             }
 
-            return Tuple.Create(columnType, tmp);
+            return Tuple.Create(columnType, columnInfo);
         }
 
         private TimeRelatedColumnInfo BuildPeriodTimeRelatedColumnInfo(dynamic row, DataSetColumnEntity dataSetColumn)
@@ -216,7 +216,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             var confValue = (long)row.TPC_ID;
             var paramName = _database.BuildParameterName("id");
             var query = string.Format(CultureInfo.InvariantCulture, QueryPeriodRules, paramName);
-            var fields = _database.Query<dynamic>(query, new { id = confValue }).Select(
+            var periodCodeMaps = _database.Query<dynamic>(query, new { id = confValue }).Select(
                 x =>
                     {
                         var periodCodeMap = new PeriodCodeMap();
@@ -224,7 +224,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                         periodCodeMap.LocalPeriodCode = x.LOCAL_PERIOD_CODE;
                         return periodCodeMap;
                     });
-            info.Rules.AddAll(fields);
+            info.Rules.AddAll(periodCodeMaps);
             return info;
         }
 

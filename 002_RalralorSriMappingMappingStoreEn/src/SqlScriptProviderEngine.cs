@@ -188,8 +188,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 			{
 				using (var stream = location.InputStream)
 				{
-					var query = stream.ReadLines();
-					foreach (string line in query)
+					foreach (string line in stream.ReadLines())
 					{
 						yield return line;
 					}
@@ -214,8 +213,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
 				{
 					using (var stream = readableDataLocation.InputStream)
 					{
-						var query = stream.ReadLines();
-						foreach (string line in query)
+						foreach (string line in stream.ReadLines())
 						{
 							yield return line;
 						}
