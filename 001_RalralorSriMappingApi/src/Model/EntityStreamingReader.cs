@@ -57,9 +57,9 @@ namespace Ralralor.Sri.Mapping.Api.Model
         private IEntity _currentEntity;
 
         /// <summary>
-        /// Variable to store the entity builder
+        /// Variable to store the entity type builder
         /// </summary>
-        private readonly EntityTypeBuilder _entityBuilder;
+        private readonly EntityTypeBuilder _entityTypeBuilder;
 
         /// <summary>
         /// Variable to store the entity mapper
@@ -77,14 +77,14 @@ namespace Ralralor.Sri.Mapping.Api.Model
         private readonly EntityType _filteredEntity;
 
         /// <summary>
-        /// Variable to store the first level
+        /// Variable to store the message name (the first level)
         /// </summary>
-        private string _firstLevel = string.Empty;
+        private string _messageName = string.Empty;
 
         /// <summary>
-        /// Variable to store the second level
+        /// Variable to store the section name (the second level)
         /// </summary>
-        private string _secondLevel = string.Empty;
+        private string _sectionName = string.Empty;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="EntityStreamingReader"/> class.
@@ -97,7 +97,7 @@ namespace Ralralor.Sri.Mapping.Api.Model
             textReader = new StreamReader(request, new UTF8Encoding(false));
             reader = new JsonTextReader(textReader) {DateParseHandling = DateParseHandling.DateTimeOffset};
             this.sid = sid;
-            this._entityBuilder = new EntityTypeBuilder();
+            this._entityTypeBuilder = new EntityTypeBuilder();
             this._entityMapper = new EntityMapper();
             this._filteredEntity = entityType;
         }
@@ -186,7 +186,7 @@ namespace Ralralor.Sri.Mapping.Api.Model
 
         private void SetCurrentEntity()
         {
-            this._currentEntity = this._entityMapper.CastToObject(this._secondLevel, this.currentEntityType,
+            this._currentEntity = this._entityMapper.CastToObject(this._sectionName, this.currentEntityType,
                 this.reader);
 
             if (this._currentEntity != null)
@@ -206,8 +206,8 @@ namespace Ralralor.Sri.Mapping.Api.Model
             {
                 if (this.reader.Value != null && this.reader.Depth == 2)
                 {
-                    this._secondLevel = this.reader.Value.ToString();
-                    this.currentEntityType = this._entityBuilder.Build(this.reader.Path);
+                    this._sectionName = this.reader.Value.ToString();
+                    this.currentEntityType = this._entityTypeBuilder.Build(this.reader.Path);
 
                     if (this._filteredEntity == EntityType.None || this._filteredEntity == this.currentEntityType)
                     {
@@ -230,7 +230,7 @@ namespace Ralralor.Sri.Mapping.Api.Model
             {
                 if (this.reader.Value != null && this.reader.Depth == 1)
                 {
-                    this._firstLevel = this.reader.Value.ToString();
+                    this._messageName = this.reader.Value.ToString();
                     result = true;
                     break;
                 }

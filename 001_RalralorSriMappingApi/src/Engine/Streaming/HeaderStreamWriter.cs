@@ -61,21 +61,21 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
             }
         }
 
-        public void Write(string propertyName, IParty buildFrom)
+        public void Write(string propertyName, IParty party)
         {
             using (this.commonWriter.WriteStartObject(propertyName))
             {
-                this.Write(buildFrom);
+                this.Write(party);
             }
         }
 
-        private void Write(IParty buildFrom)
+        private void Write(IParty party)
         {
 
-            this.commonWriter.WriteProperty("id", buildFrom.Id);
-            this.commonWriter.Write("name", buildFrom.Name);
-            this.Write("contacts", buildFrom.Contacts);
-            this.commonWriter.TryWrite("timeZone", buildFrom.TimeZone);
+            this.commonWriter.WriteProperty("id", party.Id);
+            this.commonWriter.Write("name", party.Name);
+            this.Write("contacts", party.Contacts);
+            this.commonWriter.TryWrite("timeZone", party.TimeZone);
         }
 
         private void Write(string propertyName, IList<Org.Sdmxsource.Sdmx.Api.Model.Objects.Base.IContact> contacts)
@@ -89,18 +89,18 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
             }
         }
 
-        private void Write(Org.Sdmxsource.Sdmx.Api.Model.Objects.Base.IContact buildFrom)
+        private void Write(Org.Sdmxsource.Sdmx.Api.Model.Objects.Base.IContact contact)
         {
             using (this.commonWriter.WriteStartObject())
             {
-                this.commonWriter.Write("department", buildFrom.Departments);
-                this.commonWriter.Write("role", buildFrom.Role);
-                this.commonWriter.Write("name", buildFrom.Name);
-                this.commonWriter.Write("email", buildFrom.Email);
-                this.commonWriter.Write("telephone", buildFrom.Telephone);
-                this.commonWriter.Write("uri", buildFrom.Uri);
-                this.commonWriter.Write("fax", buildFrom.Fax);
-                this.commonWriter.Write("x400", buildFrom.X400);
+                this.commonWriter.Write("department", contact.Departments);
+                this.commonWriter.Write("role", contact.Role);
+                this.commonWriter.Write("name", contact.Name);
+                this.commonWriter.Write("email", contact.Email);
+                this.commonWriter.Write("telephone", contact.Telephone);
+                this.commonWriter.Write("uri", contact.Uri);
+                this.commonWriter.Write("fax", contact.Fax);
+                this.commonWriter.Write("x400", contact.X400);
             }
         }
     }

@@ -128,15 +128,15 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
             Model.LocalCodeEntity[] result = new Model.LocalCodeEntity[values.Length];
             for (var index = 0; index < values.Length; index++)
             {
-                string col = values[index];
+                string value = values[index];
 
                 var localCodeEntity = new Model.LocalCodeEntity
                 {
-                    ObjectId = col,
+                    ObjectId = value,
                     ParentId = this._datasetColumns[index].EntityId
                 };
 
-                if (this._descriptions[index] != null && this._descriptions[index].TryGetValue(col, out string description))
+                if (this._descriptions[index] != null && this._descriptions[index].TryGetValue(value, out string description))
                 {
                     localCodeEntity.Name = description;
                 }

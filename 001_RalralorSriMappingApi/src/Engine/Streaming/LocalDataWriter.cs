@@ -111,14 +111,14 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
 
             public State GetNextState(ISet<Condition> conditions)
             {
-           	    foreach (var valid in this._transitions)
+           	    foreach (var transition in this._transitions)
             	{
-            		var rightState = valid.FromState.Equals(this.Current);
-            		var rightConditions = valid.Conditions.SetEquals(conditions);
+            		var rightState = transition.FromState.Equals(this.Current);
+            		var rightConditions = transition.Conditions.SetEquals(conditions);
             		if ((rightState && rightConditions))
             		{
-            		    valid.TransitionAction?.Invoke();
-            		    return valid.TargetState;
+            		    transition.TransitionAction?.Invoke();
+            		    return transition.TargetState;
             		}
             	}
           
@@ -296,9 +296,9 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
         {
             this.TryTransition(Condition.WriteRow, State.WroteARows);
             this.writer.WriteStartArray();
-            foreach (string col in values)
+            foreach (string value in values)
             {
-                this.writer.WriteValue(col);
+                this.writer.WriteValue(value);
             }
 
             this.writer.WriteEndArray();
@@ -308,9 +308,9 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
         {
             this.TryTransition(Condition.WriteRow, State.WroteARows);
             this.writer.WriteStartArray();
-            foreach (object col in values)
+            foreach (object value in values)
             {
-                this.writer.WriteValue(col);
+                this.writer.WriteValue(value);
             }
 
             this.writer.WriteEndArray();
@@ -320,10 +320,10 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
         {
             this.TryTransition(Condition.WriteRow, State.WroteARows);
             this.writer.WriteStartArray();
-            foreach (LocalCodeEntity col in values)
+            foreach (LocalCodeEntity localCode in values)
             {
       
-                this.entityStreamingWriter.Write(col);
+                this.entityStreamingWriter.Write(localCode);
             }
 
             this.writer.WriteEndArray();
@@ -378,9 +378,9 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
 
             this.writer.WritePropertyName("errors");
             this.writer.WriteStartArray();
-            foreach (string col in errorMessages)
+            foreach (string errorMessage in errorMessages)
             {
-                this.writer.WriteValue(col);
+                this.writer.WriteValue(errorMessage);
             }
 
             this.writer.WriteEndArray();

@@ -106,8 +106,7 @@ namespace Ralralor.Sri.Mapping.Api.Engine.Streaming
                         this.transcodingStreamWriter.WriteTranscoding(transcodingEntity);
                     }
 
-                    var component = entity.Component;
-                    this.commonWriter.WriteIdentifiable("component", component);
+                    this.commonWriter.WriteIdentifiable("component", entity.Component);
                     var columns = entity.GetColumns();
                     using (this.commonWriter.WriteStartArray("dataset_column"))
                     {
