@@ -68,13 +68,13 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
 
             DataSetMapObject result = new DataSetMapObject() { SourceEntity = sourceDataSet };
             //// Copy table
-            var sourceConnectionEntity = connectionMap.GetTargetEntity(sourceDataSet.ParentId);
-            if (sourceConnectionEntity == null)
+            var targetConnectionEntity = connectionMap.GetTargetEntity(sourceDataSet.ParentId);
+            if (targetConnectionEntity == null)
             {
                 throw new ArgumentException("Connection doesn't match ");
             }
 
-            result.TargetEntity = this._entityCloneHelper.CopyAndSaveUniqueName(sourceDataSet, sourceConnectionEntity.EntityId, sourceConnectionEntity.StoreId);
+            result.TargetEntity = this._entityCloneHelper.CopyAndSaveUniqueName(sourceDataSet, targetConnectionEntity.EntityId, targetConnectionEntity.StoreId);
             // this is to improve performance 
             using (SingleRequestScope scope = new SingleRequestScope())
             {

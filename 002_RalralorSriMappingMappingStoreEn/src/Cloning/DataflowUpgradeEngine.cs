@@ -88,10 +88,10 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
             return mappingSetEntity;
         }
 
-        private MappingSetEntity Copy(IStructureSetObject structureSetObject, IDataflowObject sourceDataflow, IDataflowObject destincationDataflow)
+        private MappingSetEntity Copy(IStructureSetObject structureSetObject, IDataflowObject sourceDataflow, IDataflowObject destinationDataflow)
         {
             var structureMapObject = structureSetObject.StructureMapList.Single();
-            var targetDataflow = _sdmxStoreCloneHelper.GetDataflow(destincationDataflow, structureMapObject.TargetRef);
+            var targetDataflow = _sdmxStoreCloneHelper.GetDataflow(destinationDataflow, structureMapObject.TargetRef);
             var foundSourceDataflow = _sdmxStoreCloneHelper.GetDataflow(sourceDataflow, structureMapObject.SourceRef);
             ValidateStructureMap(foundSourceDataflow, targetDataflow, structureMapObject);
             using (var scope = new SingleRequestScope

@@ -191,8 +191,7 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
         /// </returns>
         public MappingSetEntity RetrieveMappingSet(Uri parentUrn)
         {
-            var entities = this._entityRetrieverManager.GetEntities<MappingSetEntity>(this._storeId, parentUrn.ToString().QueryForThisParentId(), (Detail.Full));
-            return entities.FirstOrDefault();
+            return this._entityRetrieverManager.GetEntities<MappingSetEntity>(this._storeId, parentUrn.ToString().QueryForThisParentId(), (Detail.Full)).FirstOrDefault();
         }
 
         /// <summary>
@@ -259,17 +258,17 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
 
             // we need to store them in memory since we need to study them a lot.
             var namesHash = new HashSet<string>(names.Select(entity1 => entity1.Name).Where(s => !string.IsNullOrWhiteSpace(s)), StringComparer.OrdinalIgnoreCase);
-            var x = 1;
+            var copyNumber = 1;
             if (!namesHash.Contains(entity.Name))
             {
                 return entity.Name;
             }
 
-            var newName = GetNewName(entity, x, template);
+            var newName = GetNewName(entity, copyNumber, template);
             while (namesHash.Contains(newName))
             {
-                x++;
-                newName = GetNewName(entity, x, template);
+                copyNumber++;
+                newName = GetNewName(entity, copyNumber, template);
             }
 
             return newName;
@@ -468,8 +467,8 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
         /// <param name="entity">
         /// The entity.
         /// </param>
-        /// <param name="x">
-        /// The x.
+        /// <param name="copyNumber">
+        /// The copy number.
         /// </param>
         /// <param name="template">
         /// The template.
@@ -477,9 +476,9 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine.Cloning
         /// <returns>
         /// The <see cref="string"/>.
         /// </returns>
-        public static string GetNewName(ISimpleNameableEntity entity, int x, string template)
+        public static string GetNewName(ISimpleNameableEntity entity, int copyNumber, string template)
         {
-            string suffix = string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0})", x);
+            string suffix = string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0})", copyNumber);
             int remainingLength = 50 - suffix.Length;
             var prefix = string.Format(System.Globalization.CultureInfo.InvariantCulture, template, entity.Name);
             if (prefix.Length > remainingLength)
