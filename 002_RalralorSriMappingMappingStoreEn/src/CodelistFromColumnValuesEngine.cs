@@ -77,9 +77,9 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                 0);
             var connectionStringSettings = ConfigurationManager.ConnectionStrings[sid];
             var databaseManager = new DatabaseManager(configurationStoreManager);
-            var database = databaseManager.GetConnectionStringSettings(new DatabaseIdentificationOptions() { StoreId = sid });
+            var mappingStoreSettings = databaseManager.GetConnectionStringSettings(new DatabaseIdentificationOptions() { StoreId = sid });
             var artefactsStatuses = new System.Collections.Generic.List<ArtefactImportStatus>();
-            IStructurePersistenceManager structurePersistenceManager = new MappingStoreManager(database, artefactsStatuses);
+            IStructurePersistenceManager structurePersistenceManager = new MappingStoreManager(mappingStoreSettings, artefactsStatuses);
             ISdmxObjects artefacts = new SdmxObjectsImpl();
             foreach (var localCode in localCodes)
             {

@@ -18,11 +18,11 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
             var parameters = new DynamicParameters(parametersDic);
             using (DbConnection conn = db.UsingLogger().CreateConnection())
             {
-                foreach (TEntity o in conn.Query<TEntity>(sqlQuery, param: parameters))
+                foreach (TEntity entity in conn.Query<TEntity>(sqlQuery, param: parameters))
                 {
-                    o.StoreId = db.Name;
+                    entity.StoreId = db.Name;
 
-                    action.Invoke(o);
+                    action.Invoke(entity);
                 }
             }
         }

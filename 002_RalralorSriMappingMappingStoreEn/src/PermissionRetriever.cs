@@ -78,9 +78,9 @@ namespace Ralralor.Sri.Mapping.MappingStore.Engine
                     }
                 }
 
-                foreach (var row in entityAndDataflowList.Where(item => item.ENTITYID.ToString() == entity.EntityId).Select(item => item.CATEGORYID).Distinct().Where(categotyId => categotyId != null))
+                foreach (var categoryId in entityAndDataflowList.Where(item => item.ENTITYID.ToString() == entity.EntityId).Select(item => item.CATEGORYID).Distinct().Where(id => id != null))
                 {
-                    entity.Permissions.Add(this._categoryUrnMap[row], "read_write");
+                    entity.Permissions.Add(this._categoryUrnMap[categoryId], "read_write");
                 }
             }
         }
