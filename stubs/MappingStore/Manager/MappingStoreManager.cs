@@ -176,7 +176,7 @@ namespace Ralralor.Sri.MappingStore.Store.Manager
                     var concept = component.ConceptRef;
                     long schemeId = FindArtefact(database, concept);
                     long conceptId = Require(database.Query<long>("SELECT K.CON_ID FROM CONCEPT K INNER JOIN ITEM I ON I.ITEM_ID = K.CON_ID WHERE K.CON_SCH_ID = @schemeId AND I.ID = @id", new { schemeId, concept.ChildReference.Id }).DefaultIfEmpty(-1).First(), concept);
-                    long? codelistId = component.HasCodedRepresentation() ? FindArtefact(database, component.Representation.Representation) : (long?)null;
+                    long? codelistId = component.HasCodedRepresentation() ? FindArtefact(database, component.Representation.Representation) : null;
                     connection.Execute(
                         "INSERT INTO COMPONENT (DSD_ID, ID, TYPE, CON_ID, CL_ID) VALUES (@artId, @id, @type, @conceptId, @codelistId)",
                         new { artId, id = component.Id, type = component.StructureType.EnumType.ToString(), conceptId, codelistId });

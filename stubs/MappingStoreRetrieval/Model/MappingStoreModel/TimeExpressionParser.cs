@@ -79,7 +79,7 @@ namespace Ralralor.Sri.MappingStoreRetrieval.Model.MappingStoreModel
             }
 
             var number = numbers[index].Trim();
-            return number.Length == 0 ? (int?)null : int.Parse(number, NumberStyles.Integer, CultureInfo.InvariantCulture);
+            return number.Length == 0 ? null : int.Parse(number, NumberStyles.Integer, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -193,7 +193,7 @@ namespace Org.Sdmxsource.Sdmx.Structureparser.Manager.Parsing
             maintainable.AgencyId = element.Attribute("agencyID")?.Value;
             maintainable.Version = element.Attribute("version")?.Value;
             var isFinal = element.Attribute("isFinal")?.Value;
-            maintainable.FinalStructure = TertiaryBool.ParseBoolean(isFinal == null ? (bool?)null : isFinal == "true");
+            maintainable.FinalStructure = TertiaryBool.ParseBoolean(isFinal == null ? null : isFinal == "true");
             maintainable.Stub = element.Attribute("isExternalReference")?.Value == "true";
             return maintainable;
         }
